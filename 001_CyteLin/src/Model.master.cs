@@ -1,0 +1,152 @@
+using System;
+using System.Configuration;
+using System.Linq;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using CyteLin.Globals;
+using CyteLin.Objects;
+using CyteLin.Business;
+using System.Reflection;
+
+namespace CyteLin
+{
+    public partial class Model : System.Web.UI.MasterPage
+    {
+        public string LangCodeMaster = "es-NI";
+        public string Acco = "";
+        public string AccoUsr = "";
+        public DateTime FechaHotelera = new DateTime(2000, 1, 1);
+        public bool HayOpcionesUsr = false;
+
+        protected ContentPlaceHolder cpHeader;
+        protected HtmlForm form1;
+        protected ContentPlaceHolder cpPrincipal;
+
+        protected void Page_Load(object sender, EventArgs e)
+        {
+             
+            Localize();
+
+            string Usr = "";
+            string Nom = "";
+            string Dat = "";
+            string Key = "";
+
+            if (Request.Cookies[Parametros.COOKIE_USR] != null)
+                Usr = Request.Cookies[Parametros.COOKIE_USR].Value;
+            if (Request.Cookies[Parametros.COOKIE_NOM] != null)
+                Nom = Request.Cookies[Parametros.COOKIE_NOM].Value;
+            if (Request.Cookies[Parametros.COOKIE_DAT] != null)
+                Dat = Request.Cookies[Parametros.COOKIE_DAT].Value;
+
+            Key = Enigma.Encriptar(Request.ServerVariables["REMOTE_ADDR"]);
+           if (Seguridad.CargarConfiguracionManagement() == 1)
+            {
+                if (Seguridad.VerificarSesion(Usr, Nom, 1, Dat, Key))
+                {
+                    CyteLin.Objects.Identidad Id = new CyteLin.Objects.Identidad(int.Parse(Enigma.Desencriptar(Usr)), Enigma.Desencriptar(Nom), int.Parse(Enigma.Desencriptar(Dat)), Request.ServerVariables["REMOTE_ADDR"]);
+
+                    System.Collections.Specialized.NameValueCollection Variables = Request.Form;
+
+                    if (!string.IsNullOrEmpty(Variables["hidAcco0"]))
+                    {
+                        for (int i = 0; !string.IsNullOrEmpty(Variables["hidAcco" + i]) ; i++)
+                        {
+                            int Accordion = int.Parse(Variables["hidAcco" + i]);
+                            int ID = int.Parse(Variables["selAcco" + i]);
+                            int Opened = 0;
+                            if (!string.IsNullOrEmpty(Variables["cbAcco" + i]))
+                                Opened = 1;
+
+                            Logica.PutAccordionUser(Id.U, Accordion, ID, Opened, Id);
+                        }
+                    }
+                    
+
+                    Acco = Logica.GetAccordion(0, 0, LangCodeMaster, Id).Replace("$HAYOPCIONES$", "");
+                    AccoUsr = Logica.GetAccordion(0, Id.U, LangCodeMaster, Id).Replace("LblGENMyMenu", L.LBL("LblGENMyMenu")).Replace("SevenMenuAccordionPrimer", "SevenMenuAccordionPrimerUser");
+
+                    if (AccoUsr.Contains("$HAYOPCIONES$"))
+                    {
+                        HayOpcionesUsr = true;
+                        AccoUsr = AccoUsr.Replace("$HAYOPCIONES$", "");
+                    }
+
+                    FechaHotelera = Logica.GetFechaHotelera(Id);
+
+                    try
+                    {
+                        int Temp = int.Parse(Request.Cookies[Parametros.COOKIE_MOD].Value);
+                    }
+                    catch
+                    {
+                        Response.Cookies[Parametros.COOKIE_MOD].Value = "0";
+                        Response.Cookies[Parametros.COOKIE_MOD].Expires = DateTime.Now.AddYears(1);
+                    }
+                }
+                else
+                {
+                    Response.Redirect("Login.aspx?m=3", true);
+                    return;
+                }
+            }
+            else
+            {
+                Response.Redirect("Error.aspx?m=1", false);
+            }
+        }
+
+        public void Localize()
+        {
+            try
+            {
+                HttpCookie reqCookies = Request.Cookies[Parametros.COOKIE_LAN];
+
+                LangCodeMaster = System.Configuration.ConfigurationManager.AppSettings["DefaultLang"].ToString();
+
+                try
+                {
+                    LangCodeMaster = reqCookies.Value;
+                }
+                catch (Exception)
+                {
+                }
+            }
+            catch (Exception Err)
+            {
+                string method = System.Reflection.MethodBase.GetCurrentMethod().Name;
+                string xBuild = string.Format(MssgTrace.Trace_Message_Error, method, Err.ToString());
+                LogGenie.ErrorLogSave(Err.Message, 16, xBuild, System.Diagnostics.TraceEventType.Error);
+
+                try
+                {
+                    Excepcion XLog = new Excepcion();
+                    XLog.EventID = 0;
+                    XLog.Priority = 16;
+                    XLog.Severity = System.Diagnostics.TraceEventType.Error;
+                    XLog.Title = Err.Message;
+                    XLog.Timestamp = DateTime.Now;
+                    XLog.MachineName = System.Environment.MachineName;
+                    XLog.AppDomainName = System.Environment.UserDomainName;
+                    XLog.ProcessID = string.Empty;
+                    XLog.ProcessName = System.Environment.CommandLine;
+                    XLog.ThreadName = string.Empty;
+                    XLog.Message = Err.ToString();
+
+                    Logica dbLogs = new Logica();
+
+                    dbLogs.DataBaseLogError(XLog);
+
+
+                }
+                catch { }
+            }
+
+        }
+
+    }
+}

@@ -1,0 +1,236 @@
+using System;
+using System.Configuration;
+using System.Diagnostics;
+using System.Linq;
+using System.Reflection;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using CyteLin.Business;
+using CyteLin.Globals;
+using CyteLin.Objects;
+
+namespace CyteLin
+{
+    /// <summary>
+    /// Templates page. It verifies and renews the cookie session, applies the language and maps
+    /// outcome code m to the success and error flags.
+    /// </summary>
+    public class Plantillas : System.Web.UI.Page
+    {
+        public String LangCode = "es-NI";
+        public bool Editando;
+        public bool CorrectoIns;
+        public bool CorrectoMod;
+        public bool CorrectoEli;
+        public String ErrorMsg = "";
+
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            try
+            {
+                String UsInCoo = "", UsNaCoo = "", UsPeCoo = "", UsTiHaToCoo = "";
+
+                if (Request.Cookies[Parametros.COOKIE_USR] != null)
+                    UsInCoo = Request.Cookies[Parametros.COOKIE_USR].Value;
+                if (Request.Cookies[Parametros.COOKIE_NOM] != null)
+                    UsNaCoo = Request.Cookies[Parametros.COOKIE_NOM].Value;
+                if (Request.Cookies[Parametros.COOKIE_DAT] != null)
+                    UsPeCoo = Request.Cookies[Parametros.COOKIE_DAT].Value;
+                // The encrypted client address is checked by VerificarSesion together with the
+                // three cookie values. Absent cookies are passed as empty strings.
+                UsTiHaToCoo = Enigma.Encriptar(Request.ServerVariables["REMOTE_ADDR"]);
+
+                if (Seguridad.CargarConfiguracionManagement() == 1)
+                {
+                    if (Seguridad.VerificarSesion(UsInCoo, UsNaCoo, 1, UsPeCoo, UsTiHaToCoo))
+                    {
+                        // This is created only after VerificarSesion succeeds. Decrypted id or DAT
+                        // values that are not numeric throw into the outer catch.
+                        Identidad identidad = new Identidad(Int32.Parse(Enigma.Desencriptar(UsInCoo)), Enigma.Desencriptar(UsNaCoo), Int32.Parse(Enigma.Desencriptar(UsPeCoo)), Request.ServerVariables["REMOTE_ADDR"]);
+                        // Writing the unchanged values back with a fresh expiry extends the
+                        // session on each verified request.
+                        Response.Cookies[Parametros.COOKIE_USR].Value = UsInCoo;
+                        Response.Cookies[Parametros.COOKIE_NOM].Value = UsNaCoo;
+                        Response.Cookies[Parametros.COOKIE_DAT].Value = UsPeCoo;
+                        Response.Cookies[Parametros.COOKIE_USR].Expires = Seguridad.TiempoSesion(identidad);
+                        Response.Cookies[Parametros.COOKIE_NOM].Expires = Seguridad.TiempoSesion(identidad);
+                        Response.Cookies[Parametros.COOKIE_DAT].Expires = Seguridad.TiempoSesion(identidad);
+
+                        if (!String.IsNullOrEmpty(Request.QueryString["gl"]))
+                        {
+                            // A non-numeric or overflowing gl, or any failure in SetLanguage, is
+                            // ignored and the current language stays.
+                            try
+                            {
+                                Int32 gl;
+                                gl = Int32.Parse(Request.QueryString["gl"]);
+                                this.SetLanguage(gl);
+                            }
+                            catch
+                            {
+                                ;
+                            }
+                        }
+
+                        Localize();
+
+                        // The flags are reset before m is read, so only the code on this request
+                        // is reported.
+                        Editando = false;
+                        CorrectoIns = false;
+                        CorrectoMod = false;
+                        CorrectoEli = false;
+                        ErrorMsg = "";
+                        if (!String.IsNullOrEmpty(Request.QueryString["m"]))
+                        {
+                            // m is parsed again on each test, and a non-numeric m throws into the
+                            // outer catch, which redirects to Inicio.aspx?m=1. Codes 1, 2 and 3
+                            // mark a delete, update or insert success, and 5, 6 and 7 the matching
+                            // failure. Any other number leaves all flags false.
+                            if (Int32.Parse(Request.QueryString["m"]) == 1)
+                                CorrectoEli = true;
+                            if (Int32.Parse(Request.QueryString["m"]) == 2)
+                                CorrectoMod = true;
+                            if (Int32.Parse(Request.QueryString["m"]) == 3)
+                                CorrectoIns = true;
+                            if (Int32.Parse(Request.QueryString["m"]) == 5)
+                            {
+                                CorrectoEli = false;
+                                // This takes whatever Memoria.Error holds, the same field the
+                                // catch block below writes.
+                                ErrorMsg = Memoria.Error;
+                            }
+                            if (Int32.Parse(Request.QueryString["m"]) == 6)
+                            {
+                                CorrectoMod = false;
+                                ErrorMsg = Memoria.Error;
+                            }
+                            if (Int32.Parse(Request.QueryString["m"]) == 7)
+                            {
+                                CorrectoIns = false;
+                                ErrorMsg = Memoria.Error;
+                            }
+                        }
+                    }
+                    else
+                        Response.Redirect("Inicio.aspx?m=3", false);
+                }
+                else
+                    Response.Redirect("Error.aspx?m=1", false);
+            }
+            catch (Exception err)
+            {
+                Memoria.Error = err.Message;
+                String Metodo;
+                Metodo = System.Reflection.MethodBase.GetCurrentMethod().Name;
+                String LogErrorMsg = String.Format(MssgTrace.Trace_Message_Error, Metodo, err);
+                LogGenie.ErrorLogSave(err.Message, (Int32)TraceLogPriority.Exception, LogErrorMsg, TraceEventType.Error);
+
+                // Database logging has its own try, so a failure there does not stop the redirect
+                // below.
+                try
+                {
+                    Excepcion EXC = new Excepcion();
+                    EXC.EventID = (Int32)LogEvents.AppErrors;
+                    EXC.Priority = (Int32)TraceLogPriority.Exception;
+                    EXC.Severity = TraceEventType.Error;
+                    EXC.Title = err.Message;
+                    EXC.Timestamp = DateTime.Now;
+                    EXC.MachineName = System.Environment.MachineName;
+                    EXC.AppDomainName = System.Environment.UserDomainName;
+                    EXC.ProcessID = String.Empty;
+                    EXC.ProcessName = System.Environment.CommandLine;
+                    EXC.ThreadName = String.Empty;
+                    EXC.Message = err.ToString();
+                    Logica LOG = new Logica();
+                    LOG.DataBaseLogError(EXC);
+                }
+                catch
+                {
+                    ;
+                }
+                Response.Redirect("Inicio.aspx?m=1", false);
+            }
+        }
+
+        /// <summary>
+        /// Saves the chosen language in a cookie and reloads this page without its query string.
+        /// </summary>
+        public void SetLanguage(Int32 Language)
+        {
+            // With no Expires set, the browser keeps this cookie only for its current session.
+            HttpCookie cookie = new HttpCookie(Parametros.COOKIE_LAN);
+            cookie.Value = Parametros.GetLanguage(Language);
+
+            Response.SetCookie(cookie);
+            String url;
+            url = System.Web.HttpContext.Current.Request.Url.ToString();
+            // Dropping the query string keeps gl out of the next request; if it stayed, every load
+            // would set the cookie and redirect again. For example, …/Plantillas.aspx?gl=2&m=3
+            // becomes …/Plantillas.aspx. The outcome code m is lost as well.
+            if (url.Contains("?"))
+                url = url.Substring(0, url.IndexOf("?"));
+
+            // Because endResponse is false, no ThreadAbortException is raised and Page_Load
+            // continues after this call. The new language appears on the next request.
+            Response.Redirect(url, false);
+        }
+
+        /// <summary>
+        /// Sets LangCode from the language cookie, or from the DefaultLang app setting when no
+        /// cookie is present.
+        /// </summary>
+        public void Localize()
+        {
+            try
+            {
+                HttpCookie cookieIdiomas = Request.Cookies[Parametros.COOKIE_LAN];
+                // A missing DefaultLang setting throws here. The outer catch logs it, and LangCode
+                // keeps its earlier value, "es-NI" on a new page instance.
+                LangCode = ConfigurationManager.AppSettings["DefaultLang"].ToString();
+                try
+                {
+                    // When no language cookie was sent this throws NullReferenceException. The
+                    // exception is swallowed and the DefaultLang value stays.
+                    LangCode = cookieIdiomas.Value;
+                }
+                catch (Exception)
+                {
+                    ;
+                }
+            }
+            catch (Exception err)
+            {
+                // Errors here are logged without a redirect, so the page still renders with the
+                // earlier LangCode.
+                String Metodo;
+                Metodo = System.Reflection.MethodBase.GetCurrentMethod().Name;
+                String LogErrorMsg = String.Format(MssgTrace.Trace_Message_Error, Metodo, err);
+                LogGenie.ErrorLogSave(err.Message, (Int32)TraceLogPriority.Exception, LogErrorMsg, TraceEventType.Error);
+
+                try
+                {
+                    Excepcion EXC = new Excepcion();
+                    EXC.EventID = (Int32)LogEvents.AppErrors;
+                    EXC.Priority = (Int32)TraceLogPriority.Exception;
+                    EXC.Severity = TraceEventType.Error;
+                    EXC.Title = err.Message;
+                    EXC.Timestamp = DateTime.Now;
+                    EXC.MachineName = System.Environment.MachineName;
+                    EXC.AppDomainName = System.Environment.UserDomainName;
+                    EXC.ProcessID = String.Empty;
+                    EXC.ProcessName = System.Environment.CommandLine;
+                    EXC.ThreadName = String.Empty;
+                    EXC.Message = err.ToString();
+                    Logica LOG = new Logica();
+                    LOG.DataBaseLogError(EXC);
+                }
+                catch
+                {
+                    ;
+                }
+            }
+        }
+    }
+}
