@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.Configuration;
 using System.Data;
 using Global = CyteLin.Objects;
+using Management = CyteLin;
 
 
 namespace CyteLin.Business

@@ -11,6 +11,10 @@ namespace CyteLin.Business
 {
     public class Seguridad
     {
+        /// <summary>
+        /// What CargarConfiguracionManagement returns: SEGURIDAD_LIBERADA on success.
+        /// </summary>
+        public enum ESTADOS { SEGURIDAD_BLOQUEADA = -1, SEGURIDAD_LIBERADA = 1 }
 
         #region Metodos de Seguridad
 
