@@ -5,6 +5,7 @@ set -uo pipefail
 cd "$(dirname "$0")/.."
 bash scripts/install.sh || exit 1
 dotnet build CyteLin.slnx -nologo -v q || exit 1
+bash 003_CyteLinData/mariadb-start.sh --fresh || exit 1
 runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
 export MONO_IOMAP=all
 mono "$runner" tests/bin/Debug/net48/Tests.dll -noshadow -parallel none | tee /tmp/cytelin-tests.log

@@ -2434,6 +2434,7 @@ namespace CyteLin.Data
                                         da_consulta_destino_check.SelectCommand = cm_consulta_destino_check;
                                         cm_consulta_destino_check.Connection = cn_consulta_destino_check;
                                         cn_consulta_destino_check.Open();
+                                        da_consulta_destino_check.Fill(check);
                                         cn_consulta_destino_check.Close();
                                     }
                                 }
