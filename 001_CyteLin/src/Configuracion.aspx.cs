@@ -254,7 +254,7 @@ namespace CyteLin
                     }
                     else
                     {
-                        Response.Redirect("Inicio.aspx?m=3", false);
+                        Response.Redirect("Principal.aspx?m=3", false);
                     }
                 }
                 else
@@ -291,7 +291,7 @@ namespace CyteLin
                 {
                 }
                 // Mostrar pagina de error
-                Response.Redirect("Inicio.aspx?m=1", false);
+                Response.Redirect("Principal.aspx?m=1", false);
             }
         }
 

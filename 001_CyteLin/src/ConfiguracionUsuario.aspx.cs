@@ -145,7 +145,7 @@ namespace CyteLin
                     }
                     else
                     {
-                        Response.Redirect("Inicio.aspx?m=3", false);
+                        Response.Redirect("Principal.aspx?m=3", false);
                     }
                 }
                 else
@@ -182,7 +182,7 @@ namespace CyteLin
                 {
                 }
                 // Mostrar pagina de error
-                Response.Redirect("Inicio.aspx?m=1", false);
+                Response.Redirect("Principal.aspx?m=1", false);
             }
         }
 

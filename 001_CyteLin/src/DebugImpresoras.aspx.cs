@@ -101,7 +101,7 @@ namespace CyteLin
                     }
                     else
                     {
-                        Response.Redirect("Inicio.aspx?m=3", false);
+                        Response.Redirect("Principal.aspx?m=3", false);
                     }
                 }
                 else
@@ -140,7 +140,7 @@ namespace CyteLin
 
                 }
                 catch { }
-                Response.Redirect("Inicio.aspx?m=1", false);
+                Response.Redirect("Principal.aspx?m=1", false);
 
             }
         }

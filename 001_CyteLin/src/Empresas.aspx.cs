@@ -136,7 +136,7 @@ namespace CyteLin
                         // Passing false lets the request finish normally instead of throwing
                         // ThreadAbortException, so the outer catch is not triggered by the
                         // redirect itself.
-                        Response.Redirect("Inicio.aspx?m=3", false);
+                        Response.Redirect("Principal.aspx?m=3", false);
                     }
                 }
                 else
@@ -177,7 +177,7 @@ namespace CyteLin
                      
                 }
                 catch { }
-                Response.Redirect("Inicio.aspx?m=1", false);
+                Response.Redirect("Principal.aspx?m=1", false);
             }
         }
 

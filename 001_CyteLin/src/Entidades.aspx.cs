@@ -65,7 +65,7 @@ namespace CyteLin
                     if (Seguridad.VerificarSesion(usr, nom, 1, dat, ipmaquina))
                     {
                         // A decrypted cookie that is not numeric makes int.Parse throw, which
-                        // leads to the logging catch and Inicio.aspx?m=1.
+                        // leads to the logging catch and Principal.aspx?m=1.
                         Identidad _IdentidadSS = new Identidad(int.Parse(Globals.Enigma.Desencriptar(usr)), Globals.Enigma.Desencriptar(nom), int.Parse(Globals.Enigma.Desencriptar(dat)), Request.ServerVariables["REMOTE_ADDR"]);
                         // Re-sending the unchanged values with a new expiry renews the session on
                         // each request.
@@ -144,7 +144,7 @@ namespace CyteLin
                     }
                     else
                     {
-                        Response.Redirect("Inicio.aspx?m=3", false);
+                        Response.Redirect("Principal.aspx?m=3", false);
                     }
                 }
                 else
@@ -185,7 +185,7 @@ namespace CyteLin
                 {
                 }
 
-                Response.Redirect("Inicio.aspx?m=1", false);
+                Response.Redirect("Principal.aspx?m=1", false);
             }
         }
 

@@ -489,7 +489,7 @@ namespace CyteLin
                                 log.DataBaseLogError(excep);
                             }
                             catch { }
-                            Response.Redirect("Inicio.aspx?m=1", false);
+                            Response.Redirect("Principal.aspx?m=1", false);
                         }
                     }
                 }
@@ -522,7 +522,7 @@ namespace CyteLin
                     log.DataBaseLogError(excep);
                 }
                 catch { }
-                Response.Redirect("Inicio.aspx?m=1", false);
+                Response.Redirect("Principal.aspx?m=1", false);
             }
         }
 

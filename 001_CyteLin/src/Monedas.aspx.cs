@@ -61,7 +61,7 @@ namespace CyteLin
                     if (Seguridad.VerificarSesion(usr, nom, 980001, dat, ipmaquina))
                     {
                         // int.Parse throws if a decrypted cookie is not numeric. The catch below
-                        // then logs it and redirects to Inicio.aspx?m=1.
+                        // then logs it and redirects to Principal.aspx?m=1.
                         Identidad _IdentidadSS = new Identidad(int.Parse(Globals.Enigma.Desencriptar(usr)), Globals.Enigma.Desencriptar(nom), int.Parse(Globals.Enigma.Desencriptar(dat)), Request.ServerVariables["REMOTE_ADDR"]);
                         // Writing the same values back with a fresh expiry extends the session on
                         // every page load.
@@ -136,7 +136,7 @@ namespace CyteLin
                     }
                     else
                     {
-                        Response.Redirect("Inicio.aspx?m=3", false);
+                        Response.Redirect("Principal.aspx?m=3", false);
                     }
                 }
                 else
@@ -177,7 +177,7 @@ namespace CyteLin
                 {
                 }
 
-                Response.Redirect("Inicio.aspx?m=1", false);
+                Response.Redirect("Principal.aspx?m=1", false);
             }
         }
 

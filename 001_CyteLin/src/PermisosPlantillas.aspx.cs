@@ -87,7 +87,7 @@ namespace CyteLin
                         if (!String.IsNullOrEmpty(Request.QueryString["m"]))
                         {
                             // m is parsed again on each test, and a non-numeric m throws into the
-                            // outer catch, which redirects to Inicio.aspx?m=1. Codes 1, 2 and 3
+                            // outer catch, which redirects to Principal.aspx?m=1. Codes 1, 2 and 3
                             // flag a delete, update or insert success, and 5, 6 and 7 the matching
                             // failure. Any other number leaves every flag false.
                             if (Int32.Parse(Request.QueryString["m"]) == 1)
@@ -119,7 +119,7 @@ namespace CyteLin
                         cbPlanillas = HTMLSelects.Get_PlantillasCombo_JQ();
                     }
                     else
-                        Response.Redirect("Inicio.aspx?m=3", false);
+                        Response.Redirect("Principal.aspx?m=3", false);
                 }
                 else
                     Response.Redirect("Error.aspx?m=1", false);
@@ -154,7 +154,7 @@ namespace CyteLin
                 {
                     ;
                 }
-                Response.Redirect("Inicio.aspx?m=1", false);
+                Response.Redirect("Principal.aspx?m=1", false);
             }
         }
 

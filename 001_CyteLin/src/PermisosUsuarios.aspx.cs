@@ -88,7 +88,7 @@ namespace CyteLin
                         if (!String.IsNullOrEmpty(Request.QueryString["m"]))
                         {
                             // m is parsed again on each test, and a non-numeric m throws into the
-                            // outer catch, which redirects to Inicio.aspx?m=1 before the lists are
+                            // outer catch, which redirects to Principal.aspx?m=1 before the lists are
                             // loaded. Codes 1, 2 and 3 flag a delete, update or insert success,
                             // and 5, 6 and 7 the matching failure. Other numbers leave every flag
                             // false.
@@ -125,7 +125,7 @@ namespace CyteLin
                         cbUsuarios = HTMLSelects.Get_UsuariosCombo_JQ();
                     }
                     else
-                        Response.Redirect("Inicio.aspx?m=3", false);
+                        Response.Redirect("Principal.aspx?m=3", false);
                 }
                 else
                     Response.Redirect("Error.aspx?m=1", false);
@@ -161,7 +161,7 @@ namespace CyteLin
                 {
                     ;
                 }
-                Response.Redirect("Inicio.aspx?m=1", false);
+                Response.Redirect("Principal.aspx?m=1", false);
             }
         }
 

@@ -72,7 +72,7 @@ namespace CyteLin
                     if(Seguridad.VerificarSesion(cookieUser, cookieName, 1, cookieLevel, cookieAdddress))
                     {
                         // The decrypted id and level must be integers, or int.Parse throws and the
-                        // catch redirects to Inicio.aspx?m=1.
+                        // catch redirects to Principal.aspx?m=1.
                         Identidad Nidentidad = new Identidad(int.Parse(Enigma.Desencriptar(cookieUser)), Enigma.Desencriptar(cookieName), int.Parse(Enigma.Desencriptar(cookieLevel)), Request.ServerVariables["REMOTE_ADDR"]);
                         // Writing the same values back with a fresh expiry extends the session on
                         // each authorized request.
@@ -140,7 +140,7 @@ namespace CyteLin
 
                         cbTerminales = jqGridGenie.DataTableToJQGridCombo(HTMLSelects.Get_TerminalCombo_JQ());
                     }
-                    else Response.Redirect("Inicio.aspx?m=3", false);
+                    else Response.Redirect("Principal.aspx?m=3", false);
                 }
                 else Response.Redirect("Error.aspx?m=1", false);
             }
@@ -179,7 +179,7 @@ namespace CyteLin
                     //Ignorar error de grabado en tabla 
                 }
 
-                Response.Redirect("Inicio.aspx?m=1", false);
+                Response.Redirect("Principal.aspx?m=1", false);
             }
         }
         public void SetLanguage(int Language)

@@ -134,7 +134,7 @@ namespace CyteLin
                         // Passing false lets the request finish instead of throwing
                         // ThreadAbortException, so the outer catch is not triggered by the
                         // redirect itself.
-                        Response.Redirect("Inicio.aspx?m=3", false);
+                        Response.Redirect("Principal.aspx?m=3", false);
                     }
                 }
                 else
@@ -175,7 +175,7 @@ namespace CyteLin
                      
                 }
                 catch { }
-                Response.Redirect("Inicio.aspx?m=1", false);
+                Response.Redirect("Principal.aspx?m=1", false);
             }
         }
 

@@ -85,7 +85,7 @@ namespace CyteLin
                         if (!String.IsNullOrEmpty(Request.QueryString["m"]))
                         {
                             // m is parsed again on each test, and a non-numeric m throws into the
-                            // outer catch, which redirects to Inicio.aspx?m=1. Codes 1, 2 and 3
+                            // outer catch, which redirects to Principal.aspx?m=1. Codes 1, 2 and 3
                             // mark a delete, update or insert success, and 5, 6 and 7 the matching
                             // failure. Any other number leaves all flags false.
                             if (Int32.Parse(Request.QueryString["m"]) == 1)
@@ -114,7 +114,7 @@ namespace CyteLin
                         }
                     }
                     else
-                        Response.Redirect("Inicio.aspx?m=3", false);
+                        Response.Redirect("Principal.aspx?m=3", false);
                 }
                 else
                     Response.Redirect("Error.aspx?m=1", false);
@@ -150,7 +150,7 @@ namespace CyteLin
                 {
                     ;
                 }
-                Response.Redirect("Inicio.aspx?m=1", false);
+                Response.Redirect("Principal.aspx?m=1", false);
             }
         }
 

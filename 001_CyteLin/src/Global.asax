@@ -1,0 +1,1 @@
+<%@ Application Inherits="CyteLin.Global" Language="C#" %>
