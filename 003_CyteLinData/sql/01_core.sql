@@ -420,7 +420,7 @@ CREATE PROCEDURE WMAM_Operador_RepInfo(IN p_usuario TINYINT, IN p_clave TINYINT,
 BEGIN
   SELECT id_oper, nombre, descripcion, fecha_creac, fecha_clave, dias_clave, activo, cambio_clave, Fecha_acceso, admin
   FROM Usuario
-  WHERE eliminado = 0 AND (p_usuario = 0 OR activo = p_rusuario)
+  WHERE eliminado = 0 AND (p_usuario = 0 OR activo = (p_rusuario = 0))
     AND (p_clave = 0 OR (dias_clave > 0 AND DATE_ADD(fecha_clave, INTERVAL dias_clave DAY) < NOW()) = p_rclave)
   ORDER BY nombre;
 END$$

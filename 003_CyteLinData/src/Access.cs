@@ -2156,7 +2156,7 @@ namespace CyteLin.Data
 
                             //Log-Sheet
                             string Texto;
-                            if (elemento.eliminado == 0)
+                            if (elemento.eliminado == 1)
                                 Texto = "Eliminar";
                             else
                                 if (elemento.id_enla_datos == 0)
@@ -2591,7 +2591,7 @@ namespace CyteLin.Data
 
                             //Log-Sheet
                             string Texto;
-                            if (elemento.eliminado == 0)
+                            if (elemento.eliminado == 1)
                                 Texto = "Eliminar";
                             else
                                 if (elemento.id_server == 0)
@@ -3367,7 +3367,7 @@ namespace CyteLin.Data
 
                             //Log-Sheet
                             string Texto;
-                            if (elemento.eliminado == 0)
+                            if (elemento.eliminado == 1)
                                 Texto = "Eliminar";
                             else
                                 if (elemento.id_tip_oper == 0)

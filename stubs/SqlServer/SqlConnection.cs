@@ -56,6 +56,8 @@ namespace System.Data.SqlClient
             MySqlConnectionStringBuilder my = new MySqlConnectionStringBuilder();
             my.AllowUserVariables = true;
             my.ConvertZeroDateTime = true;
+            // the code's own transactions only; none of System.Transactions
+            my.AutoEnlist = false;
             foreach (string key in cs.Keys)
             {
                 string value = Convert.ToString(cs[key]).Trim();

@@ -1,0 +1,171 @@
+using System;
+using System.Data;
+using System.Web;
+using System.Web.UI;
+using CyteLin.Globals;
+using CyteLin.Objects;
+using CyteLin.Business;
+
+namespace CyteLin
+{
+    /// <summary>
+    /// Login page: the entity and database lists, user and password. A right login writes the
+    /// session cookies and goes on to Principal.aspx; a wrong one, or m=3, shows the
+    /// unauthorized-user message.
+    /// </summary>
+    public class Login : System.Web.UI.Page
+    {
+        public string LangCode = "es-NI";
+        public string ErrorMsg = "";
+        public string Juegos = "";
+
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            try
+            {
+                if (!string.IsNullOrEmpty(Request.QueryString["gl"]))
+                {
+                    try
+                    {
+                        int Language = int.Parse(Request.QueryString["gl"]);
+                        SetLanguage(Language);
+                    }
+                    catch
+                    {
+                    }
+                }
+
+                Localize();
+
+                if (Seguridad.CargarConfiguracionManagement() == 1)
+                {
+                    Juegos = HTMLSelects.JuegosDatos();
+
+                    if ("3".Equals(Request.QueryString["m"]))
+                    {
+                        ErrorMsg = L.ERR("LblGENUnauthorizedUser");
+                    }
+
+                    if (IsPostBack)
+                    {
+                        string Usuario = Request.Form["txtUsuario"];
+                        int IdDatos = 0;
+                        int.TryParse(Request.Form["cbDatos"], out IdDatos);
+
+                        int IdOperador = Autenticar(Usuario, Request.Form["txtPassword"], IdDatos);
+
+                        if (IdOperador > 0)
+                        {
+                            Identidad Usr = new Identidad(IdOperador, Usuario, IdDatos, Request.ServerVariables["REMOTE_ADDR"]);
+
+                            Response.Cookies[Parametros.COOKIE_USR].Value = Enigma.Encriptar(IdOperador.ToString());
+                            Response.Cookies[Parametros.COOKIE_NOM].Value = Enigma.Encriptar(Usuario);
+                            Response.Cookies[Parametros.COOKIE_DAT].Value = Enigma.Encriptar(IdDatos.ToString());
+                            Response.Cookies[Parametros.COOKIE_USR].Expires = Seguridad.TiempoSesion(Usr);
+                            Response.Cookies[Parametros.COOKIE_NOM].Expires = Seguridad.TiempoSesion(Usr);
+                            Response.Cookies[Parametros.COOKIE_DAT].Expires = Seguridad.TiempoSesion(Usr);
+
+                            Response.Redirect("Principal.aspx", false);
+                        }
+                        else
+                        {
+                            ErrorMsg = L.ERR("LblGENUnauthorizedUser");
+                        }
+                    }
+                }
+                else
+                {
+                    Response.Redirect("Error.aspx?m=1", false);
+                }
+            }
+            catch (Exception ex)
+            {
+                Memoria.Error = ex.Message;
+
+                string method = System.Reflection.MethodBase.GetCurrentMethod().Name;
+                string xBuild = string.Format(MssgTrace.Trace_Message_Error, method, ex.ToString());
+                LogGenie.ErrorLogSave(ex.Message, 16, xBuild, System.Diagnostics.TraceEventType.Error);
+
+                try
+                {
+                    Excepcion XLog = new Excepcion();
+                    XLog.EventID = 0;
+                    XLog.Priority = 16;
+                    XLog.Severity = System.Diagnostics.TraceEventType.Error;
+                    XLog.Title = ex.Message;
+                    XLog.Timestamp = DateTime.Now;
+                    XLog.MachineName = System.Environment.MachineName;
+                    XLog.AppDomainName = System.Environment.UserDomainName;
+                    XLog.ProcessID = string.Empty;
+                    XLog.ProcessName = System.Environment.CommandLine;
+                    XLog.ThreadName = string.Empty;
+                    XLog.Message = ex.ToString();
+
+                    Logica dbLogs = new Logica();
+                    dbLogs.DataBaseLogError(XLog);
+                }
+                catch { }
+
+                Response.Redirect("Error.aspx?m=1", false);
+            }
+        }
+
+        /// <summary>
+        /// The operator's id when user and password are right and the operator may use the
+        /// database IdDatos; otherwise 0.
+        /// </summary>
+        public static int Autenticar(string Usuario, string Pass, int IdDatos)
+        {
+            if (Seguridad.AutenticarUsuario(Usuario, Pass) != 1)
+                return 0;
+
+            foreach (DataRow drFila in Logica.GetOperadores().Rows)
+            {
+                if (string.Equals(drFila["nombre"].ToString(), Usuario, StringComparison.OrdinalIgnoreCase))
+                {
+                    int IdOperador = int.Parse(drFila["id_oper"].ToString());
+                    return Seguridad.AutorizarAccesoDatos(IdOperador, IdDatos) ? IdOperador : 0;
+                }
+            }
+            return 0;
+        }
+
+        public void SetLanguage(int Language)
+        {
+            HttpCookie langCookie = new HttpCookie(Parametros.COOKIE_LAN);
+            langCookie.Value = Parametros.GetLanguage(Language);
+            Response.SetCookie(langCookie);
+
+            string returnUrl = HttpContext.Current.Request.Url.ToString();
+
+            if (returnUrl.Contains("?"))
+                returnUrl = returnUrl.Substring(0, returnUrl.IndexOf("?"));
+
+            Response.Redirect(returnUrl, false);
+        }
+
+        public void Localize()
+        {
+            try
+            {
+                HttpCookie reqCookies = Request.Cookies[Parametros.COOKIE_LAN];
+
+                LangCode = System.Configuration.ConfigurationManager.AppSettings["DefaultLang"].ToString();
+
+                try
+                {
+                    LangCode = reqCookies.Value;
+                }
+                catch (Exception)
+                {
+                }
+            }
+            catch (Exception Err)
+            {
+                string method = System.Reflection.MethodBase.GetCurrentMethod().Name;
+                string xBuild = string.Format(MssgTrace.Trace_Message_Error, method, Err.ToString());
+                LogGenie.ErrorLogSave(Err.Message, 16, xBuild, System.Diagnostics.TraceEventType.Error);
+            }
+        }
+    }
+}

@@ -1,0 +1,38 @@
+using System;
+using Xunit;
+
+namespace CyteLin.Tests
+{
+    // The rule of Login.aspx (Login.Autenticar): password, operator and database. Needs the database
+    // of 003_CyteLinData/mariadb-start.sh and the settings of App.config.
+    public class LoginTests
+    {
+        private readonly Maestro m = new Maestro();
+        private static readonly string U = SesionMaestro.U, N = SesionMaestro.N, D = SesionMaestro.D, I = SesionMaestro.I;
+
+        [Fact]
+        public void AutenticarDaElIdDelOperadorConSuClaveYSuBase()
+        {
+            string nombre = "t" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            string id = m.PutUsuario("0", nombre, "Prueba", "clave", "", "", "0", "1", "0", "", "0", "", "", "", "", "", "", "0", U, N, D, I, "es-NI");
+            m.PutPermisosDatosUsuario("1", id, "0", U, N, D, I, "es-NI");
+
+            Assert.Equal(int.Parse(id), Login.Autenticar(nombre, "clave", 1));
+        }
+
+        [Fact]
+        public void AutenticarRechazaUnaClaveIncorrecta()
+        {
+            Assert.Equal(0, Login.Autenticar("admin", "otra", 1));
+        }
+
+        [Fact]
+        public void AutenticarRechazaUnaBaseQueElOperadorNoPuedeUsar()
+        {
+            string desc = "L" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            int datos = int.Parse(m.PutDatos("0", "1", "2", "CyteConta", desc, "", "cytelin", "cytelin", "127.0.0.1,3407", "", "", "", "0", U, N, D, I, "es-NI"));
+
+            Assert.Equal(0, Login.Autenticar("admin", "admin", datos));
+        }
+    }
+}
