@@ -29,7 +29,7 @@ namespace CyteLin.Data
 
             return ds;
         }
-        private static DataTable Consultar(SqlCommand cm)
+        internal static DataTable Consultar(SqlCommand cm)
         {
             return ConsultarDS(cm).Tables[0];
         }

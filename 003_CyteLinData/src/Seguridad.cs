@@ -9,22 +9,6 @@ namespace CyteLin.Data
 {
     public class Seguridad
     {
-        private static DataTable Consultar(SqlCommand cm)
-        {
-            DataTable dt = new DataTable();
-            SqlConnection cn = new SqlConnection(Configuracion.CONEXION_MAIN());
-            SqlDataAdapter da = new SqlDataAdapter();
-
-            da.SelectCommand = cm;
-            cm.Connection = cn;
-
-            cn.Open();
-            da.Fill(dt);
-            cn.Close();
-
-            return dt;
-        }
-
         /// <summary>
         /// 1 si el operador tiene la opción (permiso propio o de su plantilla), si no 0
         /// </summary>
@@ -35,7 +19,7 @@ namespace CyteLin.Data
                                            "WHERE u.id_oper = @IdUsuario AND t.id_opc = @Opcion");
             cm.Parameters.Add("@IdUsuario", SqlDbType.Int).Value = IdUsuario;
             cm.Parameters.Add("@Opcion", SqlDbType.Int).Value = Opcion;
-            return Consultar(cm).Rows.Count > 0 ? 1 : 0;
+            return External.Consultar(cm).Rows.Count > 0 ? 1 : 0;
         }
 
         /// <summary>
@@ -66,7 +50,7 @@ namespace CyteLin.Data
             SqlCommand cm = new SqlCommand("SELECT id_oper FROM Usuario WHERE nombre = @nombre AND password = @password AND activo = 1 AND eliminado = 0" + Condicion);
             cm.Parameters.Add("@nombre", SqlDbType.VarChar, 50).Value = Usuario;
             cm.Parameters.Add("@password", SqlDbType.VarChar, 30).Value = PassED(Pass);
-            return Consultar(cm).Rows.Count > 0 ? 1 : -1;
+            return External.Consultar(cm).Rows.Count > 0 ? 1 : -1;
         }
 
         /// <summary>
@@ -80,7 +64,7 @@ namespace CyteLin.Data
                                            "WHERE u.id_oper = @IdUsuario AND t.id_datos = d.id_datos))");
             cm.Parameters.Add("@IdUsuario", SqlDbType.Int).Value = IdUsuario;
             cm.Parameters.Add("@IdDatos", SqlDbType.Int).Value = IdDatos;
-            return Consultar(cm).Rows.Count > 0;
+            return External.Consultar(cm).Rows.Count > 0;
         }
 
         /// <summary>
@@ -97,7 +81,7 @@ namespace CyteLin.Data
                                            "FROM Datos d LEFT JOIN Datos a ON a.id_juego = d.id_juego AND a.id_modulo = 2 AND a.eliminado = 0 " +
                                            "WHERE d.id_datos = @IdDatos");
             cm.Parameters.Add("@IdDatos", SqlDbType.Int).Value = IdDatos;
-            DataRow r = Consultar(cm).Rows[0];
+            DataRow r = External.Consultar(cm).Rows[0];
 
             Cache cache = MainCache.GetCache(IdUsuario);
             if (r["tiempo_sesion"] != DBNull.Value)
@@ -125,7 +109,7 @@ namespace CyteLin.Data
             SqlCommand cm = new SqlCommand("SELECT id_terminal FROM Terminales WHERE activa = 1 AND (nombre = @Terminal OR nombre = @IP)");
             cm.Parameters.Add("@Terminal", SqlDbType.VarChar, 100).Value = Terminal;
             cm.Parameters.Add("@IP", SqlDbType.VarChar, 100).Value = IP;
-            return Consultar(cm).Rows.Count > 0;
+            return External.Consultar(cm).Rows.Count > 0;
         }
 
         /// <summary>
@@ -133,7 +117,7 @@ namespace CyteLin.Data
         /// </summary>
         public static void CargarConfiguracionManagement()
         {
-            DataTable dt = Consultar(new SqlCommand("SELECT Captcha FROM WebConfig WHERE IdConfigWeb = 94"));
+            DataTable dt = External.Consultar(new SqlCommand("SELECT Captcha FROM WebConfig WHERE IdConfigWeb = 94"));
             if (dt.Rows.Count > 0)
                 Globals.Memoria.CAPTCHA = bool.Parse(dt.Rows[0]["Captcha"].ToString());
         }
