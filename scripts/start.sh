@@ -10,6 +10,8 @@ run="$root/run"; web="$root/001_CyteLin/src"
 bash scripts/install.sh
 dll="$web/bin/CyteLin.dll"
 if [ ! -f "$dll" ] || [ -n "$(find . -name '*.cs*' -newer "$dll" -not -path './run/*' -not -path '*/obj/*' -not -path '*/bin/*' | head -1)" ]; then
+  # Mono's web server may crash when its bin/ changes under it: stop it for the build
+  [ -f "$run/fastcgi.pid" ] && kill "$(cat "$run/fastcgi.pid")" 2>/dev/null && sleep 1
   dotnet build CyteLin.slnx -nologo -v q
 fi
 bash 003_CyteLinData/mariadb-start.sh
