@@ -23,7 +23,8 @@ namespace CyteLin.Tests
         public void LogSheetPaginaHastaElTotalDePaginas()
         {
             Identidad iden = new Identidad(1, "admin", 1, "127.0.0.1");
-            int total = int.Parse(Logica.GetLogSheet(new DateTime(2000, 1, 1), DateTime.Today, 1, iden).Rows[0]["Total"].ToString());
+            var log = Logica.GetLogSheet(new DateTime(2000, 1, 1), DateTime.Today, 1, iden).Rows;
+            int total = log.Count == 0 ? 1 : int.Parse(log[0]["Total"].ToString());
 
             string tabla = Tablas.LogSheet(new DateTime(2000, 1, 1), DateTime.Today, 1, iden);
 

@@ -85,8 +85,10 @@ namespace CyteLin.Tests
         [Fact]
         public void EnlacesCreaElEnlace()
         {
-            int id = Id(m.PutEnlace("0", "2", "3", "0", U, N, D, I, "es-NI"));
-            Assert.Equal(new object[] { id.ToString(), "2", "3", "0" }, SesionMaestro.Filas(m.GetEnlace("0", "", U, N, D, I, "es-NI"))[id.ToString()]);
+            string origen = Id(m.PutDatos("0", "1", "0", "CyteConta", Nuevo("O"), "", "cytelin", "cytelin", "127.0.0.1,3407", "", "", "", "0", U, N, D, I, "es-NI")).ToString();
+            string destino = Id(m.PutDatos("0", "1", "0", "CyteInventario", Nuevo("D"), "", "cytelin", "cytelin", "127.0.0.1,3407", "", "", "", "0", U, N, D, I, "es-NI")).ToString();
+            int id = Id(m.PutEnlace("0", origen, destino, "0", U, N, D, I, "es-NI"));
+            Assert.Equal(new object[] { id.ToString(), origen, destino, "0" }, SesionMaestro.Filas(m.GetEnlace("0", "", U, N, D, I, "es-NI"))[id.ToString()]);
         }
 
         [Fact]
