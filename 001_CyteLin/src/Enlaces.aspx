@@ -24,12 +24,6 @@ $(function () {
         putArgs: function (f, eliminar) {
             return { id_enla_datos: f.id_enla_datos, id_datos_origen: f.id_datos_origen, id_datos_destino: f.id_datos_destino, Eliminado: eliminar ? 1 : 0 };
         },
-        // creating or deleting a link also links (or unlinks) the two databases
-        despues: function (f, eliminar) {
-            if (eliminar || f.id_enla_datos === 0) {
-                Cyte.llamar('PutEnlace_Entre_Bases', this.putArgs(f, eliminar), function () { });
-            }
-        },
         caption: '<%= L.TIT("EnlacesModulos") %>'
     });
 });

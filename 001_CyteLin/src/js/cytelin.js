@@ -32,7 +32,7 @@ Cyte.llamar = function (operacion, args, alTerminar) {
 
 // A jqGrid filled from the Get operation o.get; add, edit and delete send one row to o.put
 // through Cyte.llamar, then the grid is reloaded from the Get. o.add / o.del false leave out the
-// button where the Put can't do it; o.despues(fila, eliminar) runs after a Put that succeeded.
+// button where the Put can't do it.
 Cyte.grid = function (selector, o) {
     var $g = $(selector), clave = o.colModel[0].name;
     var enviar = function (ajax) {
@@ -42,12 +42,7 @@ Cyte.grid = function (selector, o) {
             if (nuevo) {
                 fila[clave] = 0;
             }
-            Cyte.llamar(o.put, o.putArgs(fila, datos.oper === 'del'), function (d) {
-                if (isNaN(parseInt(d, 10))) {
-                    $('#MensajeServicio').html(d);
-                } else if (o.despues) {
-                    o.despues(fila, datos.oper === 'del');
-                }
+            Cyte.llamar(o.put, o.putArgs(fila, datos.oper === 'del'), function () {
                 Cyte.recargar(selector);
             });
         });
