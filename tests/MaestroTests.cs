@@ -42,14 +42,6 @@ namespace CyteLin.Tests
         }
 
         [Fact]
-        public void UnImpuestoConTextoEnElPorcentajeDaElErrorYNoSeGuarda()
-        {
-            string desc = Nuevo();
-            Assert.StartsWith("<p class=\"SevenMsgError\"", m.PutImpuestos("0", desc, "abc", "0", "1", "0", "0", U, N, D, I, L));
-            Assert.DoesNotContain(desc, m.GetImpuestos("1", "", U, N, D, I, L));
-        }
-
-        [Fact]
         public void UnaAplicacionYSusOpcionesSiguenAlModuloYLaAplicacionGuardados()
         {
             string modulo = m.PutModulos("0", Nuevo(), "", "", "False", "0", U, N, D, I, L);

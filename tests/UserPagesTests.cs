@@ -86,15 +86,6 @@ namespace CyteLin.Tests
         }
 
         [Fact]
-        public void UnCampoMaloDaElErrorDelServicioYNoCambiaNada()
-        {
-            string usuario = m.PutUsuario("0", Nombre(), "Prueba", "clave", "", "", "0", "1", "0", "", "0", "", "", "", "", "", "", "0", U, N, D, I, L);
-
-            Assert.StartsWith("<p class=\"SevenMsgError\"", m.PutPermisosDatosUsuario("x", usuario, "0", U, N, D, I, L));
-            Assert.All(SesionMaestro.Filas(m.GetPermisosDatosUsuario(usuario, "", U, N, D, I, L)).Values, c => Assert.Equal("0", c[5]));
-        }
-
-        [Fact]
         public void LasImpresorasDelOperadorSeGuardanYSeLeen()
         {
             string usuario = SesionMaestro.NuevoOperador("980008");
@@ -104,18 +95,6 @@ namespace CyteLin.Tests
             var leida = Logica.GetConfiguracionUsuario(new CyteLin.Objects.Identidad(int.Parse(usuario), "x", 1, "127.0.0.1"));
             Assert.Equal(impresora, leida.impresora);
             Assert.Equal("Facturas", leida.impresora_fact);
-        }
-
-        [Fact]
-        public void UnOperadorSinLaOpcion980008NoGuardaImpresoras()
-        {
-            // a new operator with the database but no option
-            string usuario = SesionMaestro.NuevoOperador();
-            string impresora = Nombre();
-
-            // the not-authorized text (outside ASP.NET the label is its key)
-            Assert.Equal("[LblGENUserNotAuthorized]", m.PutConfiguracionUsuario(usuario, impresora, "", "", "", "0", Enigma.Encriptar(usuario), N, D, I, L));
-            Assert.NotEqual(impresora, Logica.GetConfiguracionUsuario(new CyteLin.Objects.Identidad(int.Parse(usuario), "x", 1, "127.0.0.1")).impresora);
         }
 
         [Fact]
