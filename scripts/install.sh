@@ -1,7 +1,7 @@
 #!/usr/bin/env bash
 # Installs what building, testing and running CyteLin need on a Debian 12 machine: Mono (runtime,
 # System.Web/ServiceModel and the compiler ASP.NET uses for markup), the FastCGI server, nginx,
-# MariaDB, CUPS with a file printer, and the front end's npm packages into the web root.
+# MariaDB, and the front end's npm packages into the web root (CUPS: stubs/printer/start.sh).
 set -euo pipefail
 cd "$(dirname "$0")/.."
 need=()

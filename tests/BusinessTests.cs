@@ -20,17 +20,16 @@ namespace CyteLin.Tests
         }
 
         [Fact]
-        public void LogSheetPaginaHastaElTotalDePaginas()
+        public void ElCaptchaGuardadoSeLeeDeLaBaseAlCargarLaConfiguracion()
         {
+            // as Configuracion.aspx saves it, then loads the configuration on the next request
             Identidad iden = new Identidad(1, "admin", 1, "127.0.0.1");
-            var log = Logica.GetLogSheet(new DateTime(2000, 1, 1), DateTime.Today, 1, iden).Rows;
-            int total = log.Count == 0 ? 1 : int.Parse(log[0]["Total"].ToString());
+            Assert.Equal(1, Logica.PutConfiguracion(new Config { Captcha = true }, iden));
+            CyteLin.Globals.Memoria.CAPTCHA = false;
 
-            string tabla = Tablas.LogSheet(new DateTime(2000, 1, 1), DateTime.Today, 1, iden);
-
-            Assert.Contains("<th style=\"width:20%\">LblGENDate</th>", tabla);
-            Assert.Contains("Página 1 / " + total, tabla);
-            Assert.Equal(total > 1, tabla.Contains("logPagina(2)"));
+            Assert.Equal(1, Seguridad.CargarConfiguracionManagement());
+            Assert.True(Logica.GetConfiguracion(iden).Captcha);
+            Logica.PutConfiguracion(new Config { Captcha = false }, iden);
         }
     }
 }

@@ -62,14 +62,14 @@ namespace CyteLin.Tests
             string desc = Nuevo("J");
             string juego = Id(m.PutEntidades("0", desc, "1", "1", "0", "0", U, N, D, I, "es-NI")).ToString();
             Assert.Contains("\"" + desc + "\"", m.GetEntidades("0", "", U, N, D, I, "es-NI"));
-            Id(m.PutDatos("0", juego, "2", "CyteConta", desc, "", "cytelin", "cytelin", "127.0.0.1,3407", "", "", "", "0", U, N, D, I, "es-NI"));
+            Id(m.PutDatos("0", juego, "2", "CyteConta", desc, "", "cytelin", "cytelin", CyteLin.Data.Configuracion.DBMS, "", "", "", "0", U, N, D, I, "es-NI"));
             Assert.Contains("\"" + desc + "\"", m.GetDatos(juego, "", U, N, D, I, "es-NI"));
         }
 
         [Fact]
         public void FechaHoteleraDeUnaBaseDelHotel()
         {
-            Assert.Contains("\"records\":1", m.GetFechaHotelera("127.0.0.1,3407", "CyteHotel", "cytelin", "cytelin", "", U, N, D, I, "es-NI"));
+            Assert.Contains("\"records\":1", m.GetFechaHotelera(CyteLin.Data.Configuracion.DBMS, "CyteHotel", "cytelin", "cytelin", "", U, N, D, I, "es-NI"));
         }
 
         [Fact]
@@ -85,8 +85,8 @@ namespace CyteLin.Tests
         [Fact]
         public void EnlacesCreaElEnlace()
         {
-            string origen = Id(m.PutDatos("0", "1", "0", "CyteConta", Nuevo("O"), "", "cytelin", "cytelin", "127.0.0.1,3407", "", "", "", "0", U, N, D, I, "es-NI")).ToString();
-            string destino = Id(m.PutDatos("0", "1", "0", "CyteInventario", Nuevo("D"), "", "cytelin", "cytelin", "127.0.0.1,3407", "", "", "", "0", U, N, D, I, "es-NI")).ToString();
+            string origen = Id(m.PutDatos("0", "1", "0", "CyteConta", Nuevo("O"), "", "cytelin", "cytelin", CyteLin.Data.Configuracion.DBMS, "", "", "", "0", U, N, D, I, "es-NI")).ToString();
+            string destino = Id(m.PutDatos("0", "1", "0", "CyteInventario", Nuevo("D"), "", "cytelin", "cytelin", CyteLin.Data.Configuracion.DBMS, "", "", "", "0", U, N, D, I, "es-NI")).ToString();
             int id = Id(m.PutEnlace("0", origen, destino, "0", U, N, D, I, "es-NI"));
             Assert.Equal(new object[] { id.ToString(), origen, destino, "0" }, SesionMaestro.Filas(m.GetEnlace("0", "", U, N, D, I, "es-NI"))[id.ToString()]);
         }

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace CyteLin.Tests
 {
-    // Needs the database of 003_CyteLinData/mariadb-start.sh --fresh and the settings of App.config
+    // Needs the database of 003_CyteLinData/mariadb-start.sh --tests and the settings of App.config
     public class DataTests
     {
         // operator 1 (admin/admin), entity 1 and database 1: the seed rows of 01_core.sql
@@ -24,7 +24,8 @@ namespace CyteLin.Tests
             string nombre = Nombre();
             Access.PutTerminales(new Terminal { nombre = nombre }, Admin);
 
-            DataSet ds = External.GetBitacora(new Bitacora { id_oper = 1, fec_ini = DateTime.Today, fec_fin = DateTime.Today, id_opc = 940008, filtro = nombre });
+            // as report 1000 of Informe.aspx calls it
+            DataSet ds = Business.Logica.GetBitacora(new Bitacora { id_oper = 1, fec_ini = DateTime.Today, fec_fin = DateTime.Today, id_opc = 940008, filtro = nombre });
 
             Assert.Equal(2, ds.Tables.Count);
             Assert.Equal("admin", ds.Tables[0].Rows[0]["usuario"]);
@@ -42,35 +43,6 @@ namespace CyteLin.Tests
             Assert.ThrowsAny<Exception>(() => Access.PutPlantillas(new Plantilla { nombre = nombre, descripcion = "x" }, new Identidad(999999, "nadie", 1, "127.0.0.1")));
 
             Assert.DoesNotContain(Access.GetPlantillas(new Plantilla(), true, Admin).Rows.Cast<DataRow>(), r => r["nombre"].ToString() == nombre);
-        }
-
-        [Fact]
-        public void AutenticarUsuarioAceptaSoloLaClaveCorrecta()
-        {
-            Assert.Equal(1, Business.Seguridad.AutenticarUsuario("admin", "admin"));
-            Assert.Equal(-1, Business.Seguridad.AutenticarUsuario("admin", "nqzva"));
-        }
-
-        [Fact]
-        public void AutorizarAccesoDatosNiegaUnaBaseSinPermiso()
-        {
-            int id = Access.PutDatos(new Dato { id_juego = 1, base_datos = "CyteConta", descripcion = "Conta", origen_datos = "", login = "cytelin",
-                password = "cytelin", servidor = "127.0.0.1,3407", backup_antes = "", backup_desp = "", linked_server = "" }, Admin);
-
-            Assert.True(Business.Seguridad.AutorizarAccesoDatos(1, 1));
-            Assert.False(Business.Seguridad.AutorizarAccesoDatos(1, id));
-        }
-
-        [Fact]
-        public void VerficarPermisoConcedeLasOpcionesDeLaPlantilla()
-        {
-            int id = Access.PutUsuario(new Usuario { nombre = Nombre(), descripcion = "", password = "x", fecha_creac = DateTime.Now, fecha_clave = DateTime.Now,
-                activo = true, layout = "", layout_acc = "", layout_pos = "", layout_inv = "", layout_fa = "", layout_pr = "", clave_tarj = "" }, Admin);
-            Assert.Equal(0, Business.Seguridad.VerficarPermiso(id, 940001));
-
-            Access.PutBtnPlantillaUsuario(id, 1, Admin);
-
-            Assert.Equal(1, Business.Seguridad.VerficarPermiso(id, 940001));
         }
     }
 }

@@ -1,4 +1,6 @@
+using System;
 using System.Data;
+using System.Linq;
 using CyteLin.Business;
 using CyteLin.Objects;
 using Xunit;
@@ -10,7 +12,7 @@ namespace CyteLin.Tests
     {
         private static int Base(string nombre, Identidad iden)
         {
-            return Logica.PutDatos(new Dato(0, 1, 0, nombre, nombre, "cytelin", "cytelin", "127.0.0.1,3407", nombre, "", "", "", 0), iden);
+            return Logica.PutDatos(new Dato(0, 1, 0, nombre, nombre, "cytelin", "cytelin", CyteLin.Data.Configuracion.DBMS, nombre, "", "", "", 0), iden);
         }
 
         [Fact]
@@ -20,12 +22,16 @@ namespace CyteLin.Tests
             Enlace enlace = new Enlace(0, Base("CyteHotelero", iden), Base("CyteHotel", iden), 0);
             string vista = "SELECT * FROM CyteHotelero.Folios_CyteHotel";
 
-            Logica.PutEnlace_Entre_Bases(enlace, iden);
+            // as Enlaces.aspx saves and deletes it (Maestro.PutEnlace)
+            enlace.id_enla_datos = Logica.PutEnlace(enlace, iden);
             Assert.NotEmpty(Logica.GetInfo(vista, iden).Rows);
 
             enlace.eliminado = 1;
-            Logica.PutEnlace_Entre_Bases(enlace, iden);
-            Assert.ThrowsAny<System.Exception>(() => Logica.GetInfo(vista, iden));
+            Logica.PutEnlace(enlace, iden);
+            Assert.ThrowsAny<Exception>(() => Logica.GetInfo(vista, iden));
+            var log = Logica.GetLogSheet(DateTime.Today, DateTime.Today, 1, iden).Rows.Cast<DataRow>().Select(r => r["observaciones"].ToString()).ToList();
+            Assert.Contains(log, t => t.StartsWith("Crear Enlace [0 - " + enlace.id_datos_origen + " - "));
+            Assert.Contains(log, t => t.StartsWith("Eliminar Enlace [" + enlace.id_enla_datos + " - "));
         }
     }
 }

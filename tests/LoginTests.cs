@@ -30,7 +30,7 @@ namespace CyteLin.Tests
         public void AutenticarRechazaUnaBaseQueElOperadorNoPuedeUsar()
         {
             string desc = "L" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            int datos = int.Parse(m.PutDatos("0", "1", "2", "CyteConta", desc, "", "cytelin", "cytelin", "127.0.0.1,3407", "", "", "", "0", U, N, D, I, "es-NI"));
+            int datos = int.Parse(m.PutDatos("0", "1", "2", "CyteConta", desc, "", "cytelin", "cytelin", CyteLin.Data.Configuracion.DBMS, "", "", "", "0", U, N, D, I, "es-NI"));
 
             Assert.Equal(0, Login.Autenticar("admin", "admin", datos));
         }

@@ -4,8 +4,9 @@ using Xunit;
 
 namespace CyteLin.Tests
 {
-    // Maestro.svc's operations that no page of this project calls, called as a page would (session:
-    // SesionMaestro in UserPagesTests.cs). Needs the database of 003_CyteLinData/mariadb-start.sh.
+    // Maestro.svc's operations that no other test covers: the database list of Login.aspx, the option
+    // holders of the permission pages, nationalities, taxes, modules and the menu, called as a page
+    // would (session: SesionMaestro in UserPagesTests.cs). Needs the database of 003_CyteLinData/mariadb-start.sh.
     public class MaestroTests
     {
         private readonly Maestro m = new Maestro();

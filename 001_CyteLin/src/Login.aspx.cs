@@ -15,7 +15,6 @@ namespace CyteLin
     /// </summary>
     public class Login : System.Web.UI.Page
     {
-        public string LangCode = "es-NI";
         public string ErrorMsg = "";
         public string Juegos = "";
 
@@ -34,8 +33,6 @@ namespace CyteLin
                     {
                     }
                 }
-
-                Localize();
 
                 if (Seguridad.CargarConfiguracionManagement() == 1)
                 {
@@ -142,30 +139,6 @@ namespace CyteLin
                 returnUrl = returnUrl.Substring(0, returnUrl.IndexOf("?"));
 
             Response.Redirect(returnUrl, false);
-        }
-
-        public void Localize()
-        {
-            try
-            {
-                HttpCookie reqCookies = Request.Cookies[Parametros.COOKIE_LAN];
-
-                LangCode = System.Configuration.ConfigurationManager.AppSettings["DefaultLang"].ToString();
-
-                try
-                {
-                    LangCode = reqCookies.Value;
-                }
-                catch (Exception)
-                {
-                }
-            }
-            catch (Exception Err)
-            {
-                string method = System.Reflection.MethodBase.GetCurrentMethod().Name;
-                string xBuild = string.Format(MssgTrace.Trace_Message_Error, method, Err.ToString());
-                LogGenie.ErrorLogSave(Err.Message, 16, xBuild, System.Diagnostics.TraceEventType.Error);
-            }
         }
     }
 }

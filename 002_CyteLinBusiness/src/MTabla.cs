@@ -1,15 +1,13 @@
 using System;
 using System.Data;
 using System.Text;
-using System.Web;
 
 namespace Maestro
 {
     /// <summary>
     /// An HTML table of Datos with a pager. NombreCols holds label keys that the caller replaces,
-    /// AnchoCols the column widths in percent. The pager and the action cells call the page's
-    /// functions named after Nombre: NombrePagina(n), NombreEditar(id), NombreEliminar(id),
-    /// NombreImprimir(id), the id being the first column.
+    /// AnchoCols the column widths in percent. The pager calls the page's function NombrePagina(n).
+    /// Its only caller shows every column and no action cells (Edita, Elimina, Imprime false).
     /// </summary>
     public class MTabla
     {
@@ -26,24 +24,16 @@ namespace Maestro
 
         public string Generar()
         {
-            int primera = MostrarPrimaria ? 0 : 1;
             StringBuilder sb = new StringBuilder();
             sb.Append("<table id=\"" + Nombre + "\" class=\"MTabla\" style=\"width:100%\"><thead><tr>");
-            for (int c = primera; c < Datos.Columns.Count; c++)
+            for (int c = 0; c < Datos.Columns.Count; c++)
                 sb.Append("<th style=\"width:" + AnchoCols[c] + "%\">" + NombreCols[c] + "</th>");
             sb.Append("</tr></thead><tbody>");
             foreach (DataRow fila in Datos.Rows)
             {
-                string id = HttpUtility.JavaScriptStringEncode(fila[0].ToString());
                 sb.Append("<tr>");
-                for (int c = primera; c < Datos.Columns.Count; c++)
+                for (int c = 0; c < Datos.Columns.Count; c++)
                     sb.Append("<td>" + fila[c] + "</td>");
-                if (Edita)
-                    sb.Append("<td><a href=\"javascript:" + Nombre + "Editar('" + id + "');\">[*]</a></td>");
-                if (Elimina)
-                    sb.Append("<td><a href=\"javascript:" + Nombre + "Eliminar('" + id + "');\">[x]</a></td>");
-                if (Imprime)
-                    sb.Append("<td><a href=\"javascript:" + Nombre + "Imprimir('" + id + "');\">[#]</a></td>");
                 sb.Append("</tr>");
             }
             sb.Append("</tbody></table><div class=\"MTablaPager\">");

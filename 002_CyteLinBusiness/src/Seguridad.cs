@@ -14,7 +14,7 @@ namespace CyteLin.Business
         /// <summary>
         /// What CargarConfiguracionManagement returns: SEGURIDAD_LIBERADA on success.
         /// </summary>
-        public enum ESTADOS { SEGURIDAD_BLOQUEADA = -1, SEGURIDAD_LIBERADA = 1 }
+        public enum ESTADOS { SEGURIDAD_LIBERADA = 1 }
 
         #region Metodos de Seguridad
 

@@ -1,5 +1,5 @@
--- CyteLin management database (CyteLinMan), core part: tables, procedures and seed rows.
--- MariaDB dialect; loaded by 003_CyteLinData/mariadb-start.sh --fresh after CREATE DATABASE.
+-- CyteLin management database (CyteLinMan; the tests' CyteLinTest), core part: tables, procedures and seed rows.
+-- MariaDB dialect; loaded by 003_CyteLinData/mariadb-start.sh (--fresh, --tests) after CREATE DATABASE.
 -- Flags whose meaning the code inverts: Terminales.activa and Juegos_Datos.activo are 1 for a
 -- usable row (their combos read = 1), while the Put procedures receive the page's "delete" flag in
 -- @activa/@activo; Modulo.activo is stored as given (its combo reads = 0, its Put logs it as delete).
@@ -637,9 +637,11 @@ INSERT INTO Juegos_Datos (id_juego, descripcion, activo, log_sheet, front_princi
 INSERT INTO Modulo (id_modulo, desc_modulo) VALUES
   (1, 'PMS'), (2, 'Contabilidad'), (3, 'Hotelero'), (4, 'Inventario'), (8, 'POS'), (100, 'CyteLin');
 
--- The management database itself; password 'cytelin' stored as PassED('cytelin') = 'plgryva'
+-- The management database itself: the one this file is loaded into (named as mariadb-start.sh
+-- spells it in @base_datos), on this server's port; password 'cytelin' stored as PassED('cytelin') = 'plgryva'
 INSERT INTO Datos (id_datos, id_juego, id_modulo, base_datos, descripcion, origen_datos, login, password, servidor)
-  VALUES (1, 1, 100, 'CyteLinMan', 'Administracion', 'CyteLinMan', 'cytelin', 'plgryva', '127.0.0.1,3407');
+  VALUES (1, 1, 100, COALESCE(@base_datos, DATABASE()), 'Administracion', COALESCE(@base_datos, DATABASE()), 'cytelin', 'plgryva',
+          CONCAT('127.0.0.1,', @@port));
 
 INSERT INTO Aplicaciones (id_app, id_modulo, desc_app, icono) VALUES
   (10, 100, 'Catalogos', 'folder.png'), (11, 100, 'Seguridad', 'lock.png'),

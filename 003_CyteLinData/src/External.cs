@@ -62,10 +62,10 @@ namespace CyteLin.Data
         /// </summary>
         public static DataTable GetSevenManLogSheet(DateTime Inicio, DateTime Final, int Pagina, Identidad iden)
         {
-            SqlCommand cm = new SqlCommand("SELECT l.Marca, o.desc_opc, l.observaciones, CEILING(COUNT(*) OVER () / @Registros) AS Total " +
+            SqlCommand cm = new SqlCommand("SELECT l.Marca, o.desc_opc, l.observaciones, CEILING(COUNT(*) OVER () * 1.0 / @Registros) AS Total " +
                                            "FROM Log_Sheet l LEFT JOIN Opciones o ON o.id_opc = l.id_opc " +
                                            "WHERE l.Marca >= @Inicio AND l.Marca < @Final " +
-                                           "ORDER BY l.Marca DESC, l.id_log_sheet DESC LIMIT @Registros OFFSET @Salto");
+                                           "ORDER BY l.Marca DESC, l.id_log_sheet DESC OFFSET @Salto ROWS FETCH NEXT @Registros ROWS ONLY");
             cm.Parameters.Add("@Inicio", SqlDbType.DateTime).Value = Inicio.Date;
             cm.Parameters.Add("@Final", SqlDbType.DateTime).Value = Final.Date.AddDays(1);
             cm.Parameters.Add("@Registros", SqlDbType.Int).Value = RegistrosPagina;

@@ -32,7 +32,7 @@ namespace CyteLin.Globals
     /// </summary>
     public static class LogGenie
     {
-        public enum LOG_FROM { WEB = 1, SERVICE = 2, BUSINESS = 3, DATA = 4 }
+        public enum LOG_FROM { BUSINESS = 3 }
 
         private static readonly object Candado = new object();
 

@@ -37,17 +37,17 @@ namespace CyteLin.Globals
 
     public class Constantes
     {
-        public enum ESTADO_REGISTRO { INACTIVO = 0, ACTIVO = 1 }
+        public enum ESTADO_REGISTRO { ACTIVO = 1 }
         public enum TIPOLOGIN { LOGINTER = 1 }
-        public enum PRIORIDAD { BAJA = 1, MEDIA = 2, ALTA = 3, CRITICA = 4 }
+        public enum PRIORIDAD { CRITICA = 4 }
     }
 
     /// <summary>Codigos de opcion de los catalogos (los que verifica el permiso y anota el log).</summary>
     public enum CatalogCodes { Empresa = 940001 }
 
-    public enum CategoriesLogErrors { General = 1, Service = 2 }
+    public enum CategoriesLogErrors { Service = 2 }
 
-    public enum TraceLogPriority { Information = 1, Warning = 2, Exception = 3 }
+    public enum TraceLogPriority { Exception = 3 }
 
     public enum LogEvents { AppErrors = 1 }
 

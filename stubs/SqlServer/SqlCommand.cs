@@ -1,22 +1,16 @@
 // Stand-in for SQL Server's client (System.Data.SqlClient.SqlCommand): hands on to MariaDB through MySqlConnector,
 // rewriting the T-SQL forms the code sends (see TSql.cs).
-using System.Data.Common;
 using MySqlConnector;
 
 namespace System.Data.SqlClient
 {
-    public sealed class SqlCommand : IDisposable
+    public sealed class SqlCommand
     {
         public SqlCommand(string cmdText)
         {
             CommandText = cmdText;
             CommandType = CommandType.Text;
             Parameters = new SqlParameterCollection();
-        }
-
-        public SqlCommand(string cmdText, SqlConnection connection) : this(cmdText)
-        {
-            Connection = connection;
         }
 
         public string CommandText { get; set; }
@@ -39,22 +33,6 @@ namespace System.Data.SqlClient
         {
             using (MySqlCommand cm = ToMariaDB())
                 return cm.ExecuteNonQuery();
-        }
-
-        public object ExecuteScalar()
-        {
-            using (MySqlCommand cm = ToMariaDB())
-                return cm.ExecuteScalar();
-        }
-
-        /// <summary>There is no SqlDataReader here: the reader is MariaDB's, read it as a DbDataReader/IDataReader.</summary>
-        public DbDataReader ExecuteReader()
-        {
-            return ToMariaDB().ExecuteReader();
-        }
-
-        public void Dispose()
-        {
         }
     }
 }

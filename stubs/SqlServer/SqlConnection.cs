@@ -4,7 +4,7 @@ using MySqlConnector;
 
 namespace System.Data.SqlClient
 {
-    public sealed class SqlConnection : IDisposable
+    public sealed class SqlConnection
     {
         private string connectionString;
         internal readonly MySqlConnection Inner = new MySqlConnection();
@@ -39,11 +39,6 @@ namespace System.Data.SqlClient
             Inner.Close();
         }
 
-        public void Dispose()
-        {
-            Inner.Dispose();
-        }
-
         public SqlTransaction BeginTransaction()
         {
             return new SqlTransaction(Inner.BeginTransaction());
@@ -64,22 +59,18 @@ namespace System.Data.SqlClient
                 switch (key.ToLowerInvariant())
                 {
                     case "data source":
-                    case "server":
                         string[] hostPort = value.Split(',');
                         my.Server = hostPort[0].Trim();
                         if (hostPort.Length > 1)
                             my.Port = uint.Parse(hostPort[1].Trim());
                         break;
                     case "initial catalog":
-                    case "database":
                         my.Database = value;
                         break;
                     case "user id":
-                    case "uid":
                         my.UserID = value;
                         break;
                     case "password":
-                    case "pwd":
                         my.Password = value;
                         break;
                 }

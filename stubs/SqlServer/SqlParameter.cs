@@ -49,13 +49,6 @@ namespace System.Data.SqlClient
             return parameter;
         }
 
-        public SqlParameter AddWithValue(string parameterName, object value)
-        {
-            SqlParameter parameter = Add(parameterName, SqlDbType.Variant);
-            parameter.Value = value;
-            return parameter;
-        }
-
         public IEnumerator<SqlParameter> GetEnumerator()
         {
             return items.GetEnumerator();
