@@ -10,14 +10,21 @@ namespace CyteLin.Tests
         private readonly Maestro m = new Maestro();
         private static readonly string U = SesionMaestro.U, N = SesionMaestro.N, D = SesionMaestro.D, I = SesionMaestro.I;
 
+        private string Operador(string nombre, string clave)
+        {
+            string id = m.PutUsuario("0", nombre, "Prueba", clave, "", "", "0", "1", "0", "", "0", "", "", "", "", "", "", "0", U, N, D, I, "es-NI");
+            m.PutPermisosDatosUsuario("1", id, "0", U, N, D, I, "es-NI");
+            return id;
+        }
+
         [Fact]
-        public void AutenticarDaElIdDelOperadorConSuClaveYSuBase()
+        public void AutenticarDaElIdDelOperadorDeEsaClaveAunqueOtroTengaSuNombre()
         {
             string nombre = "t" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            string id = m.PutUsuario("0", nombre, "Prueba", "clave", "", "", "0", "1", "0", "", "0", "", "", "", "", "", "", "0", U, N, D, I, "es-NI");
-            m.PutPermisosDatosUsuario("1", id, "0", U, N, D, I, "es-NI");
+            string primero = Operador(nombre, "clave"), segundo = Operador(nombre, "otra");
 
-            Assert.Equal(int.Parse(id), Login.Autenticar(nombre, "clave", 1));
+            Assert.Equal(int.Parse(segundo), Login.Autenticar(nombre, "otra", 1));
+            Assert.Equal(int.Parse(primero), Login.Autenticar(nombre, "clave", 1));
         }
 
         [Fact]

@@ -23,6 +23,21 @@ namespace CyteLin.Tests
         }
 
         [Fact]
+        public void ElInformeR115DeUnaOpcionQueNadieTieneTraeSuFilaSinOperador()
+        {
+            // report 115 reads its heading from the first row (Informe.aspx: tabmodacce.Rows[0][3..5])
+            Maestro m = new Maestro();
+            string nombre = "O" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            string app = m.PutAplicaciones("0", "100", nombre, SesionMaestro.U, SesionMaestro.N, SesionMaestro.D, SesionMaestro.I, SesionMaestro.LangCode);
+            string opcion = m.PutOpciones("0", app, nombre, "1", "0", "0", "0", SesionMaestro.U, SesionMaestro.N, SesionMaestro.D, SesionMaestro.I, SesionMaestro.LangCode);
+
+            DataTable tabla = Logica.RepModulosAcceso(new Opcion { id_opc = int.Parse(opcion) }, Admin);
+
+            Assert.Equal(nombre, Assert.Single(tabla.Rows.Cast<DataRow>())[5]);
+            Assert.Equal(DBNull.Value, tabla.Rows[0]["nombre"]);
+        }
+
+        [Fact]
         public void DirectPrintTomaLaImpresoraDelOperadorYElPapelPorNombre()
         {
             // report 15 (Documentos, type 3): without prnt the operator's own printer; paper Letter with

@@ -86,6 +86,27 @@ namespace CyteLin.Tests
         }
 
         [Fact]
+        public void TodosDaYQuitaCadaOpcionYCadaBaseDeUnUsuarioYDeUnaPlantilla()
+        {
+            // "[Todos]" in the lists of PermisosUsuarios / PermisosPlantillas.aspx: level 0, id 0
+            string usuario = m.PutUsuario("0", Nombre(), "Prueba", "clave", "", "", "0", "1", "0", "", "0", "", "", "", "", "", "", "0", U, N, D, I, L);
+            string plantilla = m.PutPlantillas("0", Nombre(), "Prueba", "0", U, N, D, I, L);
+            foreach (string eliminado in new[] { "0", "1" })
+            {
+                string permiso = eliminado == "0" ? "1" : "0";
+                m.PutPermisosOpcionesUsuario("0", "0", usuario, eliminado, U, N, D, I, L);
+                m.PutPermisosDatosUsuario("0", usuario, eliminado, U, N, D, I, L);
+                m.PutPermisosOpcionesPlantilla("0", "0", plantilla, eliminado, U, N, D, I, L);
+                m.PutPermisosDatosPlantilla("0", plantilla, eliminado, U, N, D, I, L);
+
+                Assert.All(SesionMaestro.Filas(m.GetPermisosOpcionesUsuario("0", "0", usuario, "", U, N, D, I, L)).Values, c => Assert.Equal(permiso, c[4]));
+                Assert.All(SesionMaestro.Filas(m.GetPermisosDatosUsuario(usuario, "", U, N, D, I, L)).Values, c => Assert.Equal(permiso, c[5]));
+                Assert.All(SesionMaestro.Filas(m.GetPermisosOpcionesPlantilla("0", "0", plantilla, "", U, N, D, I, L)).Values, c => Assert.Equal(permiso, c[4]));
+                Assert.All(SesionMaestro.Filas(m.GetPermisosDatosPlantilla(plantilla, "", U, N, D, I, L)).Values, c => Assert.Equal(permiso, c[5]));
+            }
+        }
+
+        [Fact]
         public void LasImpresorasDelOperadorSeGuardanYSeLeen()
         {
             string usuario = SesionMaestro.NuevoOperador("980008");

@@ -1,8 +1,9 @@
 <%@ Page Language="C#" MasterPageFile="~/Model.master" Inherits="CyteLin.Configuracion" %>
 <%@ Import Namespace="CyteLin" %>
-<asp:Content ContentPlaceHolderID="cpHeader" runat="server">
+<asp:Content ContentPlaceHolderID="cpHeader" runat="server"><title><%= L.TIT("Configuracion") %></title>
 </asp:Content>
 <asp:Content ContentPlaceHolderID="cpPrincipal" runat="server">
+<h2><%= L.TIT("Configuracion") %></h2>
 <% if (CorrectoIns) { %><p class="SevenMsgExito"><%= L.LBL("LblGENMSG_SavedData") %></p><% } %>
 <% if (ErrorMsg != "") { %><p class="SevenMsgError"><%= HttpUtility.HtmlEncode(ErrorMsg) %></p><% } %>
 <table>

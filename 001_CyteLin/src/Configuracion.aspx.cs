@@ -216,7 +216,7 @@ namespace CyteLin
                                 // Asignar bandera de error
                                 this.CorrectoIns = false;
                                 // Asignar memoria
-                                this.ErrorMsg = ex.Message;
+                                Memoria.Error = ex.Message;
                                 // Generar excepción de log de errores
                                 string sMethodName = System.Reflection.MethodBase.GetCurrentMethod().Name;
                                 string Message = string.Format(MssgTrace.Trace_Message_Error, sMethodName, ex);

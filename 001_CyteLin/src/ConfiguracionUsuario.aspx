@@ -1,6 +1,6 @@
 <%@ Page Language="C#" MasterPageFile="~/Model.master" Inherits="CyteLin.ConfiguracionUsuario" %>
 <%@ Import Namespace="CyteLin" %>
-<asp:Content ContentPlaceHolderID="cpHeader" runat="server">
+<asp:Content ContentPlaceHolderID="cpHeader" runat="server"><title><%= L.TIT("ConfiguracionUsuario") %></title>
 <script type="text/javascript">
     // the operator's printers: the lists call SetImpresora...; Guardar sends them to the service
     var cfg = {
@@ -31,6 +31,7 @@
 </script>
 </asp:Content>
 <asp:Content ContentPlaceHolderID="cpPrincipal" runat="server">
+<h2><%= L.TIT("ConfiguracionUsuario") %></h2>
 <table>
     <tr><td><%= L.LBL("LblGENImpresora") %></td><td><%= cbImpresora %></td><td id="tdImpresora"><%= HttpUtility.HtmlEncode(elemento.impresora) %></td></tr>
     <tr><td><%= L.LBL("LblGENCheque") %></td><td><%= cbImpresoraCheq %></td><td id="tdImpresoraCheq"><%= HttpUtility.HtmlEncode(elemento.impresora_cheq) %></td></tr>

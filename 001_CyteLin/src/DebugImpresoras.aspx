@@ -14,12 +14,14 @@ $(function () {
         get: 'GetImpresoras', getArgs: {},
         colModel: [
             { name: 'id_repo', label: '<%= L.LBL("LblGENReporteAbbr") %>', width: 60 },
-            { name: 'descripcion', label: '<%= L.LBL("LblGENDescription") %>', editable: true },
+            { name: 'descripcion', label: '<%= L.LBL("LblGENDescription") %>' },
             { name: 'tipo_impresora', label: '<%= L.LBL("LblGENType") %>', editable: true, edittype: 'select', formatter: 'select',
               editoptions: { value: '<%= Utils.cbTipoImpresoras() %>' } },
-            { name: 'id_papel', label: '<%= L.LBL("LblGENPapel") %>', editable: true }
+            { name: 'id_papel', label: '<%= L.LBL("LblGENPapel") %>', editable: true, edittype: 'select', formatter: 'select',
+              editoptions: { value: '<%= HttpUtility.JavaScriptStringEncode(CyteLin.Globals.jqGridGenie.DataTableToJQGridCombo(CyteLin.Business.HTMLSelects.PapelesJQGrid())) %>' } }
         ],
-        put: 'PutImpresoras',
+        // PutImpresoras changes a report's printer type and paper only: no add, no delete
+        put: 'PutImpresoras', add: false, del: false,
         putArgs: function (f, eliminar) {
             return { id_repo: f.id_repo, descripcion: f.descripcion, tipo_impresora: f.tipo_impresora, id_papel: f.id_papel, Eliminado: eliminar ? 1 : 0 };
         },

@@ -11,7 +11,7 @@
 <table id="gridEnlaces"></table>
 <script type="text/javascript">
 $(function () {
-    var bases = { value: '<%= cbBasesEnlace %>' };
+    var bases = { value: '<%= HttpUtility.JavaScriptStringEncode(cbBasesEnlace) %>' };
     Cyte.grid('#gridEnlaces', {
         get: 'GetEnlace', getArgs: { Eliminado: 0, Dominio: '' },
         colModel: [

@@ -1,6 +1,6 @@
 <%@ Page Language="C#" MasterPageFile="~/Model.master" Inherits="CyteLin.Log" %>
 <%@ Import Namespace="CyteLin" %>
-<asp:Content ContentPlaceHolderID="cpHeader" runat="server">
+<asp:Content ContentPlaceHolderID="cpHeader" runat="server"><title><%= L.TIT("Log") %></title>
 <script type="text/javascript">
     // pager of the table (Maestro.MTabla, Nombre "log") and the search button
     function logPagina(n) {
@@ -12,6 +12,7 @@
 </script>
 </asp:Content>
 <asp:Content ContentPlaceHolderID="cpPrincipal" runat="server">
+<h2><%= L.TIT("Log") %></h2>
 <p>
     <%= L.LBL("LblGENStart") %> <input type="text" id="txtInicio" value="<%= Inicio.ToShortDateString() %>" />
     <%= L.LBL("LblGENEnd") %> <input type="text" id="txtFinal" value="<%= Final.ToShortDateString() %>" />

@@ -1,5 +1,4 @@
 using System;
-using System.Data;
 using System.Web;
 using System.Web.UI;
 using CyteLin.Globals;
@@ -113,18 +112,9 @@ namespace CyteLin
         /// </summary>
         public static int Autenticar(string Usuario, string Pass, int IdDatos)
         {
-            if (Seguridad.AutenticarUsuario(Usuario, Pass) != 1)
-                return 0;
-
-            foreach (DataRow drFila in Logica.GetOperadores().Rows)
-            {
-                if (string.Equals(drFila["nombre"].ToString(), Usuario, StringComparison.OrdinalIgnoreCase))
-                {
-                    int IdOperador = int.Parse(drFila["id_oper"].ToString());
-                    return Seguridad.AutorizarAccesoDatos(IdOperador, IdDatos) ? IdOperador : 0;
-                }
-            }
-            return 0;
+            // the operator of that name whose password this is (names may repeat)
+            int IdOperador = CyteLin.Data.Seguridad.IdOperador(Usuario, Pass);
+            return IdOperador > 0 && Seguridad.AutorizarAccesoDatos(IdOperador, IdDatos) ? IdOperador : 0;
         }
 
         public void SetLanguage(int Language)

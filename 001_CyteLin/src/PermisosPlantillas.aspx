@@ -41,6 +41,7 @@
     function Recargar() {
         Cyte.recargar('#gridDatos');
         Cyte.recargar('#gridOpciones');
+        Cyte.recargar('#gridAcceso');
     }
     function Reporte() {
         location.href = 'Informe.aspx?r=140&id=' + $('#cbPlanillas').val() + '&ca=' + encodeURIComponent($('#cbPlanillas option:selected').text());

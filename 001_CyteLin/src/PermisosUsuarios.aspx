@@ -48,6 +48,7 @@
     function Recargar() {
         Cyte.recargar('#gridDatos');
         Cyte.recargar('#gridOpciones');
+        Cyte.recargar('#gridAcceso');
     }
     function Reporte() {
         location.href = 'Informe.aspx?r=160&id=' + $('#cbUsuarios').val() + '&cu=' + encodeURIComponent($('#cbUsuarios option:selected').text());

@@ -22,7 +22,7 @@ $(function () {
         colModel: [
             { name: 'id_server', hidden: true },
             { name: 'id_terminal', label: '<%= L.LBL("LblMANSERTerminales") %>', editable: true, edittype: 'select', formatter: 'select',
-              editoptions: { value: '<%= cbTerminales %>' } },
+              editoptions: { value: '<%= HttpUtility.JavaScriptStringEncode(cbTerminales) %>' } },
             { name: 'descripcion', label: '<%= L.LBL("LblGENDescription") %>', editable: true },
             { name: 'remoteport', label: '<%= L.LBL("LblMANSERPuertoRemoto") %>', editable: true },
             { name: 'eliminado', hidden: true }
@@ -41,7 +41,13 @@ $(function () {
         });
     };
     var elegidos = function () { return { Server: $('#cbServidor').val() || 0, Datos: $('#cbDatos').val() || 0 }; };
-    opciones('#cbServidor', 'GetServidor', { Eliminado: 0, Dominio: '' }, 1);
+    var servidores = function () {
+        $('#cbServidor').empty();
+        opciones('#cbServidor', 'GetServidor', { Eliminado: 0, Dominio: '' }, 1);
+    };
+    servidores();
+    // a saved or deleted server reloads its grid: the list follows it
+    $('#gridServidores').on('reloadGrid', servidores);
     opciones('#cbDatos', 'GetDatos', { id_juego: 0, Dominio: '' }, 4);
     $('#cbServidor, #cbDatos').change(function () { Cyte.recargar('#gridServicios'); });
     Cyte.grid('#gridServicios', {

@@ -395,12 +395,13 @@ BEGIN
   ORDER BY u.nombre;
 END$$
 
--- Columns 3, 4, 5 (module, application, option) are the report's heading (Informe r=115); 0: every option
+-- Columns 3, 4, 5 (module, application, option) are the report's heading (Informe r=115); 0: every option.
+-- An option nobody holds still has its row (no operator)
 CREATE PROCEDURE WMAN_AccesoOpcion_RepInfo(IN p_id_opc INT)
 BEGIN
   SELECT u.id_oper, u.nombre, u.descripcion, m.desc_modulo, a.desc_app, o.desc_opc
   FROM Opciones o INNER JOIN Aplicaciones a ON a.id_app = o.id_app INNER JOIN Modulo m ON m.id_modulo = a.id_modulo
-    INNER JOIN Usuario u ON u.eliminado = 0 AND (EXISTS (SELECT * FROM Oper_Opciones p WHERE p.id_oper = u.id_oper AND p.id_opc = o.id_opc)
+    LEFT JOIN Usuario u ON u.eliminado = 0 AND (EXISTS (SELECT * FROM Oper_Opciones p WHERE p.id_oper = u.id_oper AND p.id_opc = o.id_opc)
       OR EXISTS (SELECT * FROM Tip_Oper_Opciones x WHERE x.id_tip_oper = u.id_tip_oper AND x.id_opc = o.id_opc))
   WHERE p_id_opc = 0 OR o.id_opc = p_id_opc ORDER BY o.id_opc, u.nombre;
 END$$
@@ -459,7 +460,8 @@ BEGIN
   SELECT p_id_oper AS Id;
 END$$
 
--- Operator permissions on databases: every database with Permiso 1/0
+-- Operator permissions on databases: every database with Permiso 1/0; PutInfo's 0 ([Todos]) gives or
+-- takes back every database
 CREATE PROCEDURE WMAN_PermisosDatos_GetInfo(IN p_id_oper INT)
 BEGIN
   SELECT d.id_datos, d.base_datos, d.descripcion, j.descripcion AS entidad, d.servidor,
@@ -477,15 +479,16 @@ END$$
 CREATE PROCEDURE WMAN_PermisosDatos_PutInfo(IN p_id_datos INT, IN p_id_oper INT, IN p_eliminado INT)
 BEGIN
   IF p_eliminado = 1 THEN
-    DELETE FROM Oper_Datos WHERE id_oper = p_id_oper AND id_datos = p_id_datos;
+    DELETE FROM Oper_Datos WHERE id_oper = p_id_oper AND (p_id_datos = 0 OR id_datos = p_id_datos);
   ELSE
-    INSERT IGNORE INTO Oper_Datos (id_oper, id_datos) VALUES (p_id_oper, p_id_datos);
+    INSERT IGNORE INTO Oper_Datos (id_oper, id_datos)
+    SELECT p_id_oper, id_datos FROM Datos WHERE id_datos = p_id_datos OR (p_id_datos = 0 AND eliminado = 0);
   END IF;
   SELECT p_id_datos AS Id;
 END$$
 
 -- Operator permissions on options. p_nivel (the code's "opcion") picks what p_id names:
--- 1 a module, 2 an application, otherwise an option (GetInfo: 0 lists every option)
+-- 1 a module, 2 an application, otherwise an option (0, [Todos]: every option)
 CREATE PROCEDURE WMAN_PermisosOpciones_GetInfo(IN p_id INT, IN p_nivel INT, IN p_id_oper INT)
 BEGIN
   SELECT o.id_opc, m.desc_modulo, a.desc_app, o.desc_opc,
@@ -508,11 +511,11 @@ CREATE PROCEDURE WMAN_PermisosOpciones_PutInfo(IN p_id INT, IN p_nivel INT, IN p
 BEGIN
   IF p_eliminado = 1 THEN
     DELETE p FROM Oper_Opciones p INNER JOIN Opciones o ON o.id_opc = p.id_opc INNER JOIN Aplicaciones a ON a.id_app = o.id_app
-    WHERE p.id_oper = p_id_oper AND ((p_nivel = 1 AND a.id_modulo = p_id) OR (p_nivel = 2 AND a.id_app = p_id) OR (p_nivel NOT IN (1, 2) AND o.id_opc = p_id));
+    WHERE p.id_oper = p_id_oper AND ((p_nivel = 1 AND a.id_modulo = p_id) OR (p_nivel = 2 AND a.id_app = p_id) OR (p_nivel NOT IN (1, 2) AND (p_id = 0 OR o.id_opc = p_id)));
   ELSE
     INSERT IGNORE INTO Oper_Opciones (id_oper, id_opc)
     SELECT p_id_oper, o.id_opc FROM Opciones o INNER JOIN Aplicaciones a ON a.id_app = o.id_app
-    WHERE (p_nivel = 1 AND a.id_modulo = p_id) OR (p_nivel = 2 AND a.id_app = p_id) OR (p_nivel NOT IN (1, 2) AND o.id_opc = p_id);
+    WHERE (p_nivel = 1 AND a.id_modulo = p_id) OR (p_nivel = 2 AND a.id_app = p_id) OR (p_nivel NOT IN (1, 2) AND (p_id = 0 OR o.id_opc = p_id));
   END IF;
   SELECT p_id AS Id;
 END$$
@@ -565,9 +568,10 @@ END$$
 CREATE PROCEDURE WMAN_PermisosDatosPlanilla_PutInfo(IN p_id_datos INT, IN p_id_tip INT, IN p_eliminado INT)
 BEGIN
   IF p_eliminado = 1 THEN
-    DELETE FROM Tip_Oper_Datos WHERE id_tip_oper = p_id_tip AND id_datos = p_id_datos;
+    DELETE FROM Tip_Oper_Datos WHERE id_tip_oper = p_id_tip AND (p_id_datos = 0 OR id_datos = p_id_datos);
   ELSE
-    INSERT IGNORE INTO Tip_Oper_Datos (id_tip_oper, id_datos) VALUES (p_id_tip, p_id_datos);
+    INSERT IGNORE INTO Tip_Oper_Datos (id_tip_oper, id_datos)
+    SELECT p_id_tip, id_datos FROM Datos WHERE id_datos = p_id_datos OR (p_id_datos = 0 AND eliminado = 0);
   END IF;
   SELECT p_id_datos AS Id;
 END$$
@@ -594,11 +598,11 @@ CREATE PROCEDURE WMAN_PermisosOpcionesPlanilla_PutInfo(IN p_id INT, IN p_nivel I
 BEGIN
   IF p_eliminado = 1 THEN
     DELETE p FROM Tip_Oper_Opciones p INNER JOIN Opciones o ON o.id_opc = p.id_opc INNER JOIN Aplicaciones a ON a.id_app = o.id_app
-    WHERE p.id_tip_oper = p_id_tip AND ((p_nivel = 1 AND a.id_modulo = p_id) OR (p_nivel = 2 AND a.id_app = p_id) OR (p_nivel NOT IN (1, 2) AND o.id_opc = p_id));
+    WHERE p.id_tip_oper = p_id_tip AND ((p_nivel = 1 AND a.id_modulo = p_id) OR (p_nivel = 2 AND a.id_app = p_id) OR (p_nivel NOT IN (1, 2) AND (p_id = 0 OR o.id_opc = p_id)));
   ELSE
     INSERT IGNORE INTO Tip_Oper_Opciones (id_tip_oper, id_opc)
     SELECT p_id_tip, o.id_opc FROM Opciones o INNER JOIN Aplicaciones a ON a.id_app = o.id_app
-    WHERE (p_nivel = 1 AND a.id_modulo = p_id) OR (p_nivel = 2 AND a.id_app = p_id) OR (p_nivel NOT IN (1, 2) AND o.id_opc = p_id);
+    WHERE (p_nivel = 1 AND a.id_modulo = p_id) OR (p_nivel = 2 AND a.id_app = p_id) OR (p_nivel NOT IN (1, 2) AND (p_id = 0 OR o.id_opc = p_id));
   END IF;
   SELECT p_id AS Id;
 END$$

@@ -39,18 +39,26 @@ namespace CyteLin.Data
 
         public static int AutenticarUsuario(string Usuario, string Pass)
         {
-            return Autenticar(Usuario, Pass, "");
+            return Autenticar(Usuario, Pass, "").Rows.Count > 0 ? 1 : -1;
         }
         public static int AutenticarAdmin(string Usuario, string Pass)
         {
-            return Autenticar(Usuario, Pass, " AND admin = 1");
+            return Autenticar(Usuario, Pass, " AND admin = 1").Rows.Count > 0 ? 1 : -1;
         }
-        private static int Autenticar(string Usuario, string Pass, string Condicion)
+        /// <summary>
+        /// El id del operador activo con ese nombre y esa clave; 0 si no hay
+        /// </summary>
+        public static int IdOperador(string Usuario, string Pass)
+        {
+            DataTable dt = Autenticar(Usuario, Pass, "");
+            return dt.Rows.Count > 0 ? int.Parse(dt.Rows[0]["id_oper"].ToString()) : 0;
+        }
+        private static DataTable Autenticar(string Usuario, string Pass, string Condicion)
         {
             SqlCommand cm = new SqlCommand("SELECT id_oper FROM Usuario WHERE nombre = @nombre AND password = @password AND activo = 1 AND eliminado = 0" + Condicion);
             cm.Parameters.Add("@nombre", SqlDbType.VarChar, 50).Value = Usuario;
             cm.Parameters.Add("@password", SqlDbType.VarChar, 30).Value = PassED(Pass);
-            return External.Consultar(cm).Rows.Count > 0 ? 1 : -1;
+            return External.Consultar(cm);
         }
 
         /// <summary>

@@ -11,9 +11,13 @@ Cyte.sesion = function () {
 };
 
 // GET Maestro.svc/<operacion> with args and the session; an error answer goes to #MensajeServicio
-// (so does a Put's answer that is not a number), any other answer to alTerminar.
+// (so does a Put's answer that is not a number), any other answer to alTerminar. A Put first
+// empties #MensajeServicio (the Gets that reload a grid after it leave its answer there).
 Cyte.llamar = function (operacion, args, alTerminar) {
     var raiz = $('script[src$="js/cytelin.js"]').attr('src').replace('js/cytelin.js', '');
+    if (operacion.indexOf('Put') === 0) {
+        $('#MensajeServicio').empty();
+    }
     $.getJSON(raiz + 'Maestro.svc/' + operacion, $.extend({}, args, Cyte.sesion()), function (r) {
         if (String(r.d).indexOf('<p class="SevenMsgError"') === 0) {
             $('#MensajeServicio').html(r.d);
