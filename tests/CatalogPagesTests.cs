@@ -39,6 +39,15 @@ namespace CyteLin.Tests
         }
 
         [Fact]
+        public void ImpuestosCreaLaFilaQueElGridLee()
+        {
+            // as Impuestos.aspx sends it: the yes/no columns as 1/0
+            string desc = Nuevo("I");
+            int id = Id(m.PutImpuestos("0", desc, "15.5", "1", "1", "0", "0", U, N, D, I, "es-NI"));
+            Assert.Equal(new object[] { id.ToString(), desc, "15.5", "True", "1", "False", "False" }, SesionMaestro.Filas(m.GetImpuestos("0", "", U, N, D, I, "es-NI"))[id.ToString()]);
+        }
+
+        [Fact]
         public void TerminalesEliminarQuitaLaFilaDelGrid()
         {
             string nombre = Nuevo("T");

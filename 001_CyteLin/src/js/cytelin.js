@@ -36,7 +36,8 @@ Cyte.llamar = function (operacion, args, alTerminar) {
 
 // A jqGrid filled from the Get operation o.get; add, edit and delete send one row to o.put
 // through Cyte.llamar, then the grid is reloaded from the Get. o.add / o.del false leave out the
-// button where the Put can't do it.
+// button where the Put can't do it. o.filtro(fila) keeps the rows of a Get that answers them all
+// that the grid shows (the applications of one module, say).
 Cyte.grid = function (selector, o) {
     var $g = $(selector), clave = o.colModel[0].name;
     var enviar = function (ajax) {
@@ -55,7 +56,12 @@ Cyte.grid = function (selector, o) {
     $g.jqGrid({
         datatype: function () {
             Cyte.llamar(o.get, $.isFunction(o.getArgs) ? o.getArgs() : o.getArgs, function (d) {
-                $g[0].addJSONData(JSON.parse(d));
+                var datos = JSON.parse(d);
+                if (o.filtro) {
+                    datos.rows = $.grep(datos.rows, o.filtro);
+                    datos.records = datos.rows.length;
+                }
+                $g[0].addJSONData(datos);
                 $g.jqGrid('progressBar', { method: 'hide' });
             });
         },
