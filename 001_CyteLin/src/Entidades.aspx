@@ -29,7 +29,7 @@ $(function () {
             { name: 'activo', label: '<%= L.LBL("LblGENActivo") %>', formatter: 'select', editoptions: sino },
             { name: 'log_sheet', label: '<%= L.LBL("LblMANBitacora") %>', editable: true, edittype: 'select', formatter: 'select', editoptions: sino },
             { name: 'front_principal', label: '<%= L.LBL("LblMANENTFront_Principal") %>', editable: true, edittype: 'select', formatter: 'select',
-              editoptions: { value: '0:' + ('<%= HttpUtility.JavaScriptStringEncode(cbBasesFront) %>' ? ';<%= HttpUtility.JavaScriptStringEncode(cbBasesFront) %>' : '') } }
+              editoptions: { value: '<%= HttpUtility.JavaScriptStringEncode(cbBasesFront) %>' } }
         ],
         put: 'PutEntidades',
         putArgs: function (f, eliminar) {

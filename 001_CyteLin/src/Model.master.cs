@@ -28,6 +28,14 @@ namespace CyteLin
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            // The language links of the pages that leave gl alone (the page's own Load, before
+            // this one, has not redirected): the language cookie, then the page again without gl
+            int gl;
+            if (Response.RedirectLocation == null && int.TryParse(Request.QueryString["gl"], out gl))
+            {
+                Response.SetCookie(new HttpCookie(Parametros.COOKIE_LAN) { Value = Parametros.GetLanguage(gl) });
+                Response.Redirect(Request.Path, false);
+            }
              
             Localize();
 

@@ -18,11 +18,14 @@
     }
 $(function () {
     var sino = { value: '<%= Utils.jqGridYesNoCombo %>' };
-    // the module list of the applications: the modules grid as it is now (a new module too)
-    var modulos = function () {
-        var g = $('#gridModulos'), v = {};
-        $.each(g.jqGrid('getDataIDs'), function (i, id) { v[id] = g.jqGrid('getCell', id, 'desc_modulo'); });
-        return v;
+    // the module list of the applications, the application list of the options: the grid above
+    // as it is now (a new row too), starting on its selected row
+    var lista = function (grid, columna) {
+        return { defaultValue: function () { return Elegido(grid); }, value: function () {
+            var g = $(grid), v = {};
+            $.each(g.jqGrid('getDataIDs'), function (i, id) { v[id] = g.jqGrid('getCell', id, columna); });
+            return v;
+        } };
     };
     Cyte.grid('#gridModulos', {
         get: 'GetModulos', getArgs: { Eliminado: 0, Dominio: '' },
@@ -48,7 +51,7 @@ $(function () {
         colModel: [
             { name: 'id_app', hidden: true },
             { name: 'id_modulo', label: '<%= L.LBL("LblBSModulo") %>', editable: true, edittype: 'select', formatter: 'select',
-              editoptions: { value: modulos, defaultValue: function () { return Elegido('#gridModulos'); } } },
+              editoptions: lista('#gridModulos', 'desc_modulo') },
             { name: 'desc_app', label: '<%= L.LBL("LblBSAplicacion") %>', editable: true }
         ],
         put: 'PutAplicaciones', del: false,
@@ -60,7 +63,8 @@ $(function () {
         filtro: function (r) { return r.cell[1] == Elegido('#gridAplicaciones'); },
         colModel: [
             { name: 'id_opc', label: 'Id', width: 80 },
-            { name: 'id_app', hidden: true },
+            { name: 'id_app', label: '<%= L.LBL("LblBSAplicacion") %>', editable: true, edittype: 'select', formatter: 'select',
+              editoptions: lista('#gridAplicaciones', 'desc_app') },
             { name: 'desc_opc', label: '<%= L.LBL("LblBSOpcion") %>', editable: true },
             { name: 'va_log_sheet', label: '<%= L.LBL("LblMANBitacora") %>', editable: true, edittype: 'select', formatter: 'select', editoptions: sino },
             { name: 'id_parent', hidden: true },
@@ -68,7 +72,7 @@ $(function () {
         ],
         put: 'PutOpciones', del: false,
         putArgs: function (f) {
-            return { id_opc: f.id_opc, id_app: f.id_app || Elegido('#gridAplicaciones'), desc_opc: f.desc_opc, va_log_sheet: f.va_log_sheet === 'True' ? 1 : 0,
+            return { id_opc: f.id_opc, id_app: f.id_app, desc_opc: f.desc_opc, va_log_sheet: f.va_log_sheet === 'True' ? 1 : 0,
                 id_parent: f.id_parent || 0, historico: f.historico === 'True' ? 1 : 0, Eliminado: 0 };
         },
         caption: '<%= L.LBL("LblGENOpciones") %>'

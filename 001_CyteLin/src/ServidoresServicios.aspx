@@ -33,16 +33,19 @@ $(function () {
         },
         caption: '<%= L.TIT("ServidoresServicios") %>'
     });
-    // the services of the chosen server on the chosen database
+    // the services of the chosen server on the chosen database; a refilled list keeps the chosen
+    // entry while it is still there
     var opciones = function (sel, op, args, col) {
         Cyte.llamar(op, args, function (d) {
+            var elegido = $(sel).val();
+            $(sel).empty();
             $.each(JSON.parse(d).rows, function (i, r) { $(sel).append($('<option/>').val(r.id).text(r.cell[col])); });
+            $(sel).children().filter(function () { return this.value === elegido; }).prop('selected', true);
             Cyte.recargar('#gridServicios');
         });
     };
     var elegidos = function () { return { Server: $('#cbServidor').val() || 0, Datos: $('#cbDatos').val() || 0 }; };
     var servidores = function () {
-        $('#cbServidor').empty();
         opciones('#cbServidor', 'GetServidor', { Eliminado: 0, Dominio: '' }, 1);
     };
     servidores();

@@ -16,7 +16,7 @@ namespace CyteLin
     {
         //jqGrid Utils
 
-        public static string jqGridYesNoCombo = "False:" + L.LBL("LblGENNo") + ";True:" + L.LBL("LblGENYes");
+        public static string jqGridYesNoCombo { get { return "False:" + L.LBL("LblGENNo") + ";True:" + L.LBL("LblGENYes"); } }
         public static string cbRegAlojConceptosTipos = "1:" + L.LBL("LblFDKSTSADiario") + ";2:" + L.LBL("LblFDKSPrimeraNoche") + ";3:" + L.LBL("LblFDKSUltimaNoche");
         public static string cbDummy = @"value:""0:Foobar""";
         public static string cbDiscrepEstado = "1:" + L.LBL("LblFDKEHLibre") + ";2:" + L.LBL("LblFDKEHOcupada") + ";3:" + L.LBL("LblFDKEHFueraOrden");

@@ -74,7 +74,9 @@ Cyte.grid = function (selector, o) {
         height: 'auto',
         autowidth: true,
         editurl: '',
-        dataProxy: enviar
+        dataProxy: enviar,
+        // a reloaded grid keeps its selected row (the grids below it show that row's children)
+        reloadGridOptions: { current: true }
     });
     if (o.put) {
         // the buttons show their titles as text: the pages have no icon theme
