@@ -55,6 +55,12 @@ namespace CyteLin.Tests
             Assert.Contains("\"" + nombre + "\"", m.GetTerminales("0", "", U, N, D, I, "es-NI"));
             m.PutTerminales(id.ToString(), nombre, "1", "1", U, N, D, I, "es-NI");
             Assert.DoesNotContain("\"" + nombre + "\"", m.GetTerminales("0", "", U, N, D, I, "es-NI"));
+
+            // the active flag given is kept: a terminal saved inactive is left out too
+            string inactiva = Nuevo("T");
+            int otra = Id(m.PutTerminales("0", inactiva, "0", "0", U, N, D, I, "es-NI"));
+            Assert.DoesNotContain("\"" + inactiva + "\"", m.GetTerminales("0", "", U, N, D, I, "es-NI"));
+            Assert.Equal("False", SesionMaestro.Filas(m.GetTerminales("1", "", U, N, D, I, "es-NI"))[otra.ToString()][2]);
         }
 
         [Fact]
@@ -71,6 +77,9 @@ namespace CyteLin.Tests
             string desc = Nuevo("J");
             string juego = Id(m.PutEntidades("0", desc, "1", "1", "0", "0", U, N, D, I, "es-NI")).ToString();
             Assert.Contains("\"" + desc + "\"", m.GetEntidades("0", "", U, N, D, I, "es-NI"));
+            // saved with activo 0 (not deleted) it leaves the entities in use
+            m.PutEntidades(juego, desc, "0", "1", "0", "0", U, N, D, I, "es-NI");
+            Assert.DoesNotContain("\"" + desc + "\"", m.GetEntidades("0", "", U, N, D, I, "es-NI"));
             Id(m.PutDatos("0", juego, "2", "CyteConta", desc, "", "cytelin", "cytelin", CyteLin.Data.Configuracion.DBMS, "", "", "", "0", U, N, D, I, "es-NI"));
             Assert.Contains("\"" + desc + "\"", m.GetDatos(juego, "", U, N, D, I, "es-NI"));
         }

@@ -22,7 +22,7 @@ namespace CyteLin.Tests
         public void GetBitacoraLeeElFiltroYLasEntradasDeUnProcedimientoConDosResultados()
         {
             string nombre = Nombre();
-            Access.PutTerminales(new Terminal { nombre = nombre }, Admin);
+            Access.PutTerminales(new Terminal { nombre = nombre, activa = true }, Admin);
 
             // as report 1000 of Informe.aspx calls it
             DataSet ds = Business.Logica.GetBitacora(new Bitacora { id_oper = 1, fec_ini = DateTime.Today, fec_fin = DateTime.Today, id_opc = 940008, filtro = nombre });

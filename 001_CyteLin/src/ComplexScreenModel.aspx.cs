@@ -131,6 +131,7 @@ namespace CyteLin
                     else
                     {
                         Response.Redirect("Principal.aspx?m=3", false);
+                        Visible = false;
                     }
                 }
                 else

@@ -146,6 +146,7 @@ namespace CyteLin
                     else
                     {
                         Response.Redirect("Principal.aspx?m=3", false);
+                        Visible = false;
                     }
                 }
                 else

@@ -137,6 +137,7 @@ namespace CyteLin
                         // ThreadAbortException, so the outer catch is not triggered by the
                         // redirect itself.
                         Response.Redirect("Principal.aspx?m=3", false);
+                        Visible = false;
                     }
                 }
                 else

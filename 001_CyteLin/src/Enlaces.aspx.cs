@@ -142,7 +142,7 @@ namespace CyteLin
 
                         cbBasesEnlace = jqGridGenie.DataTableToJQGridCombo(HTMLSelects.Get_BasesEnlaceCombo_JQ());
                     }
-                    else Response.Redirect("Principal.aspx?m=3", false);
+                    else { Response.Redirect("Principal.aspx?m=3", false); Visible = false; }
                 }
                 else Response.Redirect("Error.aspx?m=1", false);
 

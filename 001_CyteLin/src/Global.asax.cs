@@ -29,7 +29,7 @@ namespace CyteLin
 
             try
             {
-                LangCode = reqCookies.Value;
+                LangCode = System.Globalization.CultureInfo.GetCultureInfo(reqCookies.Value).Name;
             }
             catch (Exception)
             {

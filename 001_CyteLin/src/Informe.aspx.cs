@@ -161,11 +161,11 @@ namespace CyteLin
                                     rpvReporte.LocalReport.SetParameters(new ReportParameter("Descripcion", L.LBL("LblGENDescription")));
                                     rpvReporte.LocalReport.SetParameters(new ReportParameter("UltimoAcceso", L.LBL("LblMANUSUUltimoAcceso")));
                                     rpvReporte.LocalReport.SetParameters(new ReportParameter("Modulo", L.LBL("LblBSModulo")));
-                                    rpvReporte.LocalReport.SetParameters(new ReportParameter("Id_Modulo", tabmodacce.Rows[0][3].ToString()));
+                                    rpvReporte.LocalReport.SetParameters(new ReportParameter("Id_Modulo", tabmodacce.Rows.Count > 0 ? tabmodacce.Rows[0][3].ToString() : ""));
                                     rpvReporte.LocalReport.SetParameters(new ReportParameter("GrupoOpciones", L.LBL("LblMANMODGrupoOpciones")));
-                                    rpvReporte.LocalReport.SetParameters(new ReportParameter("Id_Apli", tabmodacce.Rows[0][4].ToString()));
+                                    rpvReporte.LocalReport.SetParameters(new ReportParameter("Id_Apli", tabmodacce.Rows.Count > 0 ? tabmodacce.Rows[0][4].ToString() : ""));
                                     rpvReporte.LocalReport.SetParameters(new ReportParameter("Opcion", L.LBL("LblBSOpcion")));
-                                    rpvReporte.LocalReport.SetParameters(new ReportParameter("Id_Opc", tabmodacce.Rows[0][5].ToString()));
+                                    rpvReporte.LocalReport.SetParameters(new ReportParameter("Id_Opc", tabmodacce.Rows.Count > 0 ? tabmodacce.Rows[0][5].ToString() : ""));
                                     break;
 
                                 case 120:
@@ -608,6 +608,7 @@ namespace CyteLin
 
             ev.Graphics.FillRectangle(System.Drawing.Brushes.White, new System.Drawing.Rectangle(ev.PageBounds.Left - (int)ev.PageSettings.HardMarginX, ev.PageBounds.Top - (int)ev.PageSettings.HardMarginY, ev.PageBounds.Width, ev.PageBounds.Height));
             ev.Graphics.DrawImage(pageImage, new System.Drawing.Rectangle(ev.PageBounds.Left - (int)ev.PageSettings.HardMarginX, ev.PageBounds.Top - (int)ev.PageSettings.HardMarginY, ev.PageBounds.Width, ev.PageBounds.Height));
+            pageImage.Dispose();
 
             m_currentPageIndex++;
             ev.HasMorePages = (m_currentPageIndex < m_streams.Count);

@@ -66,6 +66,7 @@ namespace CyteLin
                     else
                     {
                         Response.Redirect("Principal.aspx?m=3", false);
+                        Visible = false;
                     }
                 }
                 else

@@ -742,7 +742,7 @@ namespace CyteLin
                         CDTerm.id_terminal = 0;
                     }
                     CDTerm.nombre = nombre;
-                    CDTerm.activa = (int.Parse(Eliminado) == 1 ? true : false);
+                    CDTerm.activa = (int.Parse(activa) == 1 && int.Parse(Eliminado) != 1 ? true : false);
 
                     int result = -1;
 
@@ -966,7 +966,7 @@ namespace CyteLin
                     {
                         CDEntidad.front_principal = 0;
                     }
-                    CDEntidad.activo = (int.Parse(Eliminado) == 1 ? true : false);
+                    CDEntidad.activo = (int.Parse(activo) == 1 && int.Parse(Eliminado) != 1 ? true : false);
 
                     int result = -1;
                     result = CyteLin.Business.Logica.PutEntidades(CDEntidad, CDUsrSesion);
@@ -2972,7 +2972,6 @@ namespace CyteLin
                     CDServServ.id_terminal = int.Parse(id_terminal);
                     CDServServ.descripcion = descripcion;
                     CDServServ.remoteport = int.Parse(remoteport);
-                    CDServServ.eliminado = int.Parse(Eliminado);
 
                     int result = -1;
                     result = CyteLin.Business.Logica.PutServidorServicio(CDServServ, CDUsrSesion);

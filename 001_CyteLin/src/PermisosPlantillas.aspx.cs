@@ -119,7 +119,10 @@ namespace CyteLin
                         cbPlanillas = HTMLSelects.Get_PlantillasCombo_JQ();
                     }
                     else
+                    {
                         Response.Redirect("Principal.aspx?m=3", false);
+                        Visible = false;
+                    }
                 }
                 else
                     Response.Redirect("Error.aspx?m=1", false);

@@ -125,7 +125,10 @@ namespace CyteLin
                         cbUsuarios = HTMLSelects.Get_UsuariosCombo_JQ();
                     }
                     else
+                    {
                         Response.Redirect("Principal.aspx?m=3", false);
+                        Visible = false;
+                    }
                 }
                 else
                     Response.Redirect("Error.aspx?m=1", false);

@@ -140,7 +140,7 @@ namespace CyteLin
 
                         cbTerminales = jqGridGenie.DataTableToJQGridCombo(HTMLSelects.Get_TerminalCombo_JQ());
                     }
-                    else Response.Redirect("Principal.aspx?m=3", false);
+                    else { Response.Redirect("Principal.aspx?m=3", false); Visible = false; }
                 }
                 else Response.Redirect("Error.aspx?m=1", false);
             }

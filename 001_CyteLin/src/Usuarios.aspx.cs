@@ -114,7 +114,10 @@ namespace CyteLin
                         }
                     }
                     else
+                    {
                         Response.Redirect("Principal.aspx?m=3", false);
+                        Visible = false;
+                    }
                 }
                 else
                     Response.Redirect("Error.aspx?m=1", false);

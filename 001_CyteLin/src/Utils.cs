@@ -17,9 +17,9 @@ namespace CyteLin
         //jqGrid Utils
 
         public static string jqGridYesNoCombo { get { return "False:" + L.LBL("LblGENNo") + ";True:" + L.LBL("LblGENYes"); } }
-        public static string cbRegAlojConceptosTipos = "1:" + L.LBL("LblFDKSTSADiario") + ";2:" + L.LBL("LblFDKSPrimeraNoche") + ";3:" + L.LBL("LblFDKSUltimaNoche");
+        public static string cbRegAlojConceptosTipos { get { return "1:" + L.LBL("LblFDKSTSADiario") + ";2:" + L.LBL("LblFDKSPrimeraNoche") + ";3:" + L.LBL("LblFDKSUltimaNoche"); } }
         public static string cbDummy = @"value:""0:Foobar""";
-        public static string cbDiscrepEstado = "1:" + L.LBL("LblFDKEHLibre") + ";2:" + L.LBL("LblFDKEHOcupada") + ";3:" + L.LBL("LblFDKEHFueraOrden");
+        public static string cbDiscrepEstado { get { return "1:" + L.LBL("LblFDKEHLibre") + ";2:" + L.LBL("LblFDKEHOcupada") + ";3:" + L.LBL("LblFDKEHFueraOrden"); } }
  
         public static string DateOpsCombo(string sellink)
         {
@@ -34,7 +34,7 @@ namespace CyteLin
         }
         public static string SaldoOpsCombo(string sellink)
         {
-            return "<select id=\"cbSaldoOps\" name=\"cbDateOps\" onchange=\"" + sellink + "\" style=\"width: 120px;\" >" +
+            return "<select id=\"cbSaldoOps\" name=\"cbSaldoOps\" onchange=\"" + sellink + "\" style=\"width: 120px;\" >" +
                 "<option value=\"1\">" + L.LBL("OPSMayor") + "</option>" +
                 "<option value=\"2\">" + L.LBL("OPSMayorIgual") + "</option>" +
                 "<option value=\"3\">" + L.LBL("OPSMenor") + "</option>" +

@@ -1,8 +1,8 @@
 -- CyteLin management database (CyteLinMan; the tests' CyteLinTest), core part: tables, procedures and seed rows.
 -- MariaDB dialect; loaded by 003_CyteLinData/mariadb-start.sh (--fresh, --tests) after CREATE DATABASE.
--- Flags whose meaning the code inverts: Terminales.activa and Juegos_Datos.activo are 1 for a
--- usable row (their combos read = 1), while the Put procedures receive the page's "delete" flag in
--- @activa/@activo; Modulo.activo is stored as given (its combo reads = 0, its Put logs it as delete).
+-- Terminales.activa and Juegos_Datos.activo are 1 for a usable row (their combos read = 1; the page's
+-- delete flag reaches their Put procedures as 0); Modulo.activo is stored as given (its combo reads = 0,
+-- its Put logs it as delete).
 
 -- General configuration (row IdConfiguracion = 1)
 CREATE TABLE SECUWCON (
@@ -235,13 +235,12 @@ BEGIN
   SELECT id_terminal, nombre, activa FROM Terminales WHERE activa = 1 OR p_eliminado = 1 ORDER BY nombre;
 END$$
 
--- p_eliminar: the page's delete flag (Access passes it as @activa)
-CREATE PROCEDURE WMAN_Terminales_PutInfo(IN p_id INT, IN p_nombre VARCHAR(100), IN p_eliminar TINYINT)
+CREATE PROCEDURE WMAN_Terminales_PutInfo(IN p_id INT, IN p_nombre VARCHAR(100), IN p_activa TINYINT)
 BEGIN
   IF p_id = 0 THEN
-    INSERT INTO Terminales (nombre, activa) VALUES (p_nombre, 1);
+    INSERT INTO Terminales (nombre, activa) VALUES (p_nombre, p_activa);
     SET p_id = LAST_INSERT_ID();
-  ELSEIF p_eliminar = 1 THEN
+  ELSEIF p_activa = 0 THEN
     UPDATE Terminales SET activa = 0 WHERE id_terminal = p_id;
   ELSE
     UPDATE Terminales SET nombre = p_nombre, activa = 1 WHERE id_terminal = p_id;
@@ -262,13 +261,12 @@ BEGIN
   WHERE activo = 1 OR p_eliminado = 1 ORDER BY descripcion;
 END$$
 
--- p_eliminar: the page's delete flag (Access passes it as @activo)
-CREATE PROCEDURE WMAN_Entidades_PutInfo(IN p_id INT, IN p_descripcion VARCHAR(50), IN p_eliminar TINYINT, IN p_log_sheet TINYINT, IN p_front INT)
+CREATE PROCEDURE WMAN_Entidades_PutInfo(IN p_id INT, IN p_descripcion VARCHAR(50), IN p_activo TINYINT, IN p_log_sheet TINYINT, IN p_front INT)
 BEGIN
   IF p_id = 0 THEN
-    INSERT INTO Juegos_Datos (descripcion, activo, log_sheet, front_principal) VALUES (p_descripcion, 1, p_log_sheet, p_front);
+    INSERT INTO Juegos_Datos (descripcion, activo, log_sheet, front_principal) VALUES (p_descripcion, p_activo, p_log_sheet, p_front);
     SET p_id = LAST_INSERT_ID();
-  ELSEIF p_eliminar = 1 THEN
+  ELSEIF p_activo = 0 THEN
     UPDATE Juegos_Datos SET activo = 0 WHERE id_juego = p_id;
   ELSE
     UPDATE Juegos_Datos SET descripcion = p_descripcion, activo = 1, log_sheet = p_log_sheet, front_principal = p_front WHERE id_juego = p_id;

@@ -430,7 +430,7 @@ namespace CyteLin.Data
 
                             //Log-Sheet
                             string Texto;
-                            if (elemento.activa)
+                            if (!elemento.activa)
                                 Texto = "Eliminar";
                             else
                                 if (elemento.id_terminal == 0)
@@ -582,7 +582,7 @@ namespace CyteLin.Data
 
                             //Log-Sheet
                             string Texto;
-                            if (elemento.activo)
+                            if (!elemento.activo)
                                 Texto = "Eliminar";
                             else
                                 if (elemento.id_juego == 0)
