@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Xunit;
 
 namespace CyteLin.Tests
@@ -82,6 +83,9 @@ namespace CyteLin.Tests
             Assert.DoesNotContain("\"" + desc + "\"", m.GetEntidades("0", "", U, N, D, I, "es-NI"));
             Id(m.PutDatos("0", juego, "2", "CyteConta", desc, "", "cytelin", "cytelin", CyteLin.Data.Configuracion.DBMS, "", "", "", "0", U, N, D, I, "es-NI"));
             Assert.Contains("\"" + desc + "\"", m.GetDatos(juego, "", U, N, D, I, "es-NI"));
+            // the databases' report lists databases
+            var informe = CyteLin.Business.Logica.RepDatos(new CyteLin.Objects.Dato(), false, new CyteLin.Objects.Identidad(1, "admin", 1, "127.0.0.1"));
+            Assert.Contains(informe.Rows.Cast<System.Data.DataRow>(), r => r["descripcion"].ToString() == desc && r["base_datos"].ToString() == "CyteConta");
         }
 
         [Fact]
@@ -107,6 +111,10 @@ namespace CyteLin.Tests
             string destino = Id(m.PutDatos("0", "1", "0", "CyteInventario", Nuevo("D"), "", "cytelin", "cytelin", CyteLin.Data.Configuracion.DBMS, "", "", "", "0", U, N, D, I, "es-NI")).ToString();
             int id = Id(m.PutEnlace("0", origen, destino, "0", U, N, D, I, "es-NI"));
             Assert.Equal(new object[] { id.ToString(), origen, destino, "0" }, SesionMaestro.Filas(m.GetEnlace("0", "", U, N, D, I, "es-NI"))[id.ToString()]);
+
+            // a link whose databases can't be joined answers the error and is not kept
+            Assert.StartsWith("<p class=\"SevenMsgError\"", m.PutEnlace("0", "999999", destino, "0", U, N, D, I, "es-NI"));
+            Assert.DoesNotContain(SesionMaestro.Filas(m.GetEnlace("0", "", U, N, D, I, "es-NI")).Values, c => (string)c[1] == "999999");
         }
 
         [Fact]

@@ -290,6 +290,12 @@ BEGIN
   FROM Datos WHERE eliminado = 0 AND (p_id_juego = 0 OR id_juego = p_id_juego) ORDER BY base_datos;
 END$$
 
+CREATE PROCEDURE WMAN_Datos_RepInfo(IN p_eliminado TINYINT)
+BEGIN
+  SELECT id_datos, id_juego, id_modulo, base_datos, descripcion, origen_datos, servidor, linked_server, eliminado
+  FROM Datos WHERE eliminado = 0 OR p_eliminado = 1 ORDER BY base_datos;
+END$$
+
 CREATE PROCEDURE WMAN_Datos_PutInfo(IN p_id INT, IN p_id_juego INT, IN p_id_modulo INT, IN p_base_datos VARCHAR(30), IN p_descripcion VARCHAR(32),
   IN p_origen VARCHAR(30), IN p_login VARCHAR(40), IN p_password VARCHAR(15), IN p_servidor VARCHAR(40), IN p_antes VARCHAR(40),
   IN p_desp VARCHAR(40), IN p_linked VARCHAR(100), IN p_eliminado INT)

@@ -697,7 +697,7 @@ namespace CyteLin.Data
             {
                 DataTable dt = new DataTable();
                 SqlConnection cn = new SqlConnection(Configuracion.CONEXION_MAIN());
-                SqlCommand cm = new SqlCommand("EXEC [WMAN_Entidades_RepInfo] @Eliminado");
+                SqlCommand cm = new SqlCommand("EXEC [WMAN_Datos_RepInfo] @Eliminado");
                 cm.Parameters.Add("@Eliminado", SqlDbType.Bit).Value = Eliminado;
 
                 SqlDataAdapter da = new SqlDataAdapter();
@@ -741,8 +741,8 @@ namespace CyteLin.Data
                         cm_consulta.Connection = cn_consulta;
 
                         cn_consulta.Open();
-                        da_consulta.Fill(dt_consulta);
-                        cn_consulta.Close();
+                        try { da_consulta.Fill(dt_consulta); }
+                        finally { cn_consulta.Close(); }
 
                         try
                         {
@@ -2165,10 +2165,10 @@ namespace CyteLin.Data
                                     Texto = "Editar";
                             External.PutSevenManLogSheet(940009, Texto + " Enlace [" +
                                                     elemento.id_enla_datos + " - " + elemento.id_datos_origen + " - " + elemento.id_datos_destino + "]", cn, transaccion, iden);
+                            PutEnlace_Entre_Bases(elemento, iden);
+
                             transaccion.Commit();
                             cn.Close();
-
-                            PutEnlace_Entre_Bases(elemento, iden);
                         }
                         catch
                         {
