@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using CyteLin.Globals;
 using Xunit;
 
@@ -63,6 +64,12 @@ namespace CyteLin.Tests
             var menu = SesionMaestro.Filas(m.GetMenu(U, N, D, I, L, 0));
             Assert.Equal("10", menu["940001"][1]);
             Assert.Equal("0", menu["10"][1]);
+
+            // the touch menu (op not 0): each application its own section, its options' buttons numbered after it
+            var tactil = CyteLin.Business.MenuTactil.Get_Menu_JQ(1, 0, L, new CyteLin.Objects.Identidad(1, "admin", 1, "127.0.0.1")).Rows.Cast<System.Data.DataRow>().Select(r => r["descripcion"].ToString()).ToList();
+            Assert.Contains("<div id=\"M0\"><table id=\"SubMenu0\"><tr></tr></table>", tactil);
+            Assert.Contains("<div id=\"M1\"><table id=\"SubMenu1\"><tr></tr></table>", tactil);
+            Assert.DoesNotContain(tactil, d => d.StartsWith("<button type=\"button\" id=\"-1\""));
         }
     }
 }

@@ -54,7 +54,7 @@ namespace CyteLin.Business
                 }
                 else
                 {
-                    ca = 0; cb = 0;
+                    if (t2.Rows.Count == 0) { ca = 0; cb = 0; }
                     if (Convert.ToInt32(r["Padre"]) == 0)
                     {
                         if (t2.Rows.Count != 0)
