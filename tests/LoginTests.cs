@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Xunit;
 
 namespace CyteLin.Tests
@@ -25,6 +26,17 @@ namespace CyteLin.Tests
 
             Assert.Equal(int.Parse(segundo), Login.Autenticar(nombre, "otra", 1));
             Assert.Equal(int.Parse(primero), Login.Autenticar(nombre, "clave", 1));
+        }
+
+        [Fact]
+        public void LasSesionesQueLleganJuntasTienenUnaCachePorOperador()
+        {
+            // requests at the same time (VerificarSesion, TiempoSesion) ask for the caches of new operators
+            System.Threading.Tasks.Parallel.For(0, 4000, i => CyteLin.Objects.MainCache.GetCache(-1 - i / 2));
+
+            var ids = CyteLin.Objects.MainCache.Caches.Select(c => c.IdUsuario).Where(u => u < 0 && u >= -2000).ToList();
+            Assert.Equal(2000, ids.Count);
+            Assert.Equal(2000, ids.Distinct().Count());
         }
 
         [Fact]

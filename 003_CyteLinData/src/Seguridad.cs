@@ -132,7 +132,7 @@ namespace CyteLin.Data
 
         public static void BorrarConfiguracion()
         {
-            MainCache.Caches.Clear();
+            lock (MainCache.Caches) MainCache.Caches.Clear();
         }
 
         public static int CambiarPassUsuario(string Usuario, string Password, Identidad iden)

@@ -745,8 +745,8 @@ namespace CyteLin.Objects
     {
       /// <summary>
       /// Caches is a static list, so every caller in the process shares it, and entries are never
-      /// removed. List&lt;T&gt; has no locking of its own, so concurrent calls to GetCache can race
-      /// between the lookup and the Add and insert two Cache objects with the same IdUsuario.
+      /// removed. List&lt;T&gt; has no locking of its own: GetCache holds the list's lock from the
+      /// lookup to the Add, and whoever else changes the list takes the same lock.
       /// </summary>
       public static List<Cache> Caches = new List<Cache>();
 
@@ -757,23 +757,26 @@ namespace CyteLin.Objects
       /// </summary>
       public static Cache GetCache(int IdUsuario)
       {
-          // This is a linear scan in insertion order, so the cost grows with the number of
-          // distinct users seen. If duplicate ids ever get in, the first one added is the one
-          // always returned.
-          foreach (var c in Caches)
+          lock (Caches)
           {
-              if (c.IdUsuario == IdUsuario)
+              // This is a linear scan in insertion order, so the cost grows with the number of
+              // distinct users seen. If duplicate ids ever get in, the first one added is the one
+              // always returned.
+              foreach (var c in Caches)
               {
-                  return c;
+                  if (c.IdUsuario == IdUsuario)
+                  {
+                      return c;
+                  }
               }
+              // The new entry is added before it is returned, so a second call with the same id finds
+              // this same instance. Because callers get the shared object itself, changes they make to
+              // it are seen by later lookups for that user.
+              Cache n = new Cache();
+              n.IdUsuario = IdUsuario;
+              Caches.Add(n);
+              return n;
           }
-          // The new entry is added before it is returned, so a second call with the same id finds
-          // this same instance. Because callers get the shared object itself, changes they make to
-          // it are seen by later lookups for that user.
-          Cache n = new Cache();
-          n.IdUsuario = IdUsuario;
-          Caches.Add(n);
-          return n;
       }
     }
 
