@@ -153,6 +153,8 @@ namespace CyteLin
                                     try { apli.id_app = int.Parse(Request.QueryString["a"]); } catch { apli.id_app = 0; }
                                     try { opc.id_opc = int.Parse(Request.QueryString["o"]); } catch { opc.id_opc = 0; }
                                     DataTable tabmodacce = Logica.RepModulosAcceso(opc, iden);
+                                    // the heading is read from the first row; with no rows it stays empty
+                                    DataRow encabezado = tabmodacce.Rows.Count > 0 ? tabmodacce.Rows[0] : tabmodacce.NewRow();
                                     rpvReporte.LocalReport.ReportPath = "Informes\\Rapidos\\modulosacceso.rdlc";
                                     ReportDataSource rdsmodacce = new ReportDataSource("Accesos", tabmodacce);
                                     rpvReporte.LocalReport.DataSources.Add(rdsmodacce);
@@ -161,11 +163,11 @@ namespace CyteLin
                                     rpvReporte.LocalReport.SetParameters(new ReportParameter("Descripcion", L.LBL("LblGENDescription")));
                                     rpvReporte.LocalReport.SetParameters(new ReportParameter("UltimoAcceso", L.LBL("LblMANUSUUltimoAcceso")));
                                     rpvReporte.LocalReport.SetParameters(new ReportParameter("Modulo", L.LBL("LblBSModulo")));
-                                    rpvReporte.LocalReport.SetParameters(new ReportParameter("Id_Modulo", tabmodacce.Rows.Count > 0 ? tabmodacce.Rows[0][3].ToString() : ""));
+                                    rpvReporte.LocalReport.SetParameters(new ReportParameter("Id_Modulo", encabezado[3].ToString()));
                                     rpvReporte.LocalReport.SetParameters(new ReportParameter("GrupoOpciones", L.LBL("LblMANMODGrupoOpciones")));
-                                    rpvReporte.LocalReport.SetParameters(new ReportParameter("Id_Apli", tabmodacce.Rows.Count > 0 ? tabmodacce.Rows[0][4].ToString() : ""));
+                                    rpvReporte.LocalReport.SetParameters(new ReportParameter("Id_Apli", encabezado[4].ToString()));
                                     rpvReporte.LocalReport.SetParameters(new ReportParameter("Opcion", L.LBL("LblBSOpcion")));
-                                    rpvReporte.LocalReport.SetParameters(new ReportParameter("Id_Opc", tabmodacce.Rows.Count > 0 ? tabmodacce.Rows[0][5].ToString() : ""));
+                                    rpvReporte.LocalReport.SetParameters(new ReportParameter("Id_Opc", encabezado[5].ToString()));
                                     break;
 
                                 case 120:
