@@ -16,7 +16,7 @@ if [ ${#need[@]} -gt 0 ]; then
   apt-get install -y --no-install-recommends "${need[@]}"
 fi
 # The front end (jQuery, free-jqgrid) into the web root's lib/ (git-ignored).
-lib=001_CyteLin/src/lib
+lib=CyteLin/src/lib
 if [ ! -f "$lib/jquery.jqgrid.min.js" ]; then
   tmp=$(mktemp -d)
   npm install --prefix "$tmp" --no-audit --no-fund jquery@3 free-jqgrid@4.15.5 >/dev/null

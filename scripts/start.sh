@@ -1,12 +1,12 @@
 #!/usr/bin/env bash
 # Starts CyteLin: builds it if needed, starts MariaDB (loading the database on its first start),
-# fastcgi-mono-server4 on the web root 001_CyteLin/src and nginx in front of it (settings.env).
+# fastcgi-mono-server4 on the web root CyteLin/src and nginx in front of it (settings.env).
 # The pid files and logs go to run/ (git-ignored). scripts/stop.sh stops them.
 set -euo pipefail
 root=$(cd "$(dirname "$0")/.." && pwd)
 cd "$root"
 source settings.env
-run="$root/run"; web="$root/001_CyteLin/src"
+run="$root/run"; web="$root/CyteLin/src"
 bash scripts/install.sh
 dll="$web/bin/CyteLin.dll"
 if [ ! -f "$dll" ] || [ -n "$(find . -name '*.cs*' -newer "$dll" -not -path './run/*' -not -path '*/obj/*' -not -path '*/bin/*' | head -1)" ]; then
@@ -14,7 +14,7 @@ if [ ! -f "$dll" ] || [ -n "$(find . -name '*.cs*' -newer "$dll" -not -path './r
   [ -f "$run/fastcgi.pid" ] && kill "$(cat "$run/fastcgi.pid")" 2>/dev/null && sleep 1
   dotnet build CyteLin.slnx -nologo -v q
 fi
-bash 003_CyteLinData/mariadb-start.sh
+bash CyteLin.Data/mariadb-start.sh
 bash stubs/printer/start.sh
 mkdir -p "$run/nginx"
 export MONO_IOMAP=all
@@ -24,7 +24,7 @@ if ! [ -f "$run/fastcgi.pid" ] || ! kill -0 "$(cat "$run/fastcgi.pid")" 2>/dev/n
   echo $! >"$run/fastcgi.pid"
 fi
 sed -e "s|@RUN@|$run|g" -e "s|@WEB_ROOT@|$web|g" -e "s|@WEB_PORT@|$CYTELIN_WEB_PORT|g" \
-  -e "s|@FCGI_PORT@|$CYTELIN_FCGI_PORT|g" 001_CyteLin/nginx.conf >"$run/nginx.conf"
+  -e "s|@FCGI_PORT@|$CYTELIN_FCGI_PORT|g" CyteLin/nginx.conf >"$run/nginx.conf"
 if [ -f "$run/nginx.pid" ] && kill -0 "$(cat "$run/nginx.pid")" 2>/dev/null; then
   nginx -c "$run/nginx.conf" -p "$run" -s reload
 else

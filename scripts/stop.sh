@@ -7,4 +7,4 @@ run="$root/run"
 [ -f "$run/fastcgi.pid" ] && kill "$(cat "$run/fastcgi.pid")" 2>/dev/null
 rm -f "$run/fastcgi.pid"
 bash "$root/stubs/printer/stop.sh"
-bash "$root/003_CyteLinData/mariadb-stop.sh"
+bash "$root/CyteLin.Data/mariadb-stop.sh"

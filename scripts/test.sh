@@ -7,7 +7,7 @@ cd "$(dirname "$0")/.."
 bash scripts/install.sh || exit 1
 out=tests/bin/Debug/net48
 dotnet build CyteLin.slnx -nologo -v q -p:OutDir="$PWD/$out/" || exit 1
-bash 003_CyteLinData/mariadb-start.sh --tests || exit 1
+bash CyteLin.Data/mariadb-start.sh --tests || exit 1
 runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
 export MONO_IOMAP=all
 mono "$runner" $out/Tests.dll -noshadow -parallel none | tee /tmp/cytelin-tests.log

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace CyteLin.Tests
 {
-    // Needs the database of 003_CyteLinData/mariadb-start.sh
+    // Needs the database of CyteLin.Data/mariadb-start.sh
     public class BusinessTests
     {
         [Fact]

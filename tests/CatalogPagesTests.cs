@@ -6,7 +6,7 @@ namespace CyteLin.Tests
 {
     // Each catalog page's Put/Get pair through Maestro as its grid calls it (session: SesionMaestro
     // in UserPagesTests.cs). Needs the database of
-    // 003_CyteLinData/mariadb-start.sh and the settings of App.config.
+    // CyteLin.Data/mariadb-start.sh and the settings of App.config.
     public class CatalogPagesTests
     {
         private readonly Maestro m = new Maestro();

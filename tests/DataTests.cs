@@ -7,7 +7,7 @@ using Xunit;
 
 namespace CyteLin.Tests
 {
-    // Needs the database of 003_CyteLinData/mariadb-start.sh --tests and the settings of App.config
+    // Needs the database of CyteLin.Data/mariadb-start.sh --tests and the settings of App.config
     public class DataTests
     {
         // operator 1 (admin/admin), entity 1 and database 1: the seed rows of 01_core.sql

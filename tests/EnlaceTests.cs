@@ -7,7 +7,7 @@ using Xunit;
 
 namespace CyteLin.Tests
 {
-    // Needs the database of 003_CyteLinData/mariadb-start.sh with the stand-ins of stubs/databases
+    // Needs the database of CyteLin.Data/mariadb-start.sh with the stand-ins of stubs/databases
     public class EnlaceTests
     {
         private static int Base(string nombre, Identidad iden)

@@ -5,7 +5,7 @@ using Xunit;
 namespace CyteLin.Tests
 {
     // The rule of Login.aspx (Login.Autenticar): password, operator and database. Needs the database
-    // of 003_CyteLinData/mariadb-start.sh and the settings of App.config.
+    // of CyteLin.Data/mariadb-start.sh and the settings of App.config.
     public class LoginTests
     {
         private readonly Maestro m = new Maestro();

@@ -7,7 +7,7 @@ namespace CyteLin.Tests
 {
     // Maestro.svc's operations that no other test covers: the database list of Login.aspx, the option
     // holders of the permission pages, nationalities, taxes, modules and the menu, called as a page
-    // would (session: SesionMaestro in UserPagesTests.cs). Needs the database of 003_CyteLinData/mariadb-start.sh.
+    // would (session: SesionMaestro in UserPagesTests.cs). Needs the database of CyteLin.Data/mariadb-start.sh.
     public class MaestroTests
     {
         private readonly Maestro m = new Maestro();

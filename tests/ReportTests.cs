@@ -9,7 +9,7 @@ using Xunit;
 namespace CyteLin.Tests
 {
     // The Logica calls of Informe.aspx (its Page_Load and DirectPrint need a web request). Needs the
-    // database of 003_CyteLinData/mariadb-start.sh.
+    // database of CyteLin.Data/mariadb-start.sh.
     public class ReportTests
     {
         private static readonly Identidad Admin = new Identidad(1, "admin", 1, "127.0.0.1");

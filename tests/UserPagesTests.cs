@@ -36,7 +36,7 @@ namespace CyteLin.Tests
         }
     }
 
-    // Needs the database of 003_CyteLinData/mariadb-start.sh; the calls are those of Usuarios, Plantillas,
+    // Needs the database of CyteLin.Data/mariadb-start.sh; the calls are those of Usuarios, Plantillas,
     // PermisosUsuarios, PermisosPlantillas, ConfiguracionUsuario and Log.aspx
     public class UserPagesTests
     {

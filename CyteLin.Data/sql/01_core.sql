@@ -1,5 +1,5 @@
 -- CyteLin management database (CyteLinMan; the tests' CyteLinTest), core part: tables, procedures and seed rows.
--- MariaDB dialect; loaded by 003_CyteLinData/mariadb-start.sh (--fresh, --tests) after CREATE DATABASE.
+-- MariaDB dialect; loaded by CyteLin.Data/mariadb-start.sh (--fresh, --tests) after CREATE DATABASE.
 -- Terminales.activa and Juegos_Datos.activo are 1 for a usable row (their combos read = 1; the page's
 -- delete flag reaches their Put procedures as 0); Modulo.activo is stored as given (its combo reads = 0,
 -- its Put logs it as delete).

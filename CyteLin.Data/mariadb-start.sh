@@ -14,7 +14,7 @@ fresh=0; [ "${1:-}" = "--fresh" ] && fresh=1
 # (re)creates the management database $1 from sql/*.sql
 load() {
   client -e "DROP DATABASE IF EXISTS \`$1\`; CREATE DATABASE \`$1\`;"
-  for f in "$root"/003_CyteLinData/sql/*.sql; do [ -e "$f" ] && client --init-command="SET @base_datos = '$1'" "$1" < "$f"; done
+  for f in "$root"/CyteLin.Data/sql/*.sql; do [ -e "$f" ] && client --init-command="SET @base_datos = '$1'" "$1" < "$f"; done
 }
 if [ ! -d "$data/mysql" ]; then
   mariadb-install-db --datadir="$data" --user=root --auth-root-authentication-method=normal >"$run/mariadb-install.log" 2>&1
