@@ -133,14 +133,14 @@ namespace CyteLin.Business
             {
                 Memoria.Error = ex.Message;
                 string strMethodName = System.Reflection.MethodBase.GetCurrentMethod().Name;
-                string strTrace = string.Format((string)MssgTrace.Trace_Message_Error, strMethodName, ex);
-                LogGenie.ErrorLogSave(ex.Message, 16, strTrace, System.Diagnostics.TraceEventType.Error);
+                string strTrace = string.Format(MssgTrace.Trace_Message_Error, strMethodName, ex);
+                LogGenie.ErrorLogSave(ex.Message, Priority.Error, strTrace, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     Excepcion _inroutEx = new Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = System.DateTime.Now,

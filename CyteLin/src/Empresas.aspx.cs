@@ -161,7 +161,7 @@ namespace CyteLin
                     Excepcion when = new Excepcion
                     {
                         EventID = 0,
-                        Priority = (int)Priority.Error,
+                        Priority = Priority.Error,
                         Severity = TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -240,7 +240,7 @@ namespace CyteLin
                     Excepcion when = new Excepcion
                     {
                         EventID = 0,
-                        Priority = (int)Priority.Error,
+                        Priority = Priority.Error,
                         Severity = TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,

@@ -162,14 +162,14 @@ namespace CyteLin
                 //Razón por la cual la aplicación se ha detenido o se ha cerrado
                 String ErrorMethodBase = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 String TraceMessageError = String.Format(MssgTrace.Trace_Message_Error,ErrorMethodBase,ex);
-                LogGenie.ErrorLogSave(ex.Message, 16, TraceMessageError, System.Diagnostics.TraceEventType.Error);
+                LogGenie.ErrorLogSave(ex.Message, Priority.Error, TraceMessageError, System.Diagnostics.TraceEventType.Error);
 
                 // Database logging errors are ignored so the redirect still happens.
                 try
                 {
                     Globals.Excepcion DataBaseLog = new Globals.Excepcion();
                     DataBaseLog.EventID = 0;
-                    DataBaseLog.Priority = 16;
+                    DataBaseLog.Priority = Priority.Error;
                     DataBaseLog.Severity = System.Diagnostics.TraceEventType.Error;
                     DataBaseLog.Title = ex.Message;
                     DataBaseLog.Timestamp = DateTime.Now;
@@ -235,13 +235,13 @@ namespace CyteLin
                 //Razón por la cual la aplicación se ha detenido o se ha cerrado
                 String ErrorMethodBase = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 String TraceMessageError = String.Format(MssgTrace.Trace_Message_Error, ErrorMethodBase, ex);
-                LogGenie.ErrorLogSave(ex.Message, 16, TraceMessageError, System.Diagnostics.TraceEventType.Error);
+                LogGenie.ErrorLogSave(ex.Message, Priority.Error, TraceMessageError, System.Diagnostics.TraceEventType.Error);
 
                 try
                 {
                     Globals.Excepcion DataBaseLog = new Globals.Excepcion();
                     DataBaseLog.EventID = 0;
-                    DataBaseLog.Priority = 16;
+                    DataBaseLog.Priority = Priority.Error;
                     DataBaseLog.Severity = System.Diagnostics.TraceEventType.Error;
                     DataBaseLog.Title = ex.Message;
                     DataBaseLog.Timestamp = DateTime.Now;

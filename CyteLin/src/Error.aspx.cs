@@ -78,13 +78,13 @@ namespace CyteLin
             {
                 string method = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string xBuild = string.Format(MssgTrace.Trace_Message_Error, method, Err.ToString());
-                LogGenie.ErrorLogSave(Err.Message, 16, xBuild, System.Diagnostics.TraceEventType.Error);
+                LogGenie.ErrorLogSave(Err.Message, Priority.Error, xBuild, System.Diagnostics.TraceEventType.Error);
 
                 try
                 {
                     Excepcion XLog = new Excepcion();
                     XLog.EventID = 0;
-                    XLog.Priority = 16;
+                    XLog.Priority = Priority.Error;
                     XLog.Severity = System.Diagnostics.TraceEventType.Error;
                     XLog.Title = Err.Message;
                     XLog.Timestamp = DateTime.Now;

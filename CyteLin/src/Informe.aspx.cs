@@ -472,12 +472,12 @@ namespace CyteLin
                             Memoria.Error = ex.Message;
                             string metodo = MethodBase.GetCurrentMethod().Name;
                             string mensaje = string.Format(MssgTrace.Trace_Message_Error, metodo, ex);
-                            LogGenie.ErrorLogSave(ex.Message, 16, mensaje, TraceEventType.Error);
+                            LogGenie.ErrorLogSave(ex.Message, Priority.Error, mensaje, TraceEventType.Error);
                             try
                             {
                                 Excepcion excep = new Excepcion();
                                 excep.EventID = 0;
-                                excep.Priority = 16;
+                                excep.Priority = Priority.Error;
                                 excep.Severity = System.Diagnostics.TraceEventType.Error;
                                 excep.Title = ex.Message;
                                 excep.Timestamp = DateTime.Now;
@@ -505,12 +505,12 @@ namespace CyteLin
                 Memoria.Error = ex.Message;
                 string metodo = MethodBase.GetCurrentMethod().Name;
                 string mensaje = string.Format(MssgTrace.Trace_Message_Error, metodo, ex);
-                LogGenie.ErrorLogSave(ex.Message, 16, mensaje, TraceEventType.Error);
+                LogGenie.ErrorLogSave(ex.Message, Priority.Error, mensaje, TraceEventType.Error);
                 try
                 {
                     Excepcion excep = new Excepcion();
                     excep.EventID = 0;
-                    excep.Priority = 16;
+                    excep.Priority = Priority.Error;
                     excep.Severity = System.Diagnostics.TraceEventType.Error;
                     excep.Title = ex.Message;
                     excep.Timestamp = DateTime.Now;
@@ -645,12 +645,12 @@ namespace CyteLin
             {
                 string metodo = MethodBase.GetCurrentMethod().Name;
                 string mensaje = string.Format(MssgTrace.Trace_Message_Error, metodo, ex);
-                LogGenie.ErrorLogSave(ex.Message, 16, mensaje, TraceEventType.Error);
+                LogGenie.ErrorLogSave(ex.Message, Priority.Error, mensaje, TraceEventType.Error);
                 try
                 {
                     Excepcion excep = new Excepcion();
                     excep.EventID = 0;
-                    excep.Priority = 16;
+                    excep.Priority = Priority.Error;
                     excep.Severity = System.Diagnostics.TraceEventType.Error;
                     excep.Title = ex.Message;
                     excep.Timestamp = DateTime.Now;

@@ -80,13 +80,13 @@ namespace CyteLin
 
                 string method = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string xBuild = string.Format(MssgTrace.Trace_Message_Error, method, ex.ToString());
-                LogGenie.ErrorLogSave(ex.Message, 16, xBuild, System.Diagnostics.TraceEventType.Error);
+                LogGenie.ErrorLogSave(ex.Message, Priority.Error, xBuild, System.Diagnostics.TraceEventType.Error);
 
                 try
                 {
                     Excepcion XLog = new Excepcion();
                     XLog.EventID = 0;
-                    XLog.Priority = 16;
+                    XLog.Priority = Priority.Error;
                     XLog.Severity = System.Diagnostics.TraceEventType.Error;
                     XLog.Title = ex.Message;
                     XLog.Timestamp = DateTime.Now;

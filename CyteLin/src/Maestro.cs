@@ -31,13 +31,13 @@ namespace CyteLin
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
 
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -113,13 +113,13 @@ namespace CyteLin
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
 
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -191,13 +191,13 @@ namespace CyteLin
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
 
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -260,13 +260,13 @@ namespace CyteLin
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
 
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -322,13 +322,13 @@ namespace CyteLin
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
 
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -383,13 +383,13 @@ namespace CyteLin
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
 
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -451,13 +451,13 @@ namespace CyteLin
             {
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -506,13 +506,13 @@ namespace CyteLin
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
 
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -558,13 +558,13 @@ namespace CyteLin
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
 
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -610,13 +610,13 @@ namespace CyteLin
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
 
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -686,13 +686,13 @@ namespace CyteLin
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
 
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -761,13 +761,13 @@ namespace CyteLin
             {
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -835,13 +835,13 @@ namespace CyteLin
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
 
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -893,13 +893,13 @@ namespace CyteLin
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
 
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -983,13 +983,13 @@ namespace CyteLin
             {
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -1041,13 +1041,13 @@ namespace CyteLin
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
 
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -1140,13 +1140,13 @@ namespace CyteLin
             {
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -1203,13 +1203,13 @@ namespace CyteLin
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
 
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -1281,13 +1281,13 @@ namespace CyteLin
             {
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -1339,13 +1339,13 @@ namespace CyteLin
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
 
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -1428,13 +1428,13 @@ namespace CyteLin
             {
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -1500,13 +1500,13 @@ namespace CyteLin
             {
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -1604,13 +1604,13 @@ namespace CyteLin
             {
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -1677,13 +1677,13 @@ namespace CyteLin
             {
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -1750,13 +1750,13 @@ namespace CyteLin
             {
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -1822,13 +1822,13 @@ namespace CyteLin
             {
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -1915,13 +1915,13 @@ namespace CyteLin
             {
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -1987,13 +1987,13 @@ namespace CyteLin
             {
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -2064,13 +2064,13 @@ namespace CyteLin
             {
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -2122,13 +2122,13 @@ namespace CyteLin
             {
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -2195,13 +2195,13 @@ namespace CyteLin
             {
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -2251,13 +2251,13 @@ namespace CyteLin
             {
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -2310,13 +2310,13 @@ namespace CyteLin
             {
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -2411,13 +2411,13 @@ namespace CyteLin
             {
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -2467,13 +2467,13 @@ namespace CyteLin
             {
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -2534,13 +2534,13 @@ namespace CyteLin
             {
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -2607,13 +2607,13 @@ namespace CyteLin
             {
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -2665,13 +2665,13 @@ namespace CyteLin
             {
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -2747,13 +2747,13 @@ namespace CyteLin
             {
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -2830,13 +2830,13 @@ namespace CyteLin
             {
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -2905,13 +2905,13 @@ namespace CyteLin
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
 
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -2988,13 +2988,13 @@ namespace CyteLin
             {
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -3046,13 +3046,13 @@ namespace CyteLin
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
 
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -3123,13 +3123,13 @@ namespace CyteLin
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
 
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -3228,13 +3228,13 @@ namespace CyteLin
             {
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -3336,13 +3336,13 @@ namespace CyteLin
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
 
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -3476,13 +3476,13 @@ namespace CyteLin
             {
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -3558,13 +3558,13 @@ namespace CyteLin
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
 
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -3632,13 +3632,13 @@ namespace CyteLin
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
 
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -3712,13 +3712,13 @@ namespace CyteLin
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
 
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -3799,13 +3799,13 @@ namespace CyteLin
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
 
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -3893,13 +3893,13 @@ namespace CyteLin
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
 
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -3965,13 +3965,13 @@ namespace CyteLin
             {
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -4041,13 +4041,13 @@ namespace CyteLin
             {
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -4109,13 +4109,13 @@ namespace CyteLin
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
 
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -4186,13 +4186,13 @@ namespace CyteLin
             {
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -4273,13 +4273,13 @@ namespace CyteLin
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
 
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -4366,13 +4366,13 @@ namespace CyteLin
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
 
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -4438,13 +4438,13 @@ namespace CyteLin
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
 
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -4517,13 +4517,13 @@ namespace CyteLin
                 string MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 string MensajeError = String.Format(CyteLin.Globals.MssgTrace.Trace_Message_Error, MetodoError, ex);
 
-                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, 16, MensajeError, System.Diagnostics.TraceEventType.Error);
+                CyteLin.Globals.LogGenie.ErrorLogSave(ex.Message, CyteLin.Globals.Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     CyteLin.Globals.Excepcion errorLog = new Globals.Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = CyteLin.Globals.Priority.Error,
                         Severity = System.Diagnostics.TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,

@@ -154,14 +154,14 @@ namespace CyteLin
                 //Razón por la cual la aplicación se ha detenido o se ha cerrado
                 String ErrorMethodBase = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 String TraceMessageError = String.Format(MssgTrace.Trace_Message_Error,ErrorMethodBase,ex);
-                LogGenie.ErrorLogSave(ex.Message, 16, TraceMessageError, System.Diagnostics.TraceEventType.Error);
+                LogGenie.ErrorLogSave(ex.Message, Priority.Error, TraceMessageError, System.Diagnostics.TraceEventType.Error);
 
                 // A failure to log to the database is ignored so the redirect below still runs.
                 try
                 {
                     Globals.Excepcion DataBaseLog = new Globals.Excepcion();
                     DataBaseLog.EventID = 0;
-                    DataBaseLog.Priority = 16;
+                    DataBaseLog.Priority = Priority.Error;
                     DataBaseLog.Severity = System.Diagnostics.TraceEventType.Error;
                     DataBaseLog.Title = ex.Message;
                     DataBaseLog.Timestamp = DateTime.Now;
@@ -227,13 +227,13 @@ namespace CyteLin
                 //Razón por la cual la aplicación se ha detenido o se ha cerrado
                 String ErrorMethodBase = System.Reflection.MethodBase.GetCurrentMethod().Name;
                 String TraceMessageError = String.Format(MssgTrace.Trace_Message_Error, ErrorMethodBase, ex);
-                LogGenie.ErrorLogSave(ex.Message, 16, TraceMessageError, System.Diagnostics.TraceEventType.Error);
+                LogGenie.ErrorLogSave(ex.Message, Priority.Error, TraceMessageError, System.Diagnostics.TraceEventType.Error);
 
                 try
                 {
                     Globals.Excepcion DataBaseLog = new Globals.Excepcion();
                     DataBaseLog.EventID = 0;
-                    DataBaseLog.Priority = 16;
+                    DataBaseLog.Priority = Priority.Error;
                     DataBaseLog.Severity = System.Diagnostics.TraceEventType.Error;
                     DataBaseLog.Title = ex.Message;
                     DataBaseLog.Timestamp = DateTime.Now;

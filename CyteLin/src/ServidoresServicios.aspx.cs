@@ -151,7 +151,7 @@ namespace CyteLin
                 //Grabar error en archivo de registro
                 string MethodName = MethodInfo.GetCurrentMethod().Name;
                 String MsgError = string.Format(MssgTrace.Trace_Message_Error, MethodName, ex);
-                LogGenie.ErrorLogSave(ex.Message, 16, MsgError, TraceEventType.Error);
+                LogGenie.ErrorLogSave(ex.Message, Priority.Error, MsgError, TraceEventType.Error);
 
                 //Grabar error en base de datos
                 try
@@ -160,7 +160,7 @@ namespace CyteLin
                     Excepcion excepcion = new Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = Priority.Error,
                         Severity = TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -224,14 +224,14 @@ namespace CyteLin
             {
                 string MethodName = MethodInfo.GetCurrentMethod().Name;
                 String MsgError = string.Format(MssgTrace.Trace_Message_Error, MethodName, ex);
-                LogGenie.ErrorLogSave(ex.Message, 16, MsgError, TraceEventType.Error);
+                LogGenie.ErrorLogSave(ex.Message, Priority.Error, MsgError, TraceEventType.Error);
                 //Grabar error en base de datos
                 try
                 {
                     Excepcion excepcion = new Excepcion
                     {
                         EventID = 0,
-                        Priority = 16,
+                        Priority = Priority.Error,
                         Severity = TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,

@@ -159,7 +159,7 @@ namespace CyteLin
                     Excepcion when = new Excepcion
                     {
                         EventID = 0,
-                        Priority = (int)Priority.Error,
+                        Priority = Priority.Error,
                         Severity = TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
@@ -238,7 +238,7 @@ namespace CyteLin
                     Excepcion when = new Excepcion
                     {
                         EventID = 0,
-                        Priority = (int)Priority.Error,
+                        Priority = Priority.Error,
                         Severity = TraceEventType.Error,
                         Title = ex.Message,
                         Timestamp = DateTime.Now,
