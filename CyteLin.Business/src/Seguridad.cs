@@ -77,7 +77,7 @@ namespace CyteLin.Business
         /// <returns></returns>
         public static bool AutorizarPermisoUsuario(int Usuario, int Permiso, int Datos)
         {
-            if (Permiso == 1)
+            if (Permiso == (int)Constantes.TIPOLOGIN.LOGINTER)
             {
                 if (CyteLin.Data.Seguridad.EstablecerConfiguracion(Usuario, Datos) == 1)
                 {
@@ -127,7 +127,7 @@ namespace CyteLin.Business
             try
             {
                 CyteLin.Data.Seguridad.CargarConfiguracionManagement();
-                return 1;
+                return (int)ESTADOS.SEGURIDAD_LIBERADA;
             }
             catch (System.Exception ex)
             {

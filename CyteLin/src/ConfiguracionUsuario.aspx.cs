@@ -62,7 +62,7 @@ namespace CyteLin
 
                 cIp = Enigma.Encriptar(Request.ServerVariables["REMOTE_ADDR"]);
 
-                if (Seguridad.CargarConfiguracionManagement() == 1)
+                if (Seguridad.CargarConfiguracionManagement() == (int)Seguridad.ESTADOS.SEGURIDAD_LIBERADA)
                 {
                     //Se verifica si la sesion existe
                     if (Seguridad.VerificarSesion(cIdentificacion, cNombre, 980008, cDatos, cIp))

@@ -39,10 +39,10 @@ namespace CyteLin
                     Dat = Request.Cookies[Parametros.COOKIE_DAT].Value;
                 
                 Key = Enigma.Encriptar(Request.ServerVariables["REMOTE_ADDR"]);
-                if (Seguridad.CargarConfiguracionManagement() == 1)
+                if (Seguridad.CargarConfiguracionManagement() == (int)Seguridad.ESTADOS.SEGURIDAD_LIBERADA)
                 {
                     
-                    if (Seguridad.VerificarSesion(Usr, Nom, 1, Dat, Key))
+                    if (Seguridad.VerificarSesion(Usr, Nom, (int)Constantes.TIPOLOGIN.LOGINTER, Dat, Key))
                     {
 
                         Identidad Id = new Identidad(int.Parse(Enigma.Desencriptar(Usr)), Enigma.Desencriptar(Nom), int.Parse(Enigma.Desencriptar(Dat)), Request.ServerVariables["REMOTE_ADDR"]);

@@ -57,7 +57,7 @@ namespace CyteLin
                 if (Seguridad.CargarConfiguracionManagement() == (int)Seguridad.ESTADOS.SEGURIDAD_LIBERADA)
                 {
 
-                    if (Seguridad.VerificarSesion(_token_key, _xkey, 1, _test_id, remoteIP))
+                    if (Seguridad.VerificarSesion(_token_key, _xkey, (int)Constantes.TIPOLOGIN.LOGINTER, _test_id, remoteIP))
                     {
                         // Runs only after VerificarSesion accepted the three cookies, so the
                         // decrypted id and data values are expected to parse as integers; if they

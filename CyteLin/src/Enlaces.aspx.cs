@@ -63,13 +63,12 @@ namespace CyteLin
 
                 // The client address is passed encrypted, like the cookie values decrypted below.
                 cookieAdddress = Enigma.Encriptar(Request.ServerVariables["REMOTE_ADDR"]);
-                int CurrentDevMode = Seguridad.CargarConfiguracionManagement();
 
                 // The redirects here pass false, so no ThreadAbortException is raised inside this
                 // try and logged by the catch below.
-                if (CurrentDevMode == 1)
+                if (Seguridad.CargarConfiguracionManagement() == (int)Seguridad.ESTADOS.SEGURIDAD_LIBERADA)
                 {
-                    if(Seguridad.VerificarSesion(cookieUser, cookieName, 1, cookieLevel, cookieAdddress))
+                    if(Seguridad.VerificarSesion(cookieUser, cookieName, (int)Constantes.TIPOLOGIN.LOGINTER, cookieLevel, cookieAdddress))
                     {
                         // The decrypted id and level must be integers, or int.Parse throws and the
                         // catch redirects to Principal.aspx?m=1.

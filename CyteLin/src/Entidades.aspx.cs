@@ -60,9 +60,9 @@ namespace CyteLin
                 ipmaquina = Globals.Enigma.Encriptar(Request.ServerVariables["REMOTE_ADDR"]);
 
                 // Any result other than 1 redirects to Error.aspx?m=1 without a session check.
-                if (Seguridad.CargarConfiguracionManagement() == 1)
+                if (Seguridad.CargarConfiguracionManagement() == (int)Seguridad.ESTADOS.SEGURIDAD_LIBERADA)
                 {
-                    if (Seguridad.VerificarSesion(usr, nom, 1, dat, ipmaquina))
+                    if (Seguridad.VerificarSesion(usr, nom, (int)Constantes.TIPOLOGIN.LOGINTER, dat, ipmaquina))
                     {
                         // A decrypted cookie that is not numeric makes int.Parse throw, which
                         // leads to the logging catch and Principal.aspx?m=1.

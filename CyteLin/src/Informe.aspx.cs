@@ -73,7 +73,7 @@ namespace CyteLin
 
                 Enigma.Encriptar(Request.ServerVariables["REMOTE_ADDR"]);
 
-                if (Seguridad.CargarConfiguracionManagement() == 1)
+                if (Seguridad.CargarConfiguracionManagement() == (int)Seguridad.ESTADOS.SEGURIDAD_LIBERADA)
                 {
                     Identidad iden = new Identidad(int.Parse(Enigma.Desencriptar(cok_usr)), Enigma.Desencriptar(cok_nom), int.Parse(Enigma.Desencriptar(cok_dat)), Request.ServerVariables["REMOTE_ADDR"]);
                     Response.Cookies[Parametros.COOKIE_USR].Value = cok_usr;

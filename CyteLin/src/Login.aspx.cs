@@ -33,7 +33,7 @@ namespace CyteLin
                     }
                 }
 
-                if (Seguridad.CargarConfiguracionManagement() == 1)
+                if (Seguridad.CargarConfiguracionManagement() == (int)Seguridad.ESTADOS.SEGURIDAD_LIBERADA)
                 {
                     Juegos = HTMLSelects.JuegosDatos();
 

@@ -75,8 +75,8 @@ namespace CyteLin
                             int.Parse(CyteLin.Globals.Enigma.Desencriptar(D)),
                             CyteLin.Globals.Enigma.Desencriptar(I));
 
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1
-                && CyteLin.Business.Seguridad.VerificarSesion(U, N, 1, D, I))
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
+                && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
                     CultureInfo MyCultureInfo = new CultureInfo(LangCode);
                     DateTime Ini = DateTime.Today;
@@ -155,8 +155,8 @@ namespace CyteLin
                             CyteLin.Globals.Enigma.Desencriptar(N),
                             int.Parse(CyteLin.Globals.Enigma.Desencriptar(D)),
                             CyteLin.Globals.Enigma.Desencriptar(I));
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1
-                && CyteLin.Business.Seguridad.VerificarSesion(U, N, 1, D, I))
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
+                && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
                     CultureInfo MyCultureInfo = new CultureInfo(LangCode);
                     String ImgFilter = "src=\"";
@@ -235,8 +235,8 @@ namespace CyteLin
                             CyteLin.Globals.Enigma.Desencriptar(N),
                             int.Parse(CyteLin.Globals.Enigma.Desencriptar(D)),
                             CyteLin.Globals.Enigma.Desencriptar(I));
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1
-                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, 1, D, I))
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
+                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
                     CultureInfo MyCultureInfo = new CultureInfo(LangCode);
                     String ImgFilter = "src=\"";
@@ -304,8 +304,8 @@ namespace CyteLin
                             CyteLin.Globals.Enigma.Desencriptar(N),
                             int.Parse(CyteLin.Globals.Enigma.Desencriptar(D)),
                             CyteLin.Globals.Enigma.Desencriptar(I));
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1
-                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, 1, D, I))
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
+                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
                     CultureInfo MyCultureInfo = new CultureInfo(LangCode);
 
@@ -365,8 +365,8 @@ namespace CyteLin
                             CyteLin.Globals.Enigma.Desencriptar(N),
                             int.Parse(CyteLin.Globals.Enigma.Desencriptar(D)),
                             CyteLin.Globals.Enigma.Desencriptar(I));
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1
-                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, 1, D, I))
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
+                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
                     CultureInfo MyCultureInfo = new CultureInfo(LangCode);
 
@@ -426,8 +426,8 @@ namespace CyteLin
                             CyteLin.Globals.Enigma.Desencriptar(N),
                             int.Parse(CyteLin.Globals.Enigma.Desencriptar(D)),
                             CyteLin.Globals.Enigma.Desencriptar(I));
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1
-                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, 1, D, I))
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
+                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
                     CyteLin.Objects.ConfigUsuario CDConfigOperador = new CyteLin.Objects.ConfigUsuario();
                     CDConfigOperador.IdOperador = CDUsrSesion.U;
@@ -491,7 +491,7 @@ namespace CyteLin
         {
             try
             {
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1)
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA)
                 {
                     return CyteLin.Business.HTMLSelects.Aplicaciones(int.Parse(id_modulo));
                 }
@@ -543,7 +543,7 @@ namespace CyteLin
         {
             try
             {
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1)
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA)
                 {
                     return CyteLin.Business.HTMLSelects.DatosLog(int.Parse(id_modulo));
                 }
@@ -595,7 +595,7 @@ namespace CyteLin
         {
             try
             {
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1)
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA)
                 {
                     return CyteLin.Business.HTMLSelects.Opciones(int.Parse(id_app));
                 }
@@ -654,8 +654,8 @@ namespace CyteLin
                             CyteLin.Globals.Enigma.Desencriptar(N),
                             int.Parse(CyteLin.Globals.Enigma.Desencriptar(D)),
                             CyteLin.Globals.Enigma.Desencriptar(I));
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1
-                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, 1, D, I))
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
+                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
                     bool loadAll = false;
                     try
@@ -728,8 +728,8 @@ namespace CyteLin
                             CyteLin.Globals.Enigma.Desencriptar(N),
                             int.Parse(CyteLin.Globals.Enigma.Desencriptar(D)),
                             CyteLin.Globals.Enigma.Desencriptar(I));
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1
-                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, 1, D, I))
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
+                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
                     CyteLin.Objects.Terminal CDTerm = new CyteLin.Objects.Terminal();
 
@@ -804,8 +804,8 @@ namespace CyteLin
                             CyteLin.Globals.Enigma.Desencriptar(N),
                             int.Parse(CyteLin.Globals.Enigma.Desencriptar(D)),
                             CyteLin.Globals.Enigma.Desencriptar(I));
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1
-                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, 1, D, I))
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
+                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
                     bool loadAll = false;
                     try
@@ -878,8 +878,8 @@ namespace CyteLin
                             CyteLin.Globals.Enigma.Desencriptar(N),
                             int.Parse(CyteLin.Globals.Enigma.Desencriptar(D)),
                             CyteLin.Globals.Enigma.Desencriptar(I));
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1
-                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, 1, D, I))
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
+                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
                     return CyteLin.Globals.jqGridGenie.DataTableToJQGridCombo(CyteLin.Business.HTMLSelects.Get_BasesFrontCombo_JQ());
                 }
@@ -935,8 +935,8 @@ namespace CyteLin
                             CyteLin.Globals.Enigma.Desencriptar(N),
                             int.Parse(CyteLin.Globals.Enigma.Desencriptar(D)),
                             CyteLin.Globals.Enigma.Desencriptar(I));
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1
-                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, 1, D, I))
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
+                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
 
                     CyteLin.Objects.Entidad CDEntidad = new CyteLin.Objects.Entidad();
@@ -1026,8 +1026,8 @@ namespace CyteLin
                             CyteLin.Globals.Enigma.Desencriptar(N),
                             int.Parse(CyteLin.Globals.Enigma.Desencriptar(D)),
                             CyteLin.Globals.Enigma.Desencriptar(I));
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1
-                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, 1, D, I))
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
+                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
                     return CyteLin.Globals.jqGridGenie.DataTableToJQGridJSON(CyteLin.Business.Logica.GetDatos(new CyteLin.Objects.Dato { id_juego = int.Parse(id_juego) }, CDUsrSesion));
                 }
@@ -1084,8 +1084,8 @@ namespace CyteLin
                             CyteLin.Globals.Enigma.Desencriptar(N),
                             int.Parse(CyteLin.Globals.Enigma.Desencriptar(D)),
                             CyteLin.Globals.Enigma.Desencriptar(I));
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1
-                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, 1, D, I))
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
+                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
                     CyteLin.Objects.Dato CDDato = new CyteLin.Objects.Dato();
                     try
@@ -1182,8 +1182,8 @@ namespace CyteLin
                             CyteLin.Globals.Enigma.Desencriptar(N),
                             int.Parse(CyteLin.Globals.Enigma.Desencriptar(D)),
                             CyteLin.Globals.Enigma.Desencriptar(I));
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1
-                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, 1, D, I))
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
+                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
                     return CyteLin.Globals.jqGridGenie.DataTableToJQGridJSON(CyteLin.Business.Logica.GetFechaHotelera(new CyteLin.Objects.Dato
                     {
@@ -1245,8 +1245,8 @@ namespace CyteLin
                             CyteLin.Globals.Enigma.Desencriptar(N),
                             int.Parse(CyteLin.Globals.Enigma.Desencriptar(D)),
                             CyteLin.Globals.Enigma.Desencriptar(I));
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1
-                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, 1, D, I))
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
+                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
                     CyteLin.Objects.Dato CDDato = new CyteLin.Objects.Dato();
                     DateTime FHotelera;
@@ -1324,8 +1324,8 @@ namespace CyteLin
                             CyteLin.Globals.Enigma.Desencriptar(N),
                             int.Parse(CyteLin.Globals.Enigma.Desencriptar(D)),
                             CyteLin.Globals.Enigma.Desencriptar(I));
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1
-                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, 1, D, I))
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
+                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
                     return CyteLin.Globals.jqGridGenie.DataTableToJQGridJSON(CyteLin.Business.Logica.GetEmpresas(new CyteLin.Objects.Empresa { id_entidad = 0 }, CDUsrSesion));
                 }
@@ -1382,8 +1382,8 @@ namespace CyteLin
                             CyteLin.Globals.Enigma.Desencriptar(N),
                             int.Parse(CyteLin.Globals.Enigma.Desencriptar(D)),
                             CyteLin.Globals.Enigma.Desencriptar(I));
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1
-                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, 1, D, I))
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
+                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
                     CyteLin.Objects.Empresa CDEmpresa = new CyteLin.Objects.Empresa();
 
@@ -1470,8 +1470,8 @@ namespace CyteLin
                             CyteLin.Globals.Enigma.Desencriptar(N),
                             int.Parse(CyteLin.Globals.Enigma.Desencriptar(D)),
                             CyteLin.Globals.Enigma.Desencriptar(I));
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1
-                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, 1, D, I))
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
+                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
                     bool loadAll = false;
                     try
@@ -1544,8 +1544,8 @@ namespace CyteLin
                             CyteLin.Globals.Enigma.Desencriptar(N),
                             int.Parse(CyteLin.Globals.Enigma.Desencriptar(D)),
                             CyteLin.Globals.Enigma.Desencriptar(I));
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1
-                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, 1, D, I))
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
+                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
                     CyteLin.Objects.Moneda CDMoneda = new CyteLin.Objects.Moneda();
 
@@ -1646,8 +1646,8 @@ namespace CyteLin
                             CyteLin.Globals.Enigma.Desencriptar(N),
                             int.Parse(CyteLin.Globals.Enigma.Desencriptar(D)),
                             CyteLin.Globals.Enigma.Desencriptar(I));
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1
-                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, 1, D, I))
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
+                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
                     bool loadAll = false;
                     try
@@ -1719,8 +1719,8 @@ namespace CyteLin
                             CyteLin.Globals.Enigma.Desencriptar(N),
                             int.Parse(CyteLin.Globals.Enigma.Desencriptar(D)),
                             CyteLin.Globals.Enigma.Desencriptar(I));
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1
-                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, 1, D, I))
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
+                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
 
                     CyteLin.Objects.Nacionalidad CDNaci = new CyteLin.Objects.Nacionalidad();
@@ -1792,8 +1792,8 @@ namespace CyteLin
                             CyteLin.Globals.Enigma.Desencriptar(N),
                             int.Parse(CyteLin.Globals.Enigma.Desencriptar(D)),
                             CyteLin.Globals.Enigma.Desencriptar(I));
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1
-                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, 1, D, I))
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
+                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
                     bool loadAll = false;
                     try
@@ -1865,8 +1865,8 @@ namespace CyteLin
                             CyteLin.Globals.Enigma.Desencriptar(N),
                             int.Parse(CyteLin.Globals.Enigma.Desencriptar(D)),
                             CyteLin.Globals.Enigma.Desencriptar(I));
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1
-                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, 1, D, I))
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
+                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
                     CyteLin.Objects.Impuesto CDImpu = new CyteLin.Objects.Impuesto();
 
@@ -1957,8 +1957,8 @@ namespace CyteLin
                             CyteLin.Globals.Enigma.Desencriptar(N),
                             int.Parse(CyteLin.Globals.Enigma.Desencriptar(D)),
                             CyteLin.Globals.Enigma.Desencriptar(I));
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1
-                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, 1, D, I))
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
+                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
                     bool loadAll = false;
                     try
@@ -2030,8 +2030,8 @@ namespace CyteLin
                             CyteLin.Globals.Enigma.Desencriptar(N),
                             int.Parse(CyteLin.Globals.Enigma.Desencriptar(D)),
                             CyteLin.Globals.Enigma.Desencriptar(I));
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1
-                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, 1, D, I))
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
+                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
                     CyteLin.Objects.Modulo CDMOdulo = new CyteLin.Objects.Modulo();
 
@@ -2106,8 +2106,8 @@ namespace CyteLin
                             CyteLin.Globals.Enigma.Desencriptar(N),
                             int.Parse(CyteLin.Globals.Enigma.Desencriptar(D)),
                             CyteLin.Globals.Enigma.Desencriptar(I));
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1
-                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, 1, D, I))
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
+                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
                     bool loadAll = false;
 
@@ -2164,8 +2164,8 @@ namespace CyteLin
                             CyteLin.Globals.Enigma.Desencriptar(N),
                             int.Parse(CyteLin.Globals.Enigma.Desencriptar(D)),
                             CyteLin.Globals.Enigma.Desencriptar(I));
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1
-                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, 1, D, I))
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
+                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
                     CyteLin.Objects.Aplicacion CDApp = new CyteLin.Objects.Aplicacion();
 
@@ -2237,8 +2237,8 @@ namespace CyteLin
                             CyteLin.Globals.Enigma.Desencriptar(N),
                             int.Parse(CyteLin.Globals.Enigma.Desencriptar(D)),
                             CyteLin.Globals.Enigma.Desencriptar(I));
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1
-                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, 1, D, I))
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
+                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
                     return CyteLin.Globals.jqGridGenie.DataTableToJQGridJSON(CyteLin.Business.HTMLSelects.Get_AplicacionesCombo_JQ(Id));
                 }
@@ -2294,8 +2294,8 @@ namespace CyteLin
                             CyteLin.Globals.Enigma.Desencriptar(N),
                             int.Parse(CyteLin.Globals.Enigma.Desencriptar(D)),
                             CyteLin.Globals.Enigma.Desencriptar(I));
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1
-                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, 1, D, I))
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
+                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
 
                     bool loadAll = false;
@@ -2353,8 +2353,8 @@ namespace CyteLin
                             CyteLin.Globals.Enigma.Desencriptar(N),
                             int.Parse(CyteLin.Globals.Enigma.Desencriptar(D)),
                             CyteLin.Globals.Enigma.Desencriptar(I));
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1
-                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, 1, D, I))
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
+                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
                     CyteLin.Objects.Opcion CDOpc = new CyteLin.Objects.Opcion();
 
@@ -2453,8 +2453,8 @@ namespace CyteLin
                             CyteLin.Globals.Enigma.Desencriptar(N),
                             int.Parse(CyteLin.Globals.Enigma.Desencriptar(D)),
                             CyteLin.Globals.Enigma.Desencriptar(I));
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1
-                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, 1, D, I))
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
+                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
                     return CyteLin.Globals.jqGridGenie.DataTableToJQGridJSON(CyteLin.Business.HTMLSelects.Get_OpcionesCombo_JQ(Id));
                 }
@@ -2509,8 +2509,8 @@ namespace CyteLin
                             CyteLin.Globals.Enigma.Desencriptar(N),
                             int.Parse(CyteLin.Globals.Enigma.Desencriptar(D)),
                             CyteLin.Globals.Enigma.Desencriptar(I));
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1
-                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, 1, D, I))
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
+                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
                     CyteLin.Objects.Opcion CDOpc = new CyteLin.Objects.Opcion();
 
@@ -2576,8 +2576,8 @@ namespace CyteLin
                             CyteLin.Globals.Enigma.Desencriptar(N),
                             int.Parse(CyteLin.Globals.Enigma.Desencriptar(D)),
                             CyteLin.Globals.Enigma.Desencriptar(I));
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1
-                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, 1, D, I))
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
+                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
                     bool loadAll = false;
                     try
@@ -2651,8 +2651,8 @@ namespace CyteLin
                             CyteLin.Globals.Enigma.Desencriptar(N),
                             int.Parse(CyteLin.Globals.Enigma.Desencriptar(D)),
                             CyteLin.Globals.Enigma.Desencriptar(I));
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1
-                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, 1, D, I))
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
+                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
                     return CyteLin.Globals.jqGridGenie.DataTableToJQGridCombo(CyteLin.Business.HTMLSelects.Get_BasesEnlaceCombo_JQ());
                 }
@@ -2707,8 +2707,8 @@ namespace CyteLin
                             CyteLin.Globals.Enigma.Desencriptar(N),
                             int.Parse(CyteLin.Globals.Enigma.Desencriptar(D)),
                             CyteLin.Globals.Enigma.Desencriptar(I));
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1
-                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, 1, D, I))
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
+                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
                     CyteLin.Objects.Enlace CDEnla = new CyteLin.Objects.Enlace();
 
@@ -2789,8 +2789,8 @@ namespace CyteLin
                             CyteLin.Globals.Enigma.Desencriptar(N),
                             int.Parse(CyteLin.Globals.Enigma.Desencriptar(D)),
                             CyteLin.Globals.Enigma.Desencriptar(I));
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1
-                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, 1, D, I))
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
+                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
                     CyteLin.Objects.Enlace CDEnla = new CyteLin.Objects.Enlace();
 
@@ -2873,8 +2873,8 @@ namespace CyteLin
                             CyteLin.Globals.Enigma.Desencriptar(N),
                             int.Parse(CyteLin.Globals.Enigma.Desencriptar(D)),
                             CyteLin.Globals.Enigma.Desencriptar(I));
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1
-                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, 1, D, I))
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
+                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
                     bool loadAll = false;
                     try
@@ -2947,8 +2947,8 @@ namespace CyteLin
                             CyteLin.Globals.Enigma.Desencriptar(N),
                             int.Parse(CyteLin.Globals.Enigma.Desencriptar(D)),
                             CyteLin.Globals.Enigma.Desencriptar(I));
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1
-                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, 1, D, I))
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
+                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
                     CyteLin.Objects.ServidorServicio CDServServ = new CyteLin.Objects.ServidorServicio();
 
@@ -3031,8 +3031,8 @@ namespace CyteLin
                             CyteLin.Globals.Enigma.Desencriptar(N),
                             int.Parse(CyteLin.Globals.Enigma.Desencriptar(D)),
                             CyteLin.Globals.Enigma.Desencriptar(I));
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1
-                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, 1, D, I))
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
+                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
                     return CyteLin.Globals.jqGridGenie.DataTableToJQGridJSON(CyteLin.Business.Logica.GetServidor(new CyteLin.Objects.Servicio { id_server = 0 }, false, CDUsrSesion));
                 }
@@ -3089,8 +3089,8 @@ namespace CyteLin
                             CyteLin.Globals.Enigma.Desencriptar(N),
                             int.Parse(CyteLin.Globals.Enigma.Desencriptar(D)),
                             CyteLin.Globals.Enigma.Desencriptar(I));
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1
-                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, 1, D, I))
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
+                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
                     CyteLin.Objects.Servicio CDQ = new CyteLin.Objects.Servicio();
 
@@ -3165,8 +3165,8 @@ namespace CyteLin
                             CyteLin.Globals.Enigma.Desencriptar(N),
                             int.Parse(CyteLin.Globals.Enigma.Desencriptar(D)),
                             CyteLin.Globals.Enigma.Desencriptar(I));
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1
-                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, 1, D, I))
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
+                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
                     CyteLin.Objects.Servicio CDServici = new CyteLin.Objects.Servicio();
 
@@ -3272,8 +3272,8 @@ namespace CyteLin
                             CyteLin.Globals.Enigma.Desencriptar(N),
                             int.Parse(CyteLin.Globals.Enigma.Desencriptar(D)),
                             CyteLin.Globals.Enigma.Desencriptar(I));
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1
-                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, 1, D, I))
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
+                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
                     bool loadAll = false;
                     bool sortdesc_active = false;
@@ -3380,8 +3380,8 @@ namespace CyteLin
                             CyteLin.Globals.Enigma.Desencriptar(N),
                             int.Parse(CyteLin.Globals.Enigma.Desencriptar(D)),
                             CyteLin.Globals.Enigma.Desencriptar(I));
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1
-                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, 1, D, I))
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
+                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
                     CyteLin.Objects.Usuario CDUsuario = new CyteLin.Objects.Usuario();
                     try
@@ -3518,8 +3518,8 @@ namespace CyteLin
                             CyteLin.Globals.Enigma.Desencriptar(N),
                             int.Parse(CyteLin.Globals.Enigma.Desencriptar(D)),
                             CyteLin.Globals.Enigma.Desencriptar(I));
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1
-                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, 1, D, I))
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
+                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
                     int oper = 0;
                     int pltla = 0;
@@ -3601,8 +3601,8 @@ namespace CyteLin
                             CyteLin.Globals.Enigma.Desencriptar(N),
                             int.Parse(CyteLin.Globals.Enigma.Desencriptar(D)),
                             CyteLin.Globals.Enigma.Desencriptar(I));
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1
-                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, 1, D, I))
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
+                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
 
 
@@ -3675,8 +3675,8 @@ namespace CyteLin
                             CyteLin.Globals.Enigma.Desencriptar(N),
                             int.Parse(CyteLin.Globals.Enigma.Desencriptar(D)),
                             CyteLin.Globals.Enigma.Desencriptar(I));
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1
-                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, 1, D, I))
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
+                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
                     CyteLin.Objects.Dato CDBasD = new CyteLin.Objects.Dato(); ;
                     CyteLin.Objects.Modulo CDMd = new CyteLin.Objects.Modulo();
@@ -3755,8 +3755,8 @@ namespace CyteLin
                             CyteLin.Globals.Enigma.Desencriptar(N),
                             int.Parse(CyteLin.Globals.Enigma.Desencriptar(D)),
                             CyteLin.Globals.Enigma.Desencriptar(I));
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1
-                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, 1, D, I))
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
+                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
                     int oper = 0;
                     int op = 0;
@@ -3842,8 +3842,8 @@ namespace CyteLin
                             CyteLin.Globals.Enigma.Desencriptar(N),
                             int.Parse(CyteLin.Globals.Enigma.Desencriptar(D)),
                             CyteLin.Globals.Enigma.Desencriptar(I));
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1
-                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, 1, D, I))
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
+                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
                     int oper = 0;
                     int op = 0;
@@ -3935,8 +3935,8 @@ namespace CyteLin
                             CyteLin.Globals.Enigma.Desencriptar(N),
                             int.Parse(CyteLin.Globals.Enigma.Desencriptar(D)),
                             CyteLin.Globals.Enigma.Desencriptar(I));
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1
-                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, 1, D, I))
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
+                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
                     bool loadAll = false;
                     try
@@ -4007,8 +4007,8 @@ namespace CyteLin
                             CyteLin.Globals.Enigma.Desencriptar(N),
                             int.Parse(CyteLin.Globals.Enigma.Desencriptar(D)),
                             CyteLin.Globals.Enigma.Desencriptar(I));
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1
-                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, 1, D, I))
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
+                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
                     CyteLin.Objects.Plantilla CDplat = new CyteLin.Objects.Plantilla();
                     {
@@ -4083,8 +4083,8 @@ namespace CyteLin
                             CyteLin.Globals.Enigma.Desencriptar(N),
                             int.Parse(CyteLin.Globals.Enigma.Desencriptar(D)),
                             CyteLin.Globals.Enigma.Desencriptar(I));
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1
-                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, 1, D, I))
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
+                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
 
                     int oper = 0;
@@ -4151,8 +4151,8 @@ namespace CyteLin
                             CyteLin.Globals.Enigma.Desencriptar(N),
                             int.Parse(CyteLin.Globals.Enigma.Desencriptar(D)),
                             CyteLin.Globals.Enigma.Desencriptar(I));
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1
-                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, 1, D, I))
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
+                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
                     CyteLin.Objects.Dato CDBasD = new CyteLin.Objects.Dato();
                     CyteLin.Objects.Modulo CDMd = new CyteLin.Objects.Modulo();
@@ -4229,8 +4229,8 @@ namespace CyteLin
                             CyteLin.Globals.Enigma.Desencriptar(N),
                             int.Parse(CyteLin.Globals.Enigma.Desencriptar(D)),
                             CyteLin.Globals.Enigma.Desencriptar(I));
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1
-                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, 1, D, I))
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
+                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
                     int oper = 0;
                     int op = 0;
@@ -4315,8 +4315,8 @@ namespace CyteLin
                             CyteLin.Globals.Enigma.Desencriptar(N),
                             int.Parse(CyteLin.Globals.Enigma.Desencriptar(D)),
                             CyteLin.Globals.Enigma.Desencriptar(I));
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1
-                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, 1, D, I))
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
+                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
                     int oper = 0;
                     int op = 0;
@@ -4408,8 +4408,8 @@ namespace CyteLin
                             CyteLin.Globals.Enigma.Desencriptar(N),
                             int.Parse(CyteLin.Globals.Enigma.Desencriptar(D)),
                             CyteLin.Globals.Enigma.Desencriptar(I));
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1
-                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, 1, D, I))
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
+                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
                     return CyteLin.Globals.jqGridGenie.DataTableToJQGridJSON(CyteLin.Business.Logica.GetImpresoras(CDUsrSesion))
                         .Replace("LblGENFactura", L.LBL("LblGENFactura"))
@@ -4481,8 +4481,8 @@ namespace CyteLin
                             CyteLin.Globals.Enigma.Desencriptar(N),
                             int.Parse(CyteLin.Globals.Enigma.Desencriptar(D)),
                             CyteLin.Globals.Enigma.Desencriptar(I));
-                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == 1
-                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, 1, D, I))
+                if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
+                    && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
                     CyteLin.Objects.Impresora CDRepo = new CyteLin.Objects.Impresora();
 

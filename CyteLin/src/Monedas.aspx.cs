@@ -56,7 +56,7 @@ namespace CyteLin
 
                 // Any result other than 1 sends the user to the error page before the session is
                 // checked.
-                if (Seguridad.CargarConfiguracionManagement() == 1)
+                if (Seguridad.CargarConfiguracionManagement() == (int)Seguridad.ESTADOS.SEGURIDAD_LIBERADA)
                 {
                     if (Seguridad.VerificarSesion(usr, nom, 980001, dat, ipmaquina))
                     {

@@ -43,9 +43,9 @@ namespace CyteLin
                 // values. Absent cookies are passed as empty strings.
                 UsTiHaToCoo = Enigma.Encriptar(Request.ServerVariables["REMOTE_ADDR"]);
 
-                if (Seguridad.CargarConfiguracionManagement() == 1)
+                if (Seguridad.CargarConfiguracionManagement() == (int)Seguridad.ESTADOS.SEGURIDAD_LIBERADA)
                 {
-                    if (Seguridad.VerificarSesion(UsInCoo, UsNaCoo, 1, UsPeCoo, UsTiHaToCoo))
+                    if (Seguridad.VerificarSesion(UsInCoo, UsNaCoo, (int)Constantes.TIPOLOGIN.LOGINTER, UsPeCoo, UsTiHaToCoo))
                     {
                         // This is built only after VerificarSesion passes. A decrypted id or DAT
                         // value that is not numeric throws into the outer catch.

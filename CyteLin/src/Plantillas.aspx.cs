@@ -41,9 +41,9 @@ namespace CyteLin
                 // three cookie values. Absent cookies are passed as empty strings.
                 UsTiHaToCoo = Enigma.Encriptar(Request.ServerVariables["REMOTE_ADDR"]);
 
-                if (Seguridad.CargarConfiguracionManagement() == 1)
+                if (Seguridad.CargarConfiguracionManagement() == (int)Seguridad.ESTADOS.SEGURIDAD_LIBERADA)
                 {
-                    if (Seguridad.VerificarSesion(UsInCoo, UsNaCoo, 1, UsPeCoo, UsTiHaToCoo))
+                    if (Seguridad.VerificarSesion(UsInCoo, UsNaCoo, (int)Constantes.TIPOLOGIN.LOGINTER, UsPeCoo, UsTiHaToCoo))
                     {
                         // This is created only after VerificarSesion succeeds. Decrypted id or DAT
                         // values that are not numeric throw into the outer catch.
