@@ -62,10 +62,10 @@ namespace CyteLin.Tests
 
             string usuario = SesionMaestro.NuevoOperador();
             int id = int.Parse(usuario);
-            Assert.Equal(0, CyteLin.Data.Seguridad.VerficarPermiso(id, 980008));
+            Assert.Equal(0, CyteLin.Data.Seguridad.VerificarPermiso(id, 980008));
             Assert.Equal(usuario, m.PutBtnPlantillaUsuario(usuario, plantilla, U, N, D, I, L));
-            Assert.Equal(1, CyteLin.Data.Seguridad.VerficarPermiso(id, 980008));
-            Assert.Equal(0, CyteLin.Data.Seguridad.VerficarPermiso(id, 980001));
+            Assert.Equal(1, CyteLin.Data.Seguridad.VerificarPermiso(id, 980008));
+            Assert.Equal(0, CyteLin.Data.Seguridad.VerificarPermiso(id, 980001));
         }
 
         [Fact]

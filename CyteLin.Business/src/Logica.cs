@@ -18,7 +18,7 @@ namespace CyteLin.Business
         /// Read once per instance from appSettings key log_patch. A missing key gives null, which
         /// is passed on to LogIntoFile as the trace path.
         /// </summary>
-        private readonly string PATCH_TRACE = ConfigurationManager.AppSettings["log_patch"];
+        private readonly string PATH_TRACE = ConfigurationManager.AppSettings["log_patch"];
         /// <summary>
         /// Convert.ToBoolean of a missing key (null) gives false, which turns tracing off. Any text
         /// other than "True" or "False" makes the constructor throw FormatException.
@@ -311,9 +311,9 @@ namespace CyteLin.Business
             string xTypeName = System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name;
             string xModuleName = System.Reflection.MethodBase.GetCurrentMethod().Module.Name;
             //TRACE##################################################
-            Globals.LogGenie.LogIntoFile(Globals.MssgTrace.Trace_Fist_Line, this.PATCH_TRACE, this.TRACE_STATUS);
+            Globals.LogGenie.LogIntoFile(Globals.MssgTrace.Trace_First_Line, this.PATH_TRACE, this.TRACE_STATUS);
             string TRACE_MESSAGE = string.Format(Globals.MssgTrace.Trace_Message, DateTime.Now, xModuleName, xTypeName, xMethodName, string.Format("INICIO -> Parametros:[{0}]", Globals.ObjectGenie.ObjectToString(xExcepcion)));
-            Globals.LogGenie.LogIntoFile(TRACE_MESSAGE, this.PATCH_TRACE, this.TRACE_STATUS);
+            Globals.LogGenie.LogIntoFile(TRACE_MESSAGE, this.PATH_TRACE, this.TRACE_STATUS);
             //######################################################
             try
             {
@@ -330,7 +330,7 @@ namespace CyteLin.Business
                 // skipped.
                 Globals.LogGenie.ErrorLogSave(ex.Message, (int)Globals.LogGenie.LOG_FROM.BUSINESS, TRACE_MESSAGE, TraceEventType.Error);
                 //TRACE##################################################
-                Globals.LogGenie.LogIntoFile(TRACE_MESSAGE, this.PATCH_TRACE, this.TRACE_STATUS);
+                Globals.LogGenie.LogIntoFile(TRACE_MESSAGE, this.PATH_TRACE, this.TRACE_STATUS);
                 //######################################################
                 throw;
             }
@@ -340,7 +340,7 @@ namespace CyteLin.Business
                 TRACE_MESSAGE = string.Format(Globals.MssgTrace.Trace_Message, DateTime.Now, xModuleName, xTypeName, xMethodName, string.Format("FIN -> Parametros:[{0}]", Globals.ObjectGenie.ObjectToString(xExcepcion)));
                 // The FIN line runs on both success and failure, so every INICIO line in the trace
                 // is followed by a FIN line.
-                Globals.LogGenie.LogIntoFile(TRACE_MESSAGE, this.PATCH_TRACE, this.TRACE_STATUS);
+                Globals.LogGenie.LogIntoFile(TRACE_MESSAGE, this.PATH_TRACE, this.TRACE_STATUS);
                 //######################################################
             }
         }

@@ -86,7 +86,7 @@ namespace CyteLin.Business
                 else
                     return false;
             }
-            else if (CyteLin.Data.Seguridad.VerficarPermiso(Usuario, Permiso) == 1)
+            else if (CyteLin.Data.Seguridad.VerificarPermiso(Usuario, Permiso) == 1)
             {
                 if (CyteLin.Data.Seguridad.EstablecerConfiguracion(Usuario, Datos) == 1)
                 {
@@ -198,11 +198,11 @@ namespace CyteLin.Business
         /// <param name="IdUsuario"></param>
         /// <param name="Permiso"></param>
         /// <returns></returns>
-        public static int VerficarPermiso(int IdUsuario, int Permiso)
+        public static int VerificarPermiso(int IdUsuario, int Permiso)
         { 
             try
             {
-                return CyteLin.Data.Seguridad.VerficarPermiso(IdUsuario, Permiso);
+                return CyteLin.Data.Seguridad.VerificarPermiso(IdUsuario, Permiso);
             }
             catch { throw; }
         }

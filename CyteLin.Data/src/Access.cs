@@ -105,7 +105,7 @@ namespace CyteLin.Data
             try
             {
                 int rValor;
-                int Permiso = Seguridad.VerficarPermiso(iden.U, 980007);
+                int Permiso = Seguridad.VerificarPermiso(iden.U, 980007);
                 rValor = -2147483647;
                 if (Permiso == 1)
                 {
@@ -197,7 +197,7 @@ namespace CyteLin.Data
         {
             try
             {
-                int Permiso = Seguridad.VerficarPermiso(iden.U, 980008);
+                int Permiso = Seguridad.VerificarPermiso(iden.U, 980008);
 
                 int rValor = -1;
                 if (Permiso == 1)
@@ -1185,7 +1185,7 @@ namespace CyteLin.Data
         {
             try
             {
-                int Permiso = Seguridad.VerficarPermiso(iden.U, 980001);
+                int Permiso = Seguridad.VerificarPermiso(iden.U, 980001);
                 int rValor = -1;
                 if (Permiso == 1)
                 {
@@ -1337,7 +1337,7 @@ namespace CyteLin.Data
         {
             try
             {
-                int Permiso = Seguridad.VerficarPermiso(iden.U, 980002);
+                int Permiso = Seguridad.VerificarPermiso(iden.U, 980002);
                 int rValor = -1;
                 if (Permiso == 1)
                 {
@@ -1480,7 +1480,7 @@ namespace CyteLin.Data
         {
             try
             {
-                int Permiso = Seguridad.VerficarPermiso(iden.U, 980003);
+                int Permiso = Seguridad.VerificarPermiso(iden.U, 980003);
                 int rValor = -1;
                 if (Permiso == 1)
                 {
@@ -2560,7 +2560,7 @@ namespace CyteLin.Data
         {
             try
             {
-                int Permiso = Seguridad.VerficarPermiso(iden.U, 981001);
+                int Permiso = Seguridad.VerificarPermiso(iden.U, 981001);
                 int rValor = -1;
                 if (Permiso == 1)
                 {
@@ -2730,7 +2730,7 @@ namespace CyteLin.Data
         {
             try
             {
-                int Permiso = Seguridad.VerficarPermiso(iden.U, 981001);
+                int Permiso = Seguridad.VerificarPermiso(iden.U, 981001);
                 int rValor = -1;
                 if (Permiso == 1)
                 {
@@ -3762,7 +3762,7 @@ namespace CyteLin.Data
         {
             try
             {
-                int Permiso = Seguridad.VerficarPermiso(iden.U, 980007);
+                int Permiso = Seguridad.VerificarPermiso(iden.U, 980007);
                 int rValor = -1;
                 if (Permiso == 1)
                 {
@@ -3828,7 +3828,7 @@ namespace CyteLin.Data
         {
             try
             {
-                int Permiso = Seguridad.VerficarPermiso(iden.U, 980007);
+                int Permiso = Seguridad.VerificarPermiso(iden.U, 980007);
                 int rValor = -2147483647;
                 if (Permiso == 1)
                 {

@@ -12,7 +12,7 @@ namespace CyteLin.Data
         /// <summary>
         /// 1 si el operador tiene la opción (permiso propio o de su plantilla), si no 0
         /// </summary>
-        public static int VerficarPermiso(int IdUsuario, int Opcion)
+        public static int VerificarPermiso(int IdUsuario, int Opcion)
         {
             SqlCommand cm = new SqlCommand("SELECT id_opc FROM Oper_Opciones WHERE id_oper = @IdUsuario AND id_opc = @Opcion " +
                                            "UNION SELECT t.id_opc FROM Tip_Oper_Opciones t INNER JOIN Usuario u ON u.id_tip_oper = t.id_tip_oper " +

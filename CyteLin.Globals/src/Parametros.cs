@@ -62,6 +62,6 @@ namespace CyteLin.Globals
         public const string Trace_Message_Error = "Error en el metodo {0}: {1}";
         /// <summary>{0} hora, {1} modulo, {2} tipo, {3} metodo, {4} texto</summary>
         public const string Trace_Message = "{0:yyyy-MM-dd HH:mm:ss.fff} | {1} | {2} | {3} | {4}";
-        public const string Trace_Fist_Line = "--------------------------------------------------------------------------------";
+        public const string Trace_First_Line = "--------------------------------------------------------------------------------";
     }
 }

@@ -184,7 +184,7 @@ namespace CyteLin
 
         #endregion
 
-        #region Perzonalizadas
+        #region Personalizadas
 
         public static string LFA(String Key)
         {

@@ -2033,23 +2033,23 @@ namespace CyteLin
                 if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
                     && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
-                    CyteLin.Objects.Modulo CDMOdulo = new CyteLin.Objects.Modulo();
+                    CyteLin.Objects.Modulo CDModulo = new CyteLin.Objects.Modulo();
 
                     try
                     {
-                        CDMOdulo.id_modulo = int.Parse(id_modulo);
+                        CDModulo.id_modulo = int.Parse(id_modulo);
                     }
                     catch
                     {
-                        CDMOdulo.id_modulo = 0;
+                        CDModulo.id_modulo = 0;
                     }
-                    CDMOdulo.desc_modulo = desc_modulo;
-                    CDMOdulo.conexion = conexion;
-                    CDMOdulo.base_datos = base_datos;
-                    CDMOdulo.activo = bool.Parse(activo);
+                    CDModulo.desc_modulo = desc_modulo;
+                    CDModulo.conexion = conexion;
+                    CDModulo.base_datos = base_datos;
+                    CDModulo.activo = bool.Parse(activo);
 
                     int result = -1;
-                    result = CyteLin.Business.Logica.PutModulos(CDMOdulo, CDUsrSesion);
+                    result = CyteLin.Business.Logica.PutModulos(CDModulo, CDUsrSesion);
                     return (result != -2147483647 ?
                         result.ToString() :
                         L.ERR("LblGENUserNotAuthorized"));
@@ -3168,13 +3168,13 @@ namespace CyteLin
                 if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
                     && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
-                    CyteLin.Objects.Servicio CDServici = new CyteLin.Objects.Servicio();
+                    CyteLin.Objects.Servicio CDServicio = new CyteLin.Objects.Servicio();
 
 
 
                     try
                     {
-                        CDServici.id_server = int.Parse(Server);
+                        CDServicio.id_server = int.Parse(Server);
                     }
                     catch
                     {
@@ -3182,7 +3182,7 @@ namespace CyteLin
                     }
                     try
                     {
-                        CDServici.id_datos = int.Parse(Datos);
+                        CDServicio.id_datos = int.Parse(Datos);
                     }
                     catch
                     {
@@ -3190,7 +3190,7 @@ namespace CyteLin
                     }
                     try
                     {
-                        CDServici.id_serv = int.Parse(Serv);
+                        CDServicio.id_serv = int.Parse(Serv);
                     }
                     catch
                     {
@@ -3198,23 +3198,23 @@ namespace CyteLin
                     }
                     try
                     {
-                        CDServici.automatico = (int.Parse(Auto) == 1 ? true : false);
+                        CDServicio.automatico = (int.Parse(Auto) == 1 ? true : false);
                     }
                     catch
                     {
-                        CDServici.automatico = false;
+                        CDServicio.automatico = false;
                     }
                     try
                     {
-                        CDServici.manual = (int.Parse(Manual) == 1 ? true : false);
+                        CDServicio.manual = (int.Parse(Manual) == 1 ? true : false);
                     }
                     catch
                     {
-                        CDServici.manual = false;
+                        CDServicio.manual = false;
                     }
 
                     int result = -1;
-                    result = CyteLin.Business.Logica.PutServicios(CDServici, CDUsrSesion);
+                    result = CyteLin.Business.Logica.PutServicios(CDServicio, CDUsrSesion);
                     return (result != -2147483647 ?
                         result.ToString() :
                         L.ERR("LblGENUserNotAuthorized"));
@@ -3522,7 +3522,7 @@ namespace CyteLin
                     && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
                     int oper = 0;
-                    int pltla = 0;
+                    int IdPlantilla = 0;
                     try
                     {
                         oper = int.Parse(Operador);
@@ -3534,15 +3534,15 @@ namespace CyteLin
 
                     try
                     {
-                        pltla = int.Parse(Plantilla);
+                        IdPlantilla = int.Parse(Plantilla);
                     }
                     catch
                     {
-                        pltla = 0;
+                        IdPlantilla = 0;
                     }
 
                     int result = -1;
-                    result = CyteLin.Business.Logica.PutBtnPlantillaUsuario(oper, pltla, CDUsrSesion);
+                    result = CyteLin.Business.Logica.PutBtnPlantillaUsuario(oper, IdPlantilla, CDUsrSesion);
 
                     return (result != -2147483647 ?
                         result.ToString() :
@@ -4010,23 +4010,23 @@ namespace CyteLin
                 if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
                     && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
-                    CyteLin.Objects.Plantilla CDplat = new CyteLin.Objects.Plantilla();
+                    CyteLin.Objects.Plantilla CDPlantilla = new CyteLin.Objects.Plantilla();
                     {
                         try
                         {
-                            CDplat.id_tip_oper = int.Parse(id_tip_oper);
+                            CDPlantilla.id_tip_oper = int.Parse(id_tip_oper);
                         }
                         catch
                         {
-                            CDplat.id_tip_oper = 0;
+                            CDPlantilla.id_tip_oper = 0;
                         }
 
-                        CDplat.nombre = nombre;
-                        CDplat.descripcion = descripcion;
-                        CDplat.eliminado = int.Parse(Eliminado);
+                        CDPlantilla.nombre = nombre;
+                        CDPlantilla.descripcion = descripcion;
+                        CDPlantilla.eliminado = int.Parse(Eliminado);
                     };
                     int result = -1;
-                    result = CyteLin.Business.Logica.PutPlantillas(CDplat, CDUsrSesion);
+                    result = CyteLin.Business.Logica.PutPlantillas(CDPlantilla, CDUsrSesion);
 
                     return (result != -2147483647 ?
                         result.ToString() :
