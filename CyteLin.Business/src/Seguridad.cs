@@ -137,7 +137,7 @@ namespace CyteLin.Business
                 LogGenie.ErrorLogSave(ex.Message, Priority.Error, strTrace, System.Diagnostics.TraceEventType.Error);
                 try
                 {
-                    Excepcion _inroutEx = new Excepcion
+                    Excepcion excepcion = new Excepcion
                     {
                         EventID = 0,
                         Priority = Priority.Error,
@@ -152,7 +152,7 @@ namespace CyteLin.Business
                         Message = ex.ToString()
                     };
                     Logica logi = new Logica();
-                    logi.DataBaseLogError(_inroutEx);
+                    logi.DataBaseLogError(excepcion);
                 }
                 catch { }
 

@@ -29,7 +29,7 @@ namespace CyteLin
                 String Usr = "";
                 String Nom = "";
                 String Dat = "";
-                String Key = "";
+                String remoteIP = "";
 
                 if (Request.Cookies[Parametros.COOKIE_USR] != null)
                     Usr = Request.Cookies[Parametros.COOKIE_USR].Value;
@@ -38,11 +38,11 @@ namespace CyteLin
                 if (Request.Cookies[Parametros.COOKIE_DAT] != null)
                     Dat = Request.Cookies[Parametros.COOKIE_DAT].Value;
                 
-                Key = Enigma.Encriptar(Request.ServerVariables["REMOTE_ADDR"]);
+                remoteIP = Enigma.Encriptar(Request.ServerVariables["REMOTE_ADDR"]);
                 if (Seguridad.CargarConfiguracionManagement() == (int)Seguridad.ESTADOS.SEGURIDAD_LIBERADA)
                 {
                     
-                    if (Seguridad.VerificarSesion(Usr, Nom, (int)Constantes.TIPOLOGIN.LOGINTER, Dat, Key))
+                    if (Seguridad.VerificarSesion(Usr, Nom, (int)Constantes.TIPOLOGIN.LOGINTER, Dat, remoteIP))
                     {
 
                         Identidad Id = new Identidad(int.Parse(Enigma.Desencriptar(Usr)), Enigma.Desencriptar(Nom), int.Parse(Enigma.Desencriptar(Dat)), Request.ServerVariables["REMOTE_ADDR"]);
@@ -117,8 +117,8 @@ namespace CyteLin
                 Memoria.Error = Err.Message;
 
                 string method = System.Reflection.MethodBase.GetCurrentMethod().Name;
-                string xBuild = string.Format(MssgTrace.Trace_Message_Error, method, Err.ToString());
-                LogGenie.ErrorLogSave(Err.Message, Priority.Error, xBuild, System.Diagnostics.TraceEventType.Error);
+                string MensajeError = string.Format(MssgTrace.Trace_Message_Error, method, Err.ToString());
+                LogGenie.ErrorLogSave(Err.Message, Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
                 try
                 {
                     Excepcion XLog = new Excepcion();
@@ -183,8 +183,8 @@ namespace CyteLin
             catch (Exception Err)
             {
                 string method = System.Reflection.MethodBase.GetCurrentMethod().Name;
-                string xBuild = string.Format(MssgTrace.Trace_Message_Error, method, Err.ToString());
-                LogGenie.ErrorLogSave(Err.Message, Priority.Error, xBuild, System.Diagnostics.TraceEventType.Error);
+                string MensajeError = string.Format(MssgTrace.Trace_Message_Error, method, Err.ToString());
+                LogGenie.ErrorLogSave(Err.Message, Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
 
                 try
                 {

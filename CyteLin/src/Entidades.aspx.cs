@@ -66,15 +66,15 @@ namespace CyteLin
                     {
                         // A decrypted cookie that is not numeric makes int.Parse throw, which
                         // leads to the logging catch and Principal.aspx?m=1.
-                        Identidad _IdentidadSS = new Identidad(int.Parse(Globals.Enigma.Desencriptar(usr)), Globals.Enigma.Desencriptar(nom), int.Parse(Globals.Enigma.Desencriptar(dat)), Request.ServerVariables["REMOTE_ADDR"]);
+                        Identidad identidad = new Identidad(int.Parse(Globals.Enigma.Desencriptar(usr)), Globals.Enigma.Desencriptar(nom), int.Parse(Globals.Enigma.Desencriptar(dat)), Request.ServerVariables["REMOTE_ADDR"]);
                         // Re-sending the unchanged values with a new expiry renews the session on
                         // each request.
                         Response.Cookies[Parametros.COOKIE_USR].Value = usr;
                         Response.Cookies[Parametros.COOKIE_NOM].Value = nom;
                         Response.Cookies[Parametros.COOKIE_DAT].Value = dat;
-                        Response.Cookies[Parametros.COOKIE_USR].Expires = Seguridad.TiempoSesion(_IdentidadSS);
-                        Response.Cookies[Parametros.COOKIE_NOM].Expires = Seguridad.TiempoSesion(_IdentidadSS);
-                        Response.Cookies[Parametros.COOKIE_DAT].Expires = Seguridad.TiempoSesion(_IdentidadSS);
+                        Response.Cookies[Parametros.COOKIE_USR].Expires = Seguridad.TiempoSesion(identidad);
+                        Response.Cookies[Parametros.COOKIE_NOM].Expires = Seguridad.TiempoSesion(identidad);
+                        Response.Cookies[Parametros.COOKIE_DAT].Expires = Seguridad.TiempoSesion(identidad);
 
                         //Lenguaje
                         if (!string.IsNullOrEmpty(Request.QueryString["gl"]))
@@ -160,8 +160,8 @@ namespace CyteLin
                 Memoria.Error = ex.Message;
 
                 //Razón por la cual la aplicación se ha detenido o se ha cerrado
-                String ErrorMethodBase = System.Reflection.MethodBase.GetCurrentMethod().Name;
-                String TraceMessageError = String.Format(MssgTrace.Trace_Message_Error,ErrorMethodBase,ex);
+                String MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
+                String TraceMessageError = String.Format(MssgTrace.Trace_Message_Error,MetodoError,ex);
                 LogGenie.ErrorLogSave(ex.Message, Priority.Error, TraceMessageError, System.Diagnostics.TraceEventType.Error);
 
                 // Database logging errors are ignored so the redirect still happens.
@@ -233,8 +233,8 @@ namespace CyteLin
             catch (Exception ex)
             {
                 //Razón por la cual la aplicación se ha detenido o se ha cerrado
-                String ErrorMethodBase = System.Reflection.MethodBase.GetCurrentMethod().Name;
-                String TraceMessageError = String.Format(MssgTrace.Trace_Message_Error, ErrorMethodBase, ex);
+                String MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
+                String TraceMessageError = String.Format(MssgTrace.Trace_Message_Error, MetodoError, ex);
                 LogGenie.ErrorLogSave(ex.Message, Priority.Error, TraceMessageError, System.Diagnostics.TraceEventType.Error);
 
                 try

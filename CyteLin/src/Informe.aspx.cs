@@ -30,7 +30,7 @@ namespace CyteLin
         public int AccordionOpcion;
         public DateTime fecha_hotelera;
         public string DirectPrintMsg = "";
-        public int id_repo = 15;
+        public int id_repo = (int)TipoReporte.Documentos;
         public string cbImpresora = "";
 
         private int m_currentPageIndex;
@@ -396,26 +396,26 @@ namespace CyteLin
                                     Titulo = L.TIT("BitacoraSeguridad");
                                     Pagina = "BitacoraSeguridad.aspx";
                                     AccordionOpcion = 0;
-                                    Cache ccselb = MainCache.GetCache(iden.U);
-                                    try { ccselb.inicio = DateTime.Parse(Request.QueryString["s"]); } catch (Exception) { ccselb.inicio = DateTime.Today; }
-                                    try { ccselb.final = DateTime.Parse(Request.QueryString["f"]); } catch (Exception) { ccselb.final = DateTime.Today; }
-                                    if (ccselb.inicio > ccselb.final) ccselb.inicio = ccselb.final;
-                                    try { ccselb.id_oper = int.Parse(Request.QueryString["u"]); } catch (Exception) { ccselb.id_oper = 0; }
-                                    try { ccselb.id_modulo = int.Parse(Request.QueryString["m"]); } catch (Exception) { ccselb.id_modulo = 0; }
-                                    try { ccselb.id_app = int.Parse(Request.QueryString["a"]); } catch (Exception) { ccselb.id_app = 0; }
-                                    try { ccselb.id_datos = int.Parse(Request.QueryString["d"]); } catch (Exception) { ccselb.id_datos = 0; }
-                                    try { ccselb.id_opc = int.Parse(Request.QueryString["o"]); } catch (Exception) { ccselb.id_opc = 0; }
-                                    ccselb.filtro = (string.IsNullOrEmpty(Request.QueryString["t"])) ? "" : Request.QueryString["t"];
+                                    Cache cache = MainCache.GetCache(iden.U);
+                                    try { cache.inicio = DateTime.Parse(Request.QueryString["s"]); } catch (Exception) { cache.inicio = DateTime.Today; }
+                                    try { cache.final = DateTime.Parse(Request.QueryString["f"]); } catch (Exception) { cache.final = DateTime.Today; }
+                                    if (cache.inicio > cache.final) cache.inicio = cache.final;
+                                    try { cache.id_oper = int.Parse(Request.QueryString["u"]); } catch (Exception) { cache.id_oper = 0; }
+                                    try { cache.id_modulo = int.Parse(Request.QueryString["m"]); } catch (Exception) { cache.id_modulo = 0; }
+                                    try { cache.id_app = int.Parse(Request.QueryString["a"]); } catch (Exception) { cache.id_app = 0; }
+                                    try { cache.id_datos = int.Parse(Request.QueryString["d"]); } catch (Exception) { cache.id_datos = 0; }
+                                    try { cache.id_opc = int.Parse(Request.QueryString["o"]); } catch (Exception) { cache.id_opc = 0; }
+                                    cache.filtro = (string.IsNullOrEmpty(Request.QueryString["t"])) ? "" : Request.QueryString["t"];
 
                                     Bitacora bst = new Bitacora();
-                                    bst.id_oper = ccselb.id_oper;
-                                    bst.fec_ini = ccselb.inicio;
-                                    bst.fec_fin = ccselb.final;
-                                    bst.id_modulo = ccselb.id_modulo;
-                                    bst.id_app = ccselb.id_app;
-                                    bst.id_datos = ccselb.id_datos;
-                                    bst.id_opc = ccselb.id_opc;
-                                    bst.filtro = ccselb.filtro;
+                                    bst.id_oper = cache.id_oper;
+                                    bst.fec_ini = cache.inicio;
+                                    bst.fec_fin = cache.final;
+                                    bst.id_modulo = cache.id_modulo;
+                                    bst.id_app = cache.id_app;
+                                    bst.id_datos = cache.id_datos;
+                                    bst.id_opc = cache.id_opc;
+                                    bst.filtro = cache.filtro;
                                     DataSet dsbit = Logica.GetBitacora(bst);
                                     for (int i = 0; i < dsbit.Tables[0].Columns.Count; i++)
                                     {
@@ -563,38 +563,38 @@ namespace CyteLin
                 throw new Exception("ERR_PRT_NO_DOC");
 
             PrintDocument printDoc = new PrintDocument();
-            string repo = (string.IsNullOrEmpty(prnt)) ? Logica.GetImpresora(id_repo, iden) : prnt;
-            if (string.IsNullOrEmpty(repo))
+            string impresora = (string.IsNullOrEmpty(prnt)) ? Logica.GetImpresora(id_repo, iden) : prnt;
+            if (string.IsNullOrEmpty(impresora))
                 throw new Exception("ERR_PRT_NO_CON");
 
-            printDoc.PrinterSettings.PrinterName = repo;
+            printDoc.PrinterSettings.PrinterName = impresora;
             printDoc.DefaultPageSettings.Landscape = Landscape;
             IEnumerable<PaperSize> paperSizes = printDoc.PrinterSettings.PaperSizes.Cast<PaperSize>();
             Papel papel = Logica.GetPapeles(id_repo, iden);
-            PaperSize sizes;
+            PaperSize paperSize;
             if (papel.ancho == 0 || papel.largo == 0)
             {
                 try
                 {
-                    sizes = paperSizes.First<PaperSize>(size => size.Kind == (System.Drawing.Printing.PaperKind)Enum.Parse(typeof(System.Drawing.Printing.PaperKind), papel.descripcion));
+                    paperSize = paperSizes.First<PaperSize>(size => size.Kind == (System.Drawing.Printing.PaperKind)Enum.Parse(typeof(System.Drawing.Printing.PaperKind), papel.descripcion));
                 }
                 catch
                 {
                     try
                     {
-                        sizes = paperSizes.First<PaperSize>(size => size.Kind == System.Drawing.Printing.PaperKind.Letter);
+                        paperSize = paperSizes.First<PaperSize>(size => size.Kind == System.Drawing.Printing.PaperKind.Letter);
                     }
                     catch
                     {
-                        sizes = new PaperSize("LetterDef", 850, 1100);
+                        paperSize = new PaperSize("LetterDef", 850, 1100);
                     }
                 }
             }
             else
             {
-                sizes = new PaperSize(papel.descripcion, papel.ancho, papel.largo);
+                paperSize = new PaperSize(papel.descripcion, papel.ancho, papel.largo);
             }
-            printDoc.DefaultPageSettings.PaperSize = sizes;
+            printDoc.DefaultPageSettings.PaperSize = paperSize;
 
             if (!printDoc.PrinterSettings.IsValid)
                 throw new Exception("ERR_PRT_WRONG");

@@ -79,8 +79,8 @@ namespace CyteLin
                 Memoria.Error = ex.Message;
 
                 string method = System.Reflection.MethodBase.GetCurrentMethod().Name;
-                string xBuild = string.Format(MssgTrace.Trace_Message_Error, method, ex.ToString());
-                LogGenie.ErrorLogSave(ex.Message, Priority.Error, xBuild, System.Diagnostics.TraceEventType.Error);
+                string MensajeError = string.Format(MssgTrace.Trace_Message_Error, method, ex.ToString());
+                LogGenie.ErrorLogSave(ex.Message, Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
 
                 try
                 {

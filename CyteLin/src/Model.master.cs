@@ -42,7 +42,7 @@ namespace CyteLin
             string Usr = "";
             string Nom = "";
             string Dat = "";
-            string Key = "";
+            string remoteIP = "";
 
             if (Request.Cookies[Parametros.COOKIE_USR] != null)
                 Usr = Request.Cookies[Parametros.COOKIE_USR].Value;
@@ -51,10 +51,10 @@ namespace CyteLin
             if (Request.Cookies[Parametros.COOKIE_DAT] != null)
                 Dat = Request.Cookies[Parametros.COOKIE_DAT].Value;
 
-            Key = Enigma.Encriptar(Request.ServerVariables["REMOTE_ADDR"]);
+            remoteIP = Enigma.Encriptar(Request.ServerVariables["REMOTE_ADDR"]);
            if (Seguridad.CargarConfiguracionManagement() == (int)Seguridad.ESTADOS.SEGURIDAD_LIBERADA)
             {
-                if (Seguridad.VerificarSesion(Usr, Nom, (int)Constantes.TIPOLOGIN.LOGINTER, Dat, Key))
+                if (Seguridad.VerificarSesion(Usr, Nom, (int)Constantes.TIPOLOGIN.LOGINTER, Dat, remoteIP))
                 {
                     CyteLin.Objects.Identidad Id = new CyteLin.Objects.Identidad(int.Parse(Enigma.Desencriptar(Usr)), Enigma.Desencriptar(Nom), int.Parse(Enigma.Desencriptar(Dat)), Request.ServerVariables["REMOTE_ADDR"]);
 
@@ -127,8 +127,8 @@ namespace CyteLin
             catch (Exception Err)
             {
                 string method = System.Reflection.MethodBase.GetCurrentMethod().Name;
-                string xBuild = string.Format(MssgTrace.Trace_Message_Error, method, Err.ToString());
-                LogGenie.ErrorLogSave(Err.Message, Priority.Error, xBuild, System.Diagnostics.TraceEventType.Error);
+                string MensajeError = string.Format(MssgTrace.Trace_Message_Error, method, Err.ToString());
+                LogGenie.ErrorLogSave(Err.Message, Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
 
                 try
                 {

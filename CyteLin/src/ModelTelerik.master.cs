@@ -59,8 +59,8 @@ namespace CyteLin
             catch (Exception Err)
             {
                 string method = System.Reflection.MethodBase.GetCurrentMethod().Name;
-                string xBuild = string.Format(MssgTrace.Trace_Message_Error, method, Err.ToString());
-                LogGenie.ErrorLogSave(Err.Message, Priority.Error, xBuild, System.Diagnostics.TraceEventType.Error);
+                string MensajeError = string.Format(MssgTrace.Trace_Message_Error, method, Err.ToString());
+                LogGenie.ErrorLogSave(Err.Message, Priority.Error, MensajeError, System.Diagnostics.TraceEventType.Error);
 
                 try
                 {

@@ -62,15 +62,15 @@ namespace CyteLin
                     {
                         // int.Parse throws if a decrypted cookie is not numeric. The catch below
                         // then logs it and redirects to Principal.aspx?m=1.
-                        Identidad _IdentidadSS = new Identidad(int.Parse(Globals.Enigma.Desencriptar(usr)), Globals.Enigma.Desencriptar(nom), int.Parse(Globals.Enigma.Desencriptar(dat)), Request.ServerVariables["REMOTE_ADDR"]);
+                        Identidad identidad = new Identidad(int.Parse(Globals.Enigma.Desencriptar(usr)), Globals.Enigma.Desencriptar(nom), int.Parse(Globals.Enigma.Desencriptar(dat)), Request.ServerVariables["REMOTE_ADDR"]);
                         // Writing the same values back with a fresh expiry extends the session on
                         // every page load.
                         Response.Cookies[Parametros.COOKIE_USR].Value = usr;
                         Response.Cookies[Parametros.COOKIE_NOM].Value = nom;
                         Response.Cookies[Parametros.COOKIE_DAT].Value = dat;
-                        Response.Cookies[Parametros.COOKIE_USR].Expires = Seguridad.TiempoSesion(_IdentidadSS);
-                        Response.Cookies[Parametros.COOKIE_NOM].Expires = Seguridad.TiempoSesion(_IdentidadSS);
-                        Response.Cookies[Parametros.COOKIE_DAT].Expires = Seguridad.TiempoSesion(_IdentidadSS);
+                        Response.Cookies[Parametros.COOKIE_USR].Expires = Seguridad.TiempoSesion(identidad);
+                        Response.Cookies[Parametros.COOKIE_NOM].Expires = Seguridad.TiempoSesion(identidad);
+                        Response.Cookies[Parametros.COOKIE_DAT].Expires = Seguridad.TiempoSesion(identidad);
 
                         //Lenguaje
                         if (!string.IsNullOrEmpty(Request.QueryString["gl"]))
@@ -152,8 +152,8 @@ namespace CyteLin
                 Memoria.Error = ex.Message;
 
                 //Razón por la cual la aplicación se ha detenido o se ha cerrado
-                String ErrorMethodBase = System.Reflection.MethodBase.GetCurrentMethod().Name;
-                String TraceMessageError = String.Format(MssgTrace.Trace_Message_Error,ErrorMethodBase,ex);
+                String MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
+                String TraceMessageError = String.Format(MssgTrace.Trace_Message_Error,MetodoError,ex);
                 LogGenie.ErrorLogSave(ex.Message, Priority.Error, TraceMessageError, System.Diagnostics.TraceEventType.Error);
 
                 // A failure to log to the database is ignored so the redirect below still runs.
@@ -225,8 +225,8 @@ namespace CyteLin
             catch (Exception ex)
             {
                 //Razón por la cual la aplicación se ha detenido o se ha cerrado
-                String ErrorMethodBase = System.Reflection.MethodBase.GetCurrentMethod().Name;
-                String TraceMessageError = String.Format(MssgTrace.Trace_Message_Error, ErrorMethodBase, ex);
+                String MetodoError = System.Reflection.MethodBase.GetCurrentMethod().Name;
+                String TraceMessageError = String.Format(MssgTrace.Trace_Message_Error, MetodoError, ex);
                 LogGenie.ErrorLogSave(ex.Message, Priority.Error, TraceMessageError, System.Diagnostics.TraceEventType.Error);
 
                 try

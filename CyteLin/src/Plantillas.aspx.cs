@@ -29,30 +29,30 @@ namespace CyteLin
         {
             try
             {
-                String UsInCoo = "", UsNaCoo = "", UsPeCoo = "", UsTiHaToCoo = "";
+                String cookieUsr = "", cookieNom = "", cookieDat = "", remoteIP = "";
 
                 if (Request.Cookies[Parametros.COOKIE_USR] != null)
-                    UsInCoo = Request.Cookies[Parametros.COOKIE_USR].Value;
+                    cookieUsr = Request.Cookies[Parametros.COOKIE_USR].Value;
                 if (Request.Cookies[Parametros.COOKIE_NOM] != null)
-                    UsNaCoo = Request.Cookies[Parametros.COOKIE_NOM].Value;
+                    cookieNom = Request.Cookies[Parametros.COOKIE_NOM].Value;
                 if (Request.Cookies[Parametros.COOKIE_DAT] != null)
-                    UsPeCoo = Request.Cookies[Parametros.COOKIE_DAT].Value;
+                    cookieDat = Request.Cookies[Parametros.COOKIE_DAT].Value;
                 // The encrypted client address is checked by VerificarSesion together with the
                 // three cookie values. Absent cookies are passed as empty strings.
-                UsTiHaToCoo = Enigma.Encriptar(Request.ServerVariables["REMOTE_ADDR"]);
+                remoteIP = Enigma.Encriptar(Request.ServerVariables["REMOTE_ADDR"]);
 
                 if (Seguridad.CargarConfiguracionManagement() == (int)Seguridad.ESTADOS.SEGURIDAD_LIBERADA)
                 {
-                    if (Seguridad.VerificarSesion(UsInCoo, UsNaCoo, (int)Constantes.TIPOLOGIN.LOGINTER, UsPeCoo, UsTiHaToCoo))
+                    if (Seguridad.VerificarSesion(cookieUsr, cookieNom, (int)Constantes.TIPOLOGIN.LOGINTER, cookieDat, remoteIP))
                     {
                         // This is created only after VerificarSesion succeeds. Decrypted id or DAT
                         // values that are not numeric throw into the outer catch.
-                        Identidad identidad = new Identidad(Int32.Parse(Enigma.Desencriptar(UsInCoo)), Enigma.Desencriptar(UsNaCoo), Int32.Parse(Enigma.Desencriptar(UsPeCoo)), Request.ServerVariables["REMOTE_ADDR"]);
+                        Identidad identidad = new Identidad(Int32.Parse(Enigma.Desencriptar(cookieUsr)), Enigma.Desencriptar(cookieNom), Int32.Parse(Enigma.Desencriptar(cookieDat)), Request.ServerVariables["REMOTE_ADDR"]);
                         // Writing the unchanged values back with a fresh expiry extends the
                         // session on each verified request.
-                        Response.Cookies[Parametros.COOKIE_USR].Value = UsInCoo;
-                        Response.Cookies[Parametros.COOKIE_NOM].Value = UsNaCoo;
-                        Response.Cookies[Parametros.COOKIE_DAT].Value = UsPeCoo;
+                        Response.Cookies[Parametros.COOKIE_USR].Value = cookieUsr;
+                        Response.Cookies[Parametros.COOKIE_NOM].Value = cookieNom;
+                        Response.Cookies[Parametros.COOKIE_DAT].Value = cookieDat;
                         Response.Cookies[Parametros.COOKIE_USR].Expires = Seguridad.TiempoSesion(identidad);
                         Response.Cookies[Parametros.COOKIE_NOM].Expires = Seguridad.TiempoSesion(identidad);
                         Response.Cookies[Parametros.COOKIE_DAT].Expires = Seguridad.TiempoSesion(identidad);

@@ -21,13 +21,13 @@ namespace CyteLin
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            string InfoV = "";
+            string InfoU = "";
             string InfoN = "";
             string InfoD = "";
             string IP = "";
 
             //Obteniendo la informacion almacenada en las cookies
-            if (Request.Cookies[Parametros.COOKIE_USR] != null) { InfoV = Request.Cookies[Parametros.COOKIE_USR].Value; }
+            if (Request.Cookies[Parametros.COOKIE_USR] != null) { InfoU = Request.Cookies[Parametros.COOKIE_USR].Value; }
             if (Request.Cookies[Parametros.COOKIE_NOM] != null) { InfoN = Request.Cookies[Parametros.COOKIE_NOM].Value; }
             if (Request.Cookies[Parametros.COOKIE_DAT] != null) { InfoD = Request.Cookies[Parametros.COOKIE_DAT].Value; }
 
@@ -37,15 +37,15 @@ namespace CyteLin
 
             if (Seguridad.CargarConfiguracionManagement() == (int)Constantes.ESTADO_REGISTRO.ACTIVO)
             {
-                if (Seguridad.VerificarSesion(InfoV, InfoN, (int)Constantes.TIPOLOGIN.LOGINTER, InfoD, IP))
+                if (Seguridad.VerificarSesion(InfoU, InfoN, (int)Constantes.TIPOLOGIN.LOGINTER, InfoD, IP))
                 {
                     // Reached only after VerificarSesion accepts the cookies; a value that fails
                     // to decrypt or parse as an integer throws here.
-                    Identidad Usr = new Identidad(int.Parse(Enigma.Desencriptar(InfoV)), Enigma.Desencriptar(InfoN), int.Parse(Enigma.Desencriptar(InfoD)), Request.ServerVariables["REMOTE_ADDR"]);
+                    Identidad Usr = new Identidad(int.Parse(Enigma.Desencriptar(InfoU)), Enigma.Desencriptar(InfoN), int.Parse(Enigma.Desencriptar(InfoD)), Request.ServerVariables["REMOTE_ADDR"]);
 
                     // Writing the values back with a new expiry extends the session on every visit
                     // to this page.
-                    Response.Cookies[Parametros.COOKIE_USR].Value = InfoV;
+                    Response.Cookies[Parametros.COOKIE_USR].Value = InfoU;
                     Response.Cookies[Parametros.COOKIE_NOM].Value = InfoN;
                     Response.Cookies[Parametros.COOKIE_DAT].Value = InfoD;
 

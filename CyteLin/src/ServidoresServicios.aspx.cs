@@ -49,8 +49,8 @@ namespace CyteLin
             {
                 String cookieUser = "";
                 String cookieName = "";
-                String cookieLevel = "";
-                String cookieAdddress = "";
+                String cookieData = "";
+                String remoteIP = "";
 
                 // An absent cookie reaches VerificarSesion as an empty string instead of throwing
                 // here.
@@ -59,28 +59,28 @@ namespace CyteLin
                 if (Request.Cookies[Parametros.COOKIE_NOM] != null)
                     cookieName = Request.Cookies[Parametros.COOKIE_NOM].Value;
                 if (Request.Cookies[Parametros.COOKIE_DAT] != null)
-                    cookieLevel = Request.Cookies[Parametros.COOKIE_DAT].Value;
+                    cookieData = Request.Cookies[Parametros.COOKIE_DAT].Value;
 
                 // The client address is passed encrypted, like the cookie values decrypted below.
-                cookieAdddress = Enigma.Encriptar(Request.ServerVariables["REMOTE_ADDR"]);
+                remoteIP = Enigma.Encriptar(Request.ServerVariables["REMOTE_ADDR"]);
 
                 // The redirects here pass false, so no ThreadAbortException is raised inside this
                 // try and logged by the catch below.
                 if (Seguridad.CargarConfiguracionManagement() == (int)Seguridad.ESTADOS.SEGURIDAD_LIBERADA)
                 {
-                    if(Seguridad.VerificarSesion(cookieUser, cookieName, (int)Constantes.TIPOLOGIN.LOGINTER, cookieLevel, cookieAdddress))
+                    if(Seguridad.VerificarSesion(cookieUser, cookieName, (int)Constantes.TIPOLOGIN.LOGINTER, cookieData, remoteIP))
                     {
-                        // The decrypted id and level must be integers, or int.Parse throws and the
+                        // The decrypted id and data must be integers, or int.Parse throws and the
                         // catch redirects to Principal.aspx?m=1.
-                        Identidad Nidentidad = new Identidad(int.Parse(Enigma.Desencriptar(cookieUser)), Enigma.Desencriptar(cookieName), int.Parse(Enigma.Desencriptar(cookieLevel)), Request.ServerVariables["REMOTE_ADDR"]);
+                        Identidad identidad = new Identidad(int.Parse(Enigma.Desencriptar(cookieUser)), Enigma.Desencriptar(cookieName), int.Parse(Enigma.Desencriptar(cookieData)), Request.ServerVariables["REMOTE_ADDR"]);
                         // Writing the same values back with a fresh expiry extends the session on
                         // each authorized request.
                         Response.Cookies[Parametros.COOKIE_USR].Value = cookieUser;
                         Response.Cookies[Parametros.COOKIE_NOM].Value = cookieName;
-                        Response.Cookies[Parametros.COOKIE_DAT].Value = cookieLevel;
-                        Response.Cookies[Parametros.COOKIE_USR].Expires = Seguridad.TiempoSesion(Nidentidad);
-                        Response.Cookies[Parametros.COOKIE_NOM].Expires = Seguridad.TiempoSesion(Nidentidad);
-                        Response.Cookies[Parametros.COOKIE_DAT].Expires = Seguridad.TiempoSesion(Nidentidad);
+                        Response.Cookies[Parametros.COOKIE_DAT].Value = cookieData;
+                        Response.Cookies[Parametros.COOKIE_USR].Expires = Seguridad.TiempoSesion(identidad);
+                        Response.Cookies[Parametros.COOKIE_NOM].Expires = Seguridad.TiempoSesion(identidad);
+                        Response.Cookies[Parametros.COOKIE_DAT].Expires = Seguridad.TiempoSesion(identidad);
       
                         // A non-numeric "gl" is ignored. SetLanguage does not end the response, so
                         // this load still uses the old language cookie. The new one applies after

@@ -31,24 +31,24 @@ namespace CyteLin
         {
             try
             {
-                string _token_key   = "";
-                string _xkey        = "";
-                string _test_id     = "";
+                string cookieUsr = "";
+                string cookieNom = "";
+                string cookieDat = "";
 
                 //INICIO TRATAR DE GUARDAR USUARIO Y CONTRASEÑA EN COOKIES 
                 if (Request.Cookies[Parametros.COOKIE_USR] != null)
                 {
-                    _token_key = Request.Cookies[Parametros.COOKIE_USR].Value;
+                    cookieUsr = Request.Cookies[Parametros.COOKIE_USR].Value;
                 }
 
                 if (Request.Cookies[Parametros.COOKIE_NOM] != null)
                 {
-                    _xkey = Request.Cookies[Parametros.COOKIE_NOM].Value;
+                    cookieNom = Request.Cookies[Parametros.COOKIE_NOM].Value;
                 }
 
                 if (Request.Cookies[Parametros.COOKIE_DAT] != null)
                 {
-                    _test_id = Request.Cookies[Parametros.COOKIE_DAT].Value;
+                    cookieDat = Request.Cookies[Parametros.COOKIE_DAT].Value;
                 }
 
                 string remoteIP = Enigma.Encriptar(Request.ServerVariables["REMOTE_ADDR"]);
@@ -56,19 +56,19 @@ namespace CyteLin
                 if (Seguridad.CargarConfiguracionManagement() == (int)Seguridad.ESTADOS.SEGURIDAD_LIBERADA)
                 {
 
-                    if (Seguridad.VerificarSesion(_token_key, _xkey, (int)Constantes.TIPOLOGIN.LOGINTER, _test_id, remoteIP))
+                    if (Seguridad.VerificarSesion(cookieUsr, cookieNom, (int)Constantes.TIPOLOGIN.LOGINTER, cookieDat, remoteIP))
                     {
                         // Runs only after VerificarSesion accepted the three cookies, so the
                         // decrypted id and data values are expected to parse as integers; if they
                         // do not, the catch below sends the user to sign-in.
-                        Identidad usuario = new Identidad(int.Parse(Enigma.Desencriptar(_token_key)), Enigma.Desencriptar(_xkey), int.Parse(Enigma.Desencriptar(_test_id)), Request.ServerVariables["REMOTE_ADDR"]);
+                        Identidad usuario = new Identidad(int.Parse(Enigma.Desencriptar(cookieUsr)), Enigma.Desencriptar(cookieNom), int.Parse(Enigma.Desencriptar(cookieDat)), Request.ServerVariables["REMOTE_ADDR"]);
 
                         // Writing the same values back with a new Expires renews the session on
                         // every valid page load; without this the cookies would lapse at the old
                         // expiry.
-                        Response.Cookies[Parametros.COOKIE_USR].Value = _token_key;
-                        Response.Cookies[Parametros.COOKIE_NOM].Value = _xkey;
-                        Response.Cookies[Parametros.COOKIE_DAT].Value = _test_id;
+                        Response.Cookies[Parametros.COOKIE_USR].Value = cookieUsr;
+                        Response.Cookies[Parametros.COOKIE_NOM].Value = cookieNom;
+                        Response.Cookies[Parametros.COOKIE_DAT].Value = cookieDat;
 
 
 
@@ -156,7 +156,7 @@ namespace CyteLin
                 // sign-in still happens.
                 try {
 
-                    Excepcion when = new Excepcion
+                    Excepcion excepcion = new Excepcion
                     {
                         EventID = 0,
                         Priority = Priority.Error,
@@ -171,7 +171,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    new Logica().DataBaseLogError(when);
+                    new Logica().DataBaseLogError(excepcion);
 
                      
                 }
@@ -235,7 +235,7 @@ namespace CyteLin
                 LogGenie.ErrorLogSave(ex.Message, Priority.Error, loggingMessage, TraceEventType.Error);
                 try {
 
-                    Excepcion when = new Excepcion
+                    Excepcion excepcion = new Excepcion
                     {
                         EventID = 0,
                         Priority = Priority.Error,
@@ -251,7 +251,7 @@ namespace CyteLin
                     };
 
                      
-                    new Logica().DataBaseLogError(when); 
+                    new Logica().DataBaseLogError(excepcion); 
                 }
                 catch { }
             }
