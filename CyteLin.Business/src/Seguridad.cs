@@ -26,8 +26,7 @@ namespace CyteLin.Business
         public static DateTime TiempoSesion(Identidad iden)
         {
             Cache cache = MainCache.GetCache(iden.U);
-            DateTime dt = DateTime.Now;
-            return dt.AddMinutes((cache.tiempo_sesion < 15 ? 15 : cache.tiempo_sesion));
+            return DateTime.Now.AddMinutes((cache.tiempo_sesion < 15 ? 15 : cache.tiempo_sesion));
         }
         /// <summary>
         /// Indica si un usuario esta registrado de manera correcta en Seven Press
@@ -151,8 +150,7 @@ namespace CyteLin.Business
                         ThreadName = string.Empty,
                         Message = ex.ToString()
                     };
-                    Logica logi = new Logica();
-                    logi.DataBaseLogError(excepcion);
+                    new Logica().DataBaseLogError(excepcion);
                 }
                 catch { }
 

@@ -134,9 +134,7 @@ namespace CyteLin
                     XLog.ThreadName = string.Empty;
                     XLog.Message = Err.ToString();
 
-                    Logica dbLogs = new Logica();
-
-                    dbLogs.DataBaseLogError(XLog);
+                    new Logica().DataBaseLogError(XLog);
 
 
                 }
@@ -201,9 +199,7 @@ namespace CyteLin
                     XLog.ThreadName = string.Empty;
                     XLog.Message = Err.ToString();
 
-                    Logica dbLogs = new Logica();
-
-                    dbLogs.DataBaseLogError(XLog);
+                    new Logica().DataBaseLogError(XLog);
 
 
                 }

@@ -173,8 +173,7 @@ namespace CyteLin
                         ThreadName = string.Empty,
                         Message = ex.ToString()
                     };
-                    Logica logica = new Logica();
-                    logica.DataBaseLogError(excepcion);
+                    new Logica().DataBaseLogError(excepcion);
                 }
                 catch
                 {
@@ -243,8 +242,7 @@ namespace CyteLin
                         ThreadName = string.Empty,
                         Message = ex.ToString()
                     };
-                    Logica logica = new Logica();
-                    logica.DataBaseLogError(excepcion);
+                    new Logica().DataBaseLogError(excepcion);
                 }
                 catch
                 {

@@ -487,8 +487,7 @@ namespace CyteLin
                                 excep.ProcessName = System.Environment.CommandLine;
                                 excep.ThreadName = string.Empty;
                                 excep.Message = ex.ToString();
-                                Logica log = new Logica();
-                                log.DataBaseLogError(excep);
+                                new Logica().DataBaseLogError(excep);
                             }
                             catch { }
                             Response.Redirect("Principal.aspx?m=1", false);
@@ -520,8 +519,7 @@ namespace CyteLin
                     excep.ProcessName = System.Environment.CommandLine;
                     excep.ThreadName = string.Empty;
                     excep.Message = ex.ToString();
-                    Logica log = new Logica();
-                    log.DataBaseLogError(excep);
+                    new Logica().DataBaseLogError(excep);
                 }
                 catch { }
                 Response.Redirect("Principal.aspx?m=1", false);
@@ -660,8 +658,7 @@ namespace CyteLin
                     excep.ProcessName = System.Environment.CommandLine;
                     excep.ThreadName = string.Empty;
                     excep.Message = ex.ToString();
-                    Logica log = new Logica();
-                    log.DataBaseLogError(excep);
+                    new Logica().DataBaseLogError(excep);
                 }
                 catch { }
             }

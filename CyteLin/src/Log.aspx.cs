@@ -98,9 +98,7 @@ namespace CyteLin
                     XLog.ThreadName = string.Empty;
                     XLog.Message = Err.ToString();
 
-                    Logica dbLogs = new Logica();
-
-                    dbLogs.DataBaseLogError(XLog);
+                    new Logica().DataBaseLogError(XLog);
 
 
                 }
@@ -164,9 +162,7 @@ namespace CyteLin
                     XLog.ThreadName = string.Empty;
                     XLog.Message = Err.ToString();
 
-                    Logica dbLogs = new Logica();
-
-                    dbLogs.DataBaseLogError(XLog);
+                    new Logica().DataBaseLogError(XLog);
 
 
                 }

@@ -97,8 +97,7 @@ namespace CyteLin
                     XLog.ThreadName = string.Empty;
                     XLog.Message = ex.ToString();
 
-                    Logica dbLogs = new Logica();
-                    dbLogs.DataBaseLogError(XLog);
+                    new Logica().DataBaseLogError(XLog);
                 }
                 catch { }
 

@@ -49,8 +49,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -131,8 +130,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -209,8 +207,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -278,8 +275,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -340,8 +336,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -401,8 +396,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -469,8 +463,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -524,8 +517,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -576,8 +568,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -628,8 +619,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -704,8 +694,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -779,8 +768,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -853,8 +841,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -911,8 +898,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -1001,8 +987,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -1059,8 +1044,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -1158,8 +1142,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -1221,8 +1204,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -1299,8 +1281,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -1357,8 +1338,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -1446,8 +1426,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -1518,8 +1497,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -1622,8 +1600,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -1695,8 +1672,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -1768,8 +1744,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -1840,8 +1815,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -1933,8 +1907,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -2005,8 +1978,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -2082,8 +2054,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -2140,8 +2111,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -2213,8 +2183,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -2269,8 +2238,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -2328,8 +2296,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -2429,8 +2396,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -2485,8 +2451,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -2552,8 +2517,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -2625,8 +2589,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -2683,8 +2646,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -2765,8 +2727,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -2848,8 +2809,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -2923,8 +2883,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -3006,8 +2965,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -3064,8 +3022,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -3141,8 +3098,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -3246,8 +3202,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -3354,8 +3309,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -3494,8 +3448,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -3576,8 +3529,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -3650,8 +3602,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -3730,8 +3681,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -3817,8 +3767,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -3911,8 +3860,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -3983,8 +3931,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -4059,8 +4006,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -4127,8 +4073,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -4204,8 +4149,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -4291,8 +4235,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -4384,8 +4327,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -4456,8 +4398,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {
@@ -4535,8 +4476,7 @@ namespace CyteLin
                         Message = ex.ToString()
                     };
 
-                    Business.Logica CL = new CyteLin.Business.Logica();
-                    CL.DataBaseLogError(errorLog);
+                    new CyteLin.Business.Logica().DataBaseLogError(errorLog);
                 }
                 catch
                 {

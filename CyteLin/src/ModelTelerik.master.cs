@@ -77,9 +77,7 @@ namespace CyteLin
                     XLog.ThreadName = string.Empty;
                     XLog.Message = Err.ToString();
 
-                    Logica dbLogs = new Logica();
-
-                    dbLogs.DataBaseLogError(XLog);
+                    new Logica().DataBaseLogError(XLog);
 
 
                 }

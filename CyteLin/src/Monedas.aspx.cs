@@ -171,8 +171,7 @@ namespace CyteLin
                     DataBaseLog.ProcessName = System.Environment.CommandLine;
                     DataBaseLog.ThreadName = String.Empty;
                     DataBaseLog.Message = ex.ToString();
-                    Logica _LogicaSistemaFE = new Logica();
-                    _LogicaSistemaFE.DataBaseLogError(DataBaseLog);
+                    new Logica().DataBaseLogError(DataBaseLog);
                 }
                 catch
                 {
@@ -243,8 +242,7 @@ namespace CyteLin
                     DataBaseLog.ProcessName = System.Environment.CommandLine;
                     DataBaseLog.ThreadName = String.Empty;
                     DataBaseLog.Message = ex.ToString();
-                    Logica _LogicaSistemaFE = new Logica();
-                    _LogicaSistemaFE.DataBaseLogError(DataBaseLog);
+                    new Logica().DataBaseLogError(DataBaseLog);
                 }
                 catch
                 {

@@ -150,8 +150,7 @@ namespace CyteLin
                     EXC.ProcessName = System.Environment.CommandLine;
                     EXC.ThreadName = String.Empty;
                     EXC.Message = err.ToString();
-                    Logica LOG = new Logica();
-                    LOG.DataBaseLogError(EXC);
+                    new Logica().DataBaseLogError(EXC);
                 }
                 catch
                 {
@@ -230,8 +229,7 @@ namespace CyteLin
                     EXC.ProcessName = System.Environment.CommandLine;
                     EXC.ThreadName = String.Empty;
                     EXC.Message = err.ToString();
-                    Logica LOG = new Logica();
-                    LOG.DataBaseLogError(EXC);
+                    new Logica().DataBaseLogError(EXC);
                 }
                 catch
                 {

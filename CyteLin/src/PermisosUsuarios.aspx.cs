@@ -157,8 +157,7 @@ namespace CyteLin
                     EXC.ProcessName = System.Environment.CommandLine;
                     EXC.ThreadName = String.Empty;
                     EXC.Message = err.ToString();
-                    Logica LOG = new Logica();
-                    LOG.DataBaseLogError(EXC);
+                    new Logica().DataBaseLogError(EXC);
                 }
                 catch
                 {
@@ -237,8 +236,7 @@ namespace CyteLin
                     EXC.ProcessName = System.Environment.CommandLine;
                     EXC.ThreadName = String.Empty;
                     EXC.Message = err.ToString();
-                    Logica LOG = new Logica();
-                    LOG.DataBaseLogError(EXC);
+                    new Logica().DataBaseLogError(EXC);
                 }
                 catch
                 {

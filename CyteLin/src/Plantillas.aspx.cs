@@ -146,8 +146,7 @@ namespace CyteLin
                     EXC.ProcessName = System.Environment.CommandLine;
                     EXC.ThreadName = String.Empty;
                     EXC.Message = err.ToString();
-                    Logica LOG = new Logica();
-                    LOG.DataBaseLogError(EXC);
+                    new Logica().DataBaseLogError(EXC);
                 }
                 catch
                 {
@@ -226,8 +225,7 @@ namespace CyteLin
                     EXC.ProcessName = System.Environment.CommandLine;
                     EXC.ThreadName = String.Empty;
                     EXC.Message = err.ToString();
-                    Logica LOG = new Logica();
-                    LOG.DataBaseLogError(EXC);
+                    new Logica().DataBaseLogError(EXC);
                 }
                 catch
                 {

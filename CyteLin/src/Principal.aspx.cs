@@ -167,8 +167,7 @@ namespace CyteLin
                     Exc.ThreadName = string.Empty;
                     Exc.Message = ex.ToString();
 
-                    Logica objLog = new Logica();
-                    objLog.DataBaseLogError(Exc);
+                    new Logica().DataBaseLogError(Exc);
                 }
                 catch
                 { }

@@ -170,8 +170,7 @@ namespace CyteLin
                         ThreadName = string.Empty,
                         Message = ex.ToString()
                     };
-                    Logica logica = new Logica();
-                    logica.DataBaseLogError(excepcion);
+                    new Logica().DataBaseLogError(excepcion);
                 }
                 catch
                 {
@@ -241,8 +240,7 @@ namespace CyteLin
                         ThreadName = string.Empty,
                         Message = ex.ToString()
                     };
-                    Logica logica = new Logica();
-                    logica.DataBaseLogError(excepcion);
+                    new Logica().DataBaseLogError(excepcion);
                 }
                 catch
                 {
