@@ -1080,7 +1080,7 @@ namespace CyteLin.Data
                                 Texto = "Crear";
                             else
                                 Texto = "Editar";
-                            External.PutSevenManLogSheet(940001, Texto + " Entidad [" +
+                            External.PutSevenManLogSheet((int)Globals.CatalogCodes.Empresa, Texto + " Entidad [" +
                                                    elemento.id_entidad + " - " + elemento.nombre + " - " + elemento.direccion1 + " - " + elemento.telefonos + " - " +
                                                               elemento.fax + " - " + elemento.e_mail + " - " + elemento.fecha_entidad + "]", cn, transaccion, iden);
                             transaccion.Commit();

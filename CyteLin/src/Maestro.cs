@@ -3629,8 +3629,7 @@ namespace CyteLin
                 if (CyteLin.Business.Seguridad.CargarConfiguracionManagement() == (int)CyteLin.Business.Seguridad.ESTADOS.SEGURIDAD_LIBERADA
                     && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
-                    CyteLin.Objects.Dato CDBasD = new CyteLin.Objects.Dato(); ;
-                    CyteLin.Objects.Modulo CDMd = new CyteLin.Objects.Modulo();
+                    CyteLin.Objects.Dato CDBasD = new CyteLin.Objects.Dato();
 
                     int oper = 0;
                     int eliminado = 0;
@@ -4100,7 +4099,6 @@ namespace CyteLin
                     && CyteLin.Business.Seguridad.VerificarSesion(U, N, (int)CyteLin.Globals.Constantes.TIPOLOGIN.LOGINTER, D, I))
                 {
                     CyteLin.Objects.Dato CDBasD = new CyteLin.Objects.Dato();
-                    CyteLin.Objects.Modulo CDMd = new CyteLin.Objects.Modulo();
 
                     int oper = 0;
                     int eliminado = 0;

@@ -77,8 +77,8 @@ namespace CyteLin
                     {
                         // m=3 shows the unauthorized-user text, m=1 shows the message held in
                         // Memoria.Error, and any other value clears the message.
-                        if (Request.QueryString["m"].ToString().Equals("3")) { MensajeError = L.ERR("LblGENUnauthorizedUser"); }
-                        else if (Request.QueryString["m"].ToString().Equals("1")) { MensajeError = Memoria.Error; }
+                        if (Request.QueryString["m"].Equals("3")) { MensajeError = L.ERR("LblGENUnauthorizedUser"); }
+                        else if (Request.QueryString["m"].Equals("1")) { MensajeError = Memoria.Error; }
                         else { MensajeError = ""; }
                     }
                     else { MensajeError = ""; }
